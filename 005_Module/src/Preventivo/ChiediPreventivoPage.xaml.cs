@@ -1,0 +1,46 @@
+using Acr.UserDialogs;
+using MobileFramework.Config.StaticDesigner.Support;
+using MobileFramework.Engine.Module;
+using MobileFramework.Forms;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Model.Common.Entities.Outputs;
+using Module.Common.Model.General;
+using System;
+using Acr.UserDialogs.Forms.EventArgs;
+using Model.Common.Entities.Basics;
+using MobileFramework.Helper;
+using Module.Common.Data.Anagrafiche;
+
+namespace Module.Preventivo
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ChiediPreventivoPage : ContentPageEngine, IServiceRootPage
+    {
+        private PreOrdineViewModel vm;
+        public ChiediPreventivoPage()
+        {
+            // BindingContext is set before InitializeComponent so the XAML bindings resolve
+            // against this view model as soon as the controls are built.
+            BindingContext = vm = new PreOrdineViewModel(this);
+            InitializeComponent();
+            ButtonDesigner.ApplyDefault(buttonExecute);
+            // -1 leaves the product picker with no selection, so its placeholder shows until the
+            // user picks a product.
+            vm.ProdottoSelectedIndex = -1;
+            vm.DataConsegna = DateTime.Today;
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+        }
+
+        public void OnOpenAsync(AppModuleOptions options, IAppModule Service)
+        {
+            this.vm.CustomerCode = appEngine.AuthService.UserInfo.Get(CustomUserInfo.CUSTOMER_CODE.ToString(), "");
+            // Cleared on every open so a quantity from a previous request is not carried over.
+            vm.QuantitaRichiesta = "";
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace MobileFramework.Forms.StandardPage
+{
+    [XamlFilePath("Forms\\StandardPage\\Dummies\\NoShowPage.xaml")]
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class NoShowPage : ContentPage
+    {
+        /// <summary>
+        /// Static page whose XAML shows only a fixed "No show!" label.
+        /// </summary>
+        public NoShowPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

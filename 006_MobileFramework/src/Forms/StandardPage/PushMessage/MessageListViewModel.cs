@@ -1,0 +1,118 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+
+using Xamarin.Forms;
+using MobileFramework.Forms.ViewModel;
+using MobileFramework.Database.Structure.v1;
+using MobileFramework.Forms.Exception;
+using MobileFramework.Engine;
+
+
+namespace MobileFramework.Forms.StandardPage.PushMessage
+{
+	public class MessageListViewModel : ContentPageViewModelBase<MessageListPage>
+	{
+		List<MessageEntity> _risultatoRicerca;
+ 
+        public ObservableCollection<MessageListItemViewController> SearchList { get; set; }
+
+		public MessageListViewModel(MessageListPage page) : base(page)
+		{
+			this.SearchList = new ObservableCollection<MessageListItemViewController>();
+		}
+
+		public List<MessageEntity> RisultatoRicerca
+		{
+			get { return _risultatoRicerca; }
+			// Replaces the whole visible list: rows are rebuilt from scratch, null entries and
+			// entries with Deleted set are skipped, and a null list leaves the list empty.
+			internal set
+			{
+				_risultatoRicerca = value;
+				this.SearchList.Clear();
+				if (_risultatoRicerca == null) return;
+				foreach (var a in _risultatoRicerca)
+				{
+					if (a != null)
+					{
+						if (a.Deleted == null)
+						{
+							this.SearchList.Add(new MessageListItemViewController()
+							{
+								Entity = a,
+                                ParentViewModel = this
+							});
+						}
+
+					}
+				}
+				OnPropertyChanged("RisultatoRicerca");
+			}
+		}
+
+		Boolean _isReloadVisible;
+		public Boolean IsReloadVisible
+		{
+			get { return this._isReloadVisible; }
+			set
+			{
+				this._isReloadVisible = value;
+				OnPropertyChanged("IsReloadVisible");
+			}
+		}
+
+		private Command _ReloadMessages;
+		public Command ReloadMessages
+		{
+			get
+			{
+				return _ReloadMessages ?? (_ReloadMessages = new Command(() =>
+				{
+					ExecuteReloadMessages();
+				}));
+			}
+		}
+
+
+		private void ExecuteReloadMessages()
+		{
+            // Once the server fetch is done, the manager is given the local reload action as a
+            // callback so the list refreshes.
+            this.appEngine.PushMessageManager.GetMessagesFromServerAsync(false,true, CaricaMessaggiActiionAsync);
+		}
+
+		public Action CaricaMessaggiActiionAsync
+		{
+			get
+			{
+				return new Action(() =>
+				{
+                    this.appEngine.PushMessageManager.GetValidLocalMessagesAsync().ContinueWith(x =>
+					{
+						// Runs in a continuation, so x.Result rethrows if loading faulted, and the
+						// list is rebuilt on whatever thread the continuation uses.
+						RisultatoRicerca = x.Result;
+                    });
+				});
+			}
+		}
+
+        /// <summary>
+        /// Blocks the caller until the message is marked deleted and its row is removed; only the
+        /// first row with a matching Uuid is dropped.
+        /// </summary>
+        public void DeleteMessage(String uuid)
+        {
+            this.appEngine.PushMessageManager.LocalMessageMarkDeletedAsync(uuid).ContinueWith((X) =>
+            {
+                var toRemove = this.SearchList.Where((t) => t.Entity.Uuid == uuid).FirstOrDefault();
+                if (toRemove != null)
+                    this.SearchList.Remove(toRemove);
+            }).Wait();
+
+        }
+
+	}
+}

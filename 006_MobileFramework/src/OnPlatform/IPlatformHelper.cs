@@ -1,0 +1,22 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+using System.Threading.Tasks;
+using Xamarin.Forms.Internals;
+
+namespace MobileFramework.OnPlatform
+{
+	[Preserve(AllMembers = true)]
+	public interface IPlatformHelper
+	{
+		/// <summary>
+		/// Implemented per platform and obtained through DependencyService.
+		/// </summary>
+		Task<bool> LaunchUri(Uri uri);
+
+		/// <summary>
+		/// Kill mobile application
+		/// </summary>
+		void KillApplication();
+
+	}
+}
