@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 using MobileFramework.Engine;
 using MobileFramework.Config;
-using MobileFramework.SupportService;
 using MobileFramework.DataController;
 using MobileFramework.Forms.StandardPage;
 
@@ -79,7 +78,7 @@ namespace MobileApp
             if (handler != null && handler.AnalyticsManager != null)
             {
                 //Register in Buffer send transaction end application
-                handler.AnalyticsManager.RegisterAsync(MobileFramework.Engine.Analytics.TraceType.ApplicationStop, null, null);
+                handler.AnalyticsManager.RegisterAsync(MobileFramework.Engine.Analytics.TraceType.AppInactive, null, null);
                 Logger.Instance.Info("Analytics data: sendBufferDataAsync in application sleep");
                 // The stop event is queued first, so this flush includes it.
                 handler.AnalyticsManager.SendBufferDataAsync(false); //Invio dati
@@ -94,7 +93,7 @@ namespace MobileApp
             if (handler != null && handler.AnalyticsManager != null)
             {
                 //Register in Buffer send transaction resume application
-                handler.AnalyticsManager.RegisterAsync(MobileFramework.Engine.Analytics.TraceType.ApplicationResume, null, null);
+                handler.AnalyticsManager.RegisterAsync(MobileFramework.Engine.Analytics.TraceType.AppActive, null, null);
             }
             // Handle when your app resumes
         }

@@ -7,7 +7,6 @@ using MobileFramework.OnPlatform;
 using MobileFramework.OnPlatform.DeviceInfo;
 using MobileFramework.Utility;
 using Plugin.DeviceInfo;
-using Plugin.DeviceInfo.Abstractions;
 using Xamarin.Forms;
 using MobileFramework.Database.Structure.v1;
 

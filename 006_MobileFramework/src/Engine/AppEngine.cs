@@ -12,6 +12,7 @@ using MobileFramework.OnPlatform;
 using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using Device = Xamarin.Forms.Device;
 
 namespace MobileFramework.Engine
 {
@@ -57,7 +58,7 @@ namespace MobileFramework.Engine
 
         public CustomUserInfoDataControllerBase CustomUserInfoController { get; internal set; }
 
-        public AppEngine(Application app)
+        public AppEngine(Application app, CustomUserInfoDataControllerBase customUserInfoController = null)
         {
             // The static Instance is set before any helper is built so that helpers taking this
             // engine, and Logger or menu code reaching AppEngine.Instance, see it during
@@ -78,8 +79,7 @@ namespace MobileFramework.Engine
             this.AnalyticsManager = new AnalyticsManager(this);
             this.PushMessageManager = new PushMessageManager(this);
 
-            // CustomUserInfoController is still null here, because AppStart.Go assigns it only
-            // after this constructor returns, so AuthService always receives null from this call.
+            this.CustomUserInfoController = customUserInfoController;
             this.AuthService = new AuthService(this, this.CustomUserInfoController);
 
             this.ModuleMapping = new ModuleMapping();
@@ -175,7 +175,7 @@ namespace MobileFramework.Engine
         /// </summary>
         public HttpRestRequest<TResponse> HttpRequest<TResponse>(string relativeUrl)
         {
-            var request = new HttpRestRequest<TResponse>(this.AddressHelper.BuildServiceUrl(relativeUrl),  HttpRestMehodType.Get);
+            var request = new HttpRestRequest<TResponse>(this.AddressHelper.BuildServiceUrl(relativeUrl));
             request.AddRequestHeader("X-DeviceUUID", this.DeviceInfo.DeviceUUId);
             request.AddRequestHeader("X-VersionNumber", this.DeviceInfo.AppVersionNumber.ToString());
 

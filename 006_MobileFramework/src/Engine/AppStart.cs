@@ -48,7 +48,7 @@ namespace MobileFramework.Engine
         /// </summary>
         public void Go()
         {
-            AppEngine engine = new AppEngine(app);
+            AppEngine engine = new AppEngine(app, InfoUtenteController);
             engine.CustomUserInfoController = InfoUtenteController;  // Optional 
                                                                      //se passato, è per la safe mode
 

@@ -6,7 +6,6 @@ using Acr.UserDialogs;
 using FormsPlugin.Iconize;
 using MobileFramework.Config;
 using MobileFramework.Config.Module;
-using MobileFramework.Config.StaticDesigner.OnPlatform;
 using MobileFramework.Engine.Analytics;
 using MobileFramework.Engine.Module;
 using MobileFramework.Engine.PageNavigation;
@@ -15,6 +14,7 @@ using MobileFramework.Forms;
 using MobileFramework.Localization;
 using MobileFramework.OnPlatform;
 using Xamarin.Forms;
+using Device = Xamarin.Forms.Device;
 
 namespace MobileFramework.Engine
 {
@@ -235,7 +235,7 @@ namespace MobileFramework.Engine
                             {
                                 Logger.Instance.Info("Main page is not IconNavigationPage: trasformation");
                                 var iconPage = new IconNavigationPage(page);
-                                Designer.SetupStatusBar(iconPage);
+                                StaticDesigner.OnPlatform.Designer.SetupStatusBar(iconPage);
 
                                 MainPage = iconPage;
                             }
@@ -287,7 +287,7 @@ namespace MobileFramework.Engine
                                 AppEngine.BeginInvokeOnMainThread(() =>
                                 {
                                     var detailPage = new IconNavigationPage(page);
-                                    Designer.SetupStatusBar(detailPage);
+                                    StaticDesigner.OnPlatform.Designer.SetupStatusBar(detailPage);
                                     ((MasterDetailPage)MainPage).Detail = detailPage;
                                 });
                             }
@@ -470,7 +470,7 @@ namespace MobileFramework.Engine
                 ModalOPagesPipe.Insert(0, page);
 				
                 var formsPage = new IconNavigationPage(page);
-                Designer.SetupStatusBar(formsPage);
+                StaticDesigner.OnPlatform.Designer.SetupStatusBar(formsPage);
 
                 if (MainPage is IconNavigationPage)
                 {

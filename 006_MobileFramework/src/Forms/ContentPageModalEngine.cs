@@ -1,4 +1,3 @@
-using FormsPlugin.Iconize;
 using MobileFramework.Engine;
 using MobileFramework.Localization;
 using Xamarin.Forms;

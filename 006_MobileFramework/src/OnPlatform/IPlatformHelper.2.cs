@@ -7,7 +7,7 @@ namespace MobileFramework.OnPlatform
     /// <summary>
     /// Device and app identity. AppVersionNumber is an int, separate from the AppVersion string.
     /// </summary>
-    public interface IPlatformHelper
+    public partial interface IPlatformHelper
     {
         string GetAdvertisingIdentifier { get; }
         bool IsAdvertisingTrackingEnabled { get; }
@@ -24,6 +24,5 @@ namespace MobileFramework.OnPlatform
         Assembly GetCurrentAssembly { get; }
 
         List<Assembly> GetAppAssemblies {get;}
-        List<AssemblyInfo> GetAppAssembliesInfo { get; }
     }
 }

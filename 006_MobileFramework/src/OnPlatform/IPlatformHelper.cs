@@ -6,17 +6,12 @@ using Xamarin.Forms.Internals;
 namespace MobileFramework.OnPlatform
 {
 	[Preserve(AllMembers = true)]
-	public interface IPlatformHelper
+	public partial interface IPlatformHelper
 	{
 		/// <summary>
 		/// Implemented per platform and obtained through DependencyService.
 		/// </summary>
 		Task<bool> LaunchUri(Uri uri);
-
-		/// <summary>
-		/// Kill mobile application
-		/// </summary>
-		void KillApplication();
 
 	}
 }

@@ -5,7 +5,7 @@ using MobileFramework.Localization;
 
 namespace MobileFramework.Utility
 {
-    public class FormatHelper
+    public static class FormatHelper
     {
         /// <summary>
         /// https://msdn.microsoft.com/en-us/library/az4se3k1(v=vs.110).aspx
@@ -42,7 +42,7 @@ namespace MobileFramework.Utility
             return (Math.Sign(byteCount) * num).ToString() + " " + suf[place];
         }
 
-        public static string ToStringResDataFramework(DateTime value)
+        public static string ToStringResDataFramework(this DateTime value)
         {
             return value.ToString(FORMAT_RESDATA_FRAMEWORK);
         }

@@ -1,4 +1,4 @@
-using MobileFramework.Config.Design.StaticDesigner;
+using static MobileFramework.Config.StaticDesigner;
 using Newtonsoft.Json;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -10,7 +10,7 @@ namespace MobileFramework.Config.Design
     /// setters below are reached only through Json.NET reflection.
     /// </summary>
     [Preserve(AllMembers = true)]
-    public class DesignDataApp
+    public partial class DesignDataApp
     {
         /// <summary>
         /// Font sizes start at FontSizeDefault, so a key missing from the configuration leaves the

@@ -1,4 +1,4 @@
-using MobileFramework.Config.Design.StaticDesigner;
+using static MobileFramework.Config.StaticDesigner;
 using Newtonsoft.Json;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -9,7 +9,7 @@ namespace MobileFramework.Config.Design
     /// Preserve keeps the setters reachable for Json.NET after linking.
     /// </summary>
     [Preserve(AllMembers = true)]
-    public class DesignDataButton
+    public partial class DesignDataButton
     {
         public DesignDataButton()
         {

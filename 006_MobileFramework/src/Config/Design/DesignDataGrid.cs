@@ -1,4 +1,4 @@
-using MobileFramework.Config.Design.StaticDesigner;
+using static MobileFramework.Config.StaticDesigner;
 using Newtonsoft.Json;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -10,7 +10,7 @@ namespace MobileFramework.Config.Design
     /// non-nullable and gets its own default.
     /// </summary>
     [Preserve(AllMembers = true)]
-    public class DesignDataGrid
+    public partial class DesignDataGrid
     {
         public DesignDataGrid()
         {

@@ -1,5 +1,4 @@
 using MobileFramework.Engine;
-using MobileFramework.Exceptions;
 using MobileFramework.OnPlatform;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

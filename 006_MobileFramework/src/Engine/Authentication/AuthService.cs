@@ -9,10 +9,9 @@ using MobileFramework.Config;
 using MobileFramework.DataController;
 using MobileFramework.Database.Structure.v1;
 using MobileFramework.Engine.Analytics;
-using MobileFramework.Engine.Authentication.DTO.ChangePasswordDTO;
-using MobileFramework.Engine.Authentication.DTO.LoginDTO;
-using MobileFramework.Engine.Authentication.DTO.VerifyTokenDTO;
-using MobileFramework.Engine.Authentication.DTO.VerifyTokenDTO.VerifyTokenOutputDTO;
+using static MobileFramework.Engine.Authentication.DTO.ChangePasswordDTO;
+using static MobileFramework.Engine.Authentication.DTO.LoginDTO;
+using static MobileFramework.Engine.Authentication.DTO.VerifyTokenDTO;
 using MobileFramework.Engine.Helper;
 using MobileFramework.Engine.Module;
 using MobileFramework.Engine.Utility;
@@ -501,7 +500,7 @@ namespace MobileFramework.Engine.Authentication
             string environment = "mobile";
 
             // request handling for authetication and login
-            var request = new HttpRestRequest<LoginOutputDTO>(addressHelper.RequestAuthUrl,BackendRequesterType.Authentication)
+            var request = new HttpRestRequest<LoginOutputDTO>(addressHelper.RequestAuthUrl)
             {
                 // when login 401 is interpreted as user or password error not as unauthorized
                 CheckAuthorizedFailed = false,
@@ -821,14 +820,14 @@ namespace MobileFramework.Engine.Authentication
                     return;
                 }
 
-                Password = data.OldPassword;
+                Password = data.NewPassword;
 
                 // The mandatory flag is cleared before the store update and navigation, so a later
                 // start-up reads no pending forced change even if navigation fails.
                 _setChangePasswordMandatoryFlag(false);
 
-                // The new password reaches the in-memory Password and the secure store only when
-                // passwords are saved; otherwise the store keeps no password to update.
+                // The new password reaches the secure store only when passwords are saved;
+                // otherwise the store keeps no password to update.
                 if (SavePassword)
                 {
                     Password = data.NewPassword;

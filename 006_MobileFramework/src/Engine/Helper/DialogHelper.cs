@@ -24,9 +24,7 @@ namespace MobileFramework.Engine.Helper
         public Task StartTasksWithLoadingDialogAsync(Task[] tasks)
         {
             Task task = null;            
-            // The using disposes the dialog right after the task is created, before it starts; the
-            // counter is still decremented later by LoadingDialogHide.
-            using (LoadingDialogShow())
+            LoadingDialogShow();
             {
                 task = new Task(() =>
                 {
@@ -40,7 +38,7 @@ namespace MobileFramework.Engine.Helper
         public Task StartTasksWithLoadingDialogAsync(IList<Task> tasks)
         {
             Task task = null;
-            using (LoadingDialogShow())
+            LoadingDialogShow();
             {
                 // The hide runs after all tasks finish, whether they succeed or fail.
                 task = Task.WhenAll(tasks).ContinueWith(x =>
@@ -56,7 +54,7 @@ namespace MobileFramework.Engine.Helper
         /// </summary>
         public async void StartTaskWithLoadingDialog(Task task)
         {
-            using (LoadingDialogShow())
+            LoadingDialogShow();
             {
                 await task.ContinueWith(x =>
                 {

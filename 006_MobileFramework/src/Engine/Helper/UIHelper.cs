@@ -26,12 +26,11 @@ namespace MobileFramework.Engine.Helper
         {
             AppEngine.BeginInvokeOnMainThread(new Action(() =>
             {
-                bool isCopyEnabled = false;
                 if (MobileFramework.Config.StaticInfo.PlatformAndroid)
                 {
                     // afterClose runs on a continuation thread once the open task ends, which is
                     // not the main thread.
-                    appEngine.FileHelper.OpenDocumentWithDefaultApp(fileName, isCopyEnabled:isCopyEnabled, isCompressed:true).ContinueWith((result) =>
+                    appEngine.FileHelper.OpenDocumentWithDefaultApp(fileName).ContinueWith((result) =>
                     {                       
                         if (afterClose != null)
                         {
@@ -44,7 +43,7 @@ namespace MobileFramework.Engine.Helper
                     var pdfPage = new ShowPdfModal(fileName, Forms.Renderer.UriType.File);
                     pdfPage.Title = title;
                     pdfPage.AfterClose = afterClose;
-                    appEngine.Navigation.ModalOpen(() => pdfPage, hideNavBar: true);
+                    appEngine.Navigation.ModalOpen(() => pdfPage);
                 }
             }));
         }

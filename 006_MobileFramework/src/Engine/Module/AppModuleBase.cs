@@ -9,9 +9,6 @@ using MobileFramework.Forms.StandardPage;
 using System.Threading.Tasks;
 using System.Reflection;
 using MobileFramework.Config;
-using MobileFramework.Config.App;
-using MobileFramework.Translation;
-using MobileFramework.Service;
 using System.Collections.Concurrent;
 using MobileFramework.Config.Module;
 

@@ -4,7 +4,6 @@ using MobileFramework.Localization;
 using Xamarin.Forms;
 using MobileFramework.Forms.StandardPage.GridLayoutMenu;
 using MobileFramework.Forms.StandardPage;
-using MobileFramework.Forms.Helper;
 
 namespace MobileFramework.Engine.Module
 {

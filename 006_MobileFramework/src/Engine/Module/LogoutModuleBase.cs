@@ -1,6 +1,5 @@
 using MobileFramework.Config.Module;
 using MobileFramework.Engine.Picture;
-using MobileFramework.Engine.Service;
 using MobileFramework.Forms.StandardPage;
 using System;
 using System.Reflection;

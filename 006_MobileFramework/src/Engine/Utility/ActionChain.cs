@@ -110,12 +110,12 @@ namespace MobileFramework.Engine.Utility
                   }
                   
                   index = 0;
-                  // Sequential starts every action in turn without waiting. Syncro starts only the
+                  // Async starts every action in turn without waiting. Syncro starts only the
                   // first and moves on each time one finishes. Pipe starts each in turn and stops
                   // early once an action asks to stop.
                   switch (LaunchMode)
                   {
-                      case LaunchMode.Sequential:
+                      case LaunchMode.Async:
                           // Running turns false once a finish ends the chain, so no further
                           // actions start after a stop.
                           for(; index < ActionList.Count && Running; ++index)
@@ -280,13 +280,13 @@ namespace MobileFramework.Engine.Utility
 
         public void ActionCompletedWithError(string message, Exception exception = null)
         {
-            Logger.Instance.Error("Action in chain #" + Index + " in error", muteSegnalation: false);
+            Logger.Instance.Error("Action in chain #" + Index + " in error", showDialog: true);
             chain.ActionFinish(true, new ActionChainError(Index, message, exception));
         }
         
         public void ActionCompletedWithErrorAndStopChain(string message, Exception exception = null)
         {
-            Logger.Instance.Error("Action in chain #" + Index + " in error and stop chain", muteSegnalation: false);
+            Logger.Instance.Error("Action in chain #" + Index + " in error and stop chain", showDialog: true);
             chain.ActionFinish(false, new ActionChainError(Index, message, exception));
         }
     }

@@ -82,7 +82,7 @@ namespace MobileFramework.Engine.Utility
             }
             catch (Exception e)
             {
-                Logger.Instance.Error("Error in Check.Do: " + e.Message, e, muteSegnalation: false);
+                Logger.Instance.Error("Error in Check.Do: " + e.Message, e, showDialog: true);
             }
         }
 
@@ -108,7 +108,7 @@ namespace MobileFramework.Engine.Utility
             }
             catch (Exception e)
             {
-                Logger.Instance.Error("Error in Check.Do: " + e.Message, e, muteSegnalation: false);
+                Logger.Instance.Error("Error in Check.Do: " + e.Message, e, showDialog: true);
             }
         }
 
@@ -133,7 +133,7 @@ namespace MobileFramework.Engine.Utility
             }
             catch (Exception e)
             {
-                Logger.Instance.Error("Error in Check.Do: " + e.Message, e, muteSegnalation: false);
+                Logger.Instance.Error("Error in Check.Do: " + e.Message, e, showDialog: true);
             }
         }
 

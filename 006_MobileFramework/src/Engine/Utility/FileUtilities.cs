@@ -50,7 +50,7 @@ namespace MobileFramework.Engine.Utility
             }
             catch (Exception e)
             {
-                Logger.Instance.Error("Error saving file '" + fileName + "'", e, muteSegnalation: false);
+                Logger.Instance.Error("Error saving file '" + fileName + "'", e, showDialog: true);
 
                 UserDialogs.Instance.Alert(new AlertConfig()
                             .SetTitle(I18n.Translate("TITLE_DOWNLOAD_DOCUMENT"))
@@ -65,7 +65,7 @@ namespace MobileFramework.Engine.Utility
 
                 Logger.Instance?.TrackError(message: "Error saving file", exception: e, properties: properties)?.TrackAnalyticsError(
                     message: "Error saving file",
-                    error: e,
+                    exception: e,
                     properties: properties
                 );
 

@@ -1,7 +1,5 @@
-using FormsPlugin.Iconize;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using MobileFramework.Extension;
 using MobileFramework.Config;
 using MobileFramework.OnPlatform.DeviceInfo;
 using MobileFramework.Engine.Module;

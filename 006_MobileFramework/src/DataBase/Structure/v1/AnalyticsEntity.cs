@@ -7,7 +7,7 @@ namespace MobileFramework.Database.Structure.v1
     /// <summary>
     /// Anlytics information
     /// </summary>
-    [Preserve(AllMembers = true)]
+    [Xamarin.Forms.Internals.Preserve(AllMembers = true)]
     [Table("Analytics")]
     public class AnalyticsEntity : EntityCommonFields
     {

@@ -57,7 +57,7 @@ namespace MobileFramework.Database.Structure.v1
     /// <summary>
     /// Common configuration entity for the application
     /// </summary>
-    [Preserve(AllMembers = true)]
+    [Xamarin.Forms.Internals.Preserve(AllMembers = true)]
     [Table("AppDictionary")]
     public class AppDictionaryEntity : EntityCommonFields
     {

@@ -11,7 +11,7 @@ namespace MobileFramework.Database.Structure.v1
     /// <summary>
     /// Database message information for unattended messages
     /// </summary>
-    [Preserve(AllMembers = true)]
+    [Xamarin.Forms.Internals.Preserve(AllMembers = true)]
     [Table("Message")]
     public class MessageEntity : EntityCommonFields
     {

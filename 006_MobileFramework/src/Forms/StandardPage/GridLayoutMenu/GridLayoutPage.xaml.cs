@@ -4,7 +4,6 @@ using MobileFramework.Engine;
 using MobileFramework.Engine.PushMessage;
 using MobileFramework.Forms.Utility.Designer;
 using MobileFramework.Forms.ViewModel;
-using MobileFramework.SqlLayer;
 using Xamarin.Forms;
 
 using MobileFramework.Engine.Authentication;

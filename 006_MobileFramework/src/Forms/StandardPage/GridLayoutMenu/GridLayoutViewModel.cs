@@ -2,9 +2,7 @@ using MobileFramework.Engine;
 using MobileFramework.Forms.StandardPage.PushMessage;
 using MobileFramework.Forms.Utility.Designer;
 using MobileFramework.Forms.ViewModel;
-using MobileFramework.SqlLayer;
 using Acr.UserDialogs;
-using Plugin.DeviceInfo;
 using MobileFramework.Engine.Module;
 
 namespace MobileFramework.Forms.StandardPage.GridLayoutMenu

@@ -1,4 +1,3 @@
-using FFImageLoading.Transformations;
 using MobileFramework.Config;
 using MobileFramework.Engine;
 using MobileFramework.Engine.Authentication;

@@ -3,7 +3,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using MobileFramework.Database.Structure.v1;
 
-using FormsPlugin.Iconize;
 
 namespace MobileFramework.Forms.StandardPage.PushMessage
 {

@@ -6,7 +6,6 @@ using System.Linq;
 using Xamarin.Forms;
 using MobileFramework.Forms.ViewModel;
 using MobileFramework.Database.Structure.v1;
-using MobileFramework.Forms.Exception;
 using MobileFramework.Engine;
 
 

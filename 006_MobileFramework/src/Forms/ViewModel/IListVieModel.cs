@@ -1,0 +1,9 @@
+namespace MobileFramework.Forms.ViewModel
+{
+    /// <summary>
+    /// Marks a list page view model.
+    /// </summary>
+    public interface IListVieModel
+    {
+    }
+}
