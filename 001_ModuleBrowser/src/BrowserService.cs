@@ -35,10 +35,5 @@ namespace Module.Browser
         /// Get or set, if this page as root page can not be open if another one is open
         /// </summary>
         public bool LockRootPageOpen { get => true; set { } }
-
-        /// <summary>
-        /// This value is set once in the constructor and cannot be replaced.
-        /// </summary>
-        public AppModuleStarter SetupModuleStarter { get; }
     }
 }

@@ -1,4 +1,3 @@
-using Acr.UserDialogs;
 using MobileFramework.Engine;
 using MobileFramework.Engine.Module;
 using MobileFramework.Forms;
@@ -12,7 +11,6 @@ using static MobileFramework.Config.StaticConfig;
 
 namespace Module.Richieste
 {
-    [XamlFilePath("Core\\RichiesteReclami\\Root\\RichiesteReclamiPage.xaml")]
     public partial class RichiesteReclamiPage : ContentPageEngine, IServiceRootPage
     {
         private RichiesteReclamiViewModel vm;
@@ -35,7 +33,7 @@ namespace Module.Richieste
         /// </summary>
         public void OnOpenAsync(AppModuleOptions options, IAppModule Service)
         {
-            vm.CustomerCode = appEngine.AuthService.UserInfo.Get(Module.Common.Data.Anagrafiche.CustomUserInfo.CODE.ToString(), "");
+            vm.CustomerCode = appEngine.AuthService.UserInfo.Get(Module.Common.Data.Anagrafiche.CustomUserInfo.CustomerCode.ToString(), "");
             // The customer code row is shown only when the signed-in user has a non-blank code;
             // the default "" hides it.
             vm.IsCustomerVisible = !String.IsNullOrWhiteSpace(vm.CustomerCode);

@@ -1,4 +1,3 @@
-using MobileFramework.Config.StaticDesigner;
 using MobileFramework.Engine;
 using MobileFramework.Engine.Module;
 using Module.Resources;

@@ -13,7 +13,6 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using static MobileFramework.Config.StaticConfig;
-using static MobileFramework.Forms.ViewModel.LoginCommonViewModel;
 
 namespace Module.Richieste
 {

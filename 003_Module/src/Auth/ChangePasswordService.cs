@@ -38,6 +38,10 @@ namespace Module.Auth
                         var chf = this.appEngine.AuthService.UserInfo.GetBool(CustomUserInfo.ALLOW_RESET_PASSWORD_MOBILE_FRAMEWORK_MODIFY.ToString(), false);
                         ChangeNotPossible = !chf;
                     }
+                    else
+                    {
+                        ChangeNotPossible = false;
+                    }
 
                 }
             };

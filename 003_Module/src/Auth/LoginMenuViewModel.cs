@@ -1,9 +1,7 @@
 using MobileFramework.Engine;
 using MobileFramework.Engine.Authentication;
 using MobileFramework.Forms.ViewModel;
-using MobileFramework.MsGraph;
 using Xamarin.Forms;
-using MobileFramework.Engine.Home.Tools;
 using MobileFramework.Forms.Utility.Designer;
 using Acr.UserDialogs;
 

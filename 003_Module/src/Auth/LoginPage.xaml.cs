@@ -1,10 +1,9 @@
-using MobileFramework.Config.StaticDesigner.Support;
 using MobileFramework.Forms;
 using MobileFramework.Forms.StandardPage.GridLayoutMenu;
 using MobileFramework.Forms.Utility.Designer;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using MobileFramework.Config.StaticDesigner;
+using MobileFramework.Config;
 using MobileFramework.Engine.Authentication;
 using MobileFramework.Engine;
 using System.Collections.Generic;
@@ -27,14 +26,14 @@ namespace Module.Auth
             BindingContext = vm = new LoginMenuViewModel( this );
 
             // Apply Default Styles
-            ButtonDesigner.ApplyDefault( buttonLogin );
+            StaticDesigner.Support.ButtonDesigner.ApplyDefault( buttonLogin );
 
             GridMenuDesigner<LoginPage> designer = new GridMenuDesigner<LoginPage>( this, menuContainer, miniMenuContainer, vm );
 
             List<MobileMenuNode> root = new List<MobileMenuNode>();
             // The single contacts entry is rendered by the designer into the containers at the
             // bottom of the page.
-            root.Add( new MobileMenuNode() { Code = "3", AppModuleName = "app-contatti", Label = "MENU_CONTATTI".Translate(), ResourceName = "Menu.dovesiamo.png" } );
+            root.Add( new MobileMenuNode() { Code = "3", AppModuleName = "app-contatti", Label = I18n.Translate("MENU_CONTATTI"), ResourceName = "Menu.dovesiamo.png" } );
 
             GridLayoutOptions options = new GridLayoutOptions() {
                 GridColumns = 3,

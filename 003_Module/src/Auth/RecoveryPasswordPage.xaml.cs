@@ -1,7 +1,7 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using MobileFramework.Forms;
-using MobileFramework.Config.StaticDesigner.Support;
+using MobileFramework.Config;
 using MobileFramework.Engine;
 using MobileFramework.Engine.Authentication;
 
@@ -22,7 +22,7 @@ namespace Module.Auth
             this.BindingContext = vm = new RecoveryPasswordViewModel(this);
 
 			// Must follow InitializeComponent, which creates buttonExecute.
-			ButtonDesigner.ApplyDefault(buttonExecute);
+			StaticDesigner.Support.ButtonDesigner.ApplyDefault(buttonExecute);
 
         }
 

@@ -3,11 +3,9 @@ using Xamarin.Forms;
 using Module.Main;
 using MobileFramework.Engine.Helper;
 using Xamarin.Forms.Xaml;
-using MobileFramework.Resources;
-using MobileFramework.Forms.Navigation;
 using MobileFramework.Engine;
 using MobileFramework.Http.Output.DTO;
-using MobileFramework.Config.StaticConfig;
+using static MobileFramework.Config.StaticConfig;
 using Newtonsoft.Json.Linq;
 using MobileFramework.Http;
 

@@ -23,8 +23,9 @@ namespace Module.Fatture
             BindingContext = vm = new FattureOnlineViewModel(this);
 
 
-            // buttonApplica exists only after InitializeComponent has run.
+            // buttonApplica and buttonDisattiva exist only after InitializeComponent has run.
             StaticDesigner.Support.ButtonDesigner.ApplyDefault(buttonApplica);
+            StaticDesigner.Support.ButtonDesigner.ApplyDefault(buttonDisattiva);
         }
 
 
@@ -44,7 +45,7 @@ namespace Module.Fatture
 
 
           // If no code is stored, this falls back to an empty string.
-          vm.CustomerCode = appEngine.AuthService.UserInfo.Get(CustomUserInfo.AuthCodec.ToString(), "");
+          vm.CustomerCode = appEngine.AuthService.UserInfo.Get(CustomUserInfo.CustomerCode.ToString(), "");
           vm.CheckServiceState();
         }
 

@@ -1,5 +1,4 @@
 using Acr.UserDialogs;
-using Common.DbEntity.Settings;
 using Module.Common.Data.Download;
 using Module.Fatture.Data;
 using MobileFramework.Config;

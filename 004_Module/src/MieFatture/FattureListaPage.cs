@@ -28,10 +28,10 @@ namespace Module.MieFatture
 
 			listaRicerca.ItemTapped += OnItemTapped;
 
-			vm.RisultatoRicerca = risultatoRicerca;
-
-			// Set after the results so the customer column follows the admin flag.
+			// Set before the results: each row takes the customer flag when it is built.
 			vm.ShowCustomer = adminMode;
+
+			vm.RisultatoRicerca = risultatoRicerca;
 		}
 
 		public FattureListaViewModel ViewModel

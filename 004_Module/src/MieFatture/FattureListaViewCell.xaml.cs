@@ -2,8 +2,7 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using MobileFramework.Localization;
-using MobileFramework.Config.StaticDesigner.Support;
-using Acr.UserDialogs;
+using MobileFramework.Config;
 using MobileFramework.Engine;
 
 namespace Module.MieFatture {
@@ -19,7 +18,7 @@ namespace Module.MieFatture {
            
             // Runs on every binding-context change because cells are recycled; restyling and
             // rebinding keep the button consistent for each new item.
-            ButtonDesigner.Apply(buttonSegnalazioni, Design, true);
+            StaticDesigner.Support.ButtonDesigner.Apply(buttonSegnalazioni, Design, true);
             buttonSegnalazioni.Command = DoSegnalazioneCommad;
 
         }

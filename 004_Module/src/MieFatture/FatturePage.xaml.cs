@@ -2,20 +2,13 @@ using System;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Module.RichiesteReclami;
 
-using Module.Common.Data.Digital;
-using Module.Common.Business;
 using Module.Common.Data.Anagrafiche;
 
 using MobileFramework.Forms;
 using MobileFramework.Engine;
-using MobileFramework.Engine.Core;
-using MobileFramework.Engine.Api;
 using MobileFramework.Engine.Module;
-using MobileFramework.Config.StaticDesigner.Support;
-
-using MobileFramework.Module.Ababilitazioni.Data;
+using MobileFramework.Config;
 
 namespace Module.MieFatture
 {
@@ -34,7 +27,8 @@ namespace Module.MieFatture
             InitializeComponent();
 
             BindingContext = vm = new FattureViewModel(this, service.AdminMode);
-            ButtonDesigner.ApplyDefault(buttonCerca);
+            StaticDesigner.Support.ButtonDesigner.ApplyDefault(buttonCerca);
+            StaticDesigner.Support.ButtonDesigner.ApplyDefault(buttonAdesione);
 
             // The default search window runs from 20 days before today to 3 days after, spanning
             // 23 days.
@@ -47,7 +41,7 @@ namespace Module.MieFatture
             vm.IsCustomerVisible = Service.AdminMode || Service.OfficeMode;
             vm.IsCustomerEnabled = Service.AdminMode || Service.OfficeMode;
             // Customers cannot edit this prefilled code, so their search stays on it.
-            vm.CustomerCode = appEngine.AuthService.UserInfo.Get(CustomUserInfo.CODICE_CLIENTE.ToString(), "");
+            vm.CustomerCode = appEngine.AuthService.UserInfo.Get(CustomUserInfo.CustomerCode.ToString(), "");
 
             if (Service.CustomerMode)
             {

@@ -29,12 +29,13 @@ namespace Module.MieFatture
 
                     // A missing role key reads as false, so a user without these entries gets no
                     // elevated mode.
-                    this.CustomerMode = this.appEngine.AuthService.UserInfo.GetBool(CustomUserInfo.Cliente.ToString(), false);
+                    this.CustomerMode = this.appEngine.AuthService.UserInfo.GetBool(CustomUserInfo.CustomerMode.ToString(), false);
 
-                    // Roles are read independently; more than one flag can be true at once.
-                    this.AdminMode = this.appEngine.AuthService.UserInfo.GetBool(CustomUserInfo.Admin.ToString(), false);
+                    // Roles are read independently; more than one flag can be true at once. The agent
+                    // is the user who may pick any customer.
+                    this.AdminMode = this.appEngine.AuthService.UserInfo.GetBool(CustomUserInfo.AgentMode.ToString(), false);
 
-                    this.OfficeMode = this.appEngine.AuthService.UserInfo.GetBool(CustomUserInfo.UfficioCRM.ToString(), false);
+                    this.OfficeMode = this.appEngine.AuthService.UserInfo.GetBool(CustomUserInfo.OfficeMode.ToString(), false);
 
                 }
             };

@@ -12,7 +12,6 @@ using Module.Fatture;
 using Module.Fatture.Data;
 using Module.Page.Clienti;
 using Module.Resources;
-using Module.RichiesteReclami;
 using Acr.UserDialogs;
 using Xamarin.Forms;
 

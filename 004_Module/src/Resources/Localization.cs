@@ -8,41 +8,8 @@ namespace Module.Resources
     using System.Resources;
     
 
-    [GeneratedCode("System.Resources.Tools.StronglyTypedResourceBuilder", "15.0.0.0"), DebuggerNonUserCode]
-    internal class Localization
+    internal partial class Localization
     {
-        private static ResourceManager resourceMan;
-        private static CultureInfo resourceCulture;
-        
-        internal Localization() {}
-
-        [EditorBrowsable(EditorBrowsableState.Advanced)]
-        internal static ResourceManager ResourceManager
-        {
-            get
-            {
-                if (object.ReferenceEquals(resourceMan, null))
-                {
-                    ResourceManager manager = new ResourceManager("Module.Resources.Localization", typeof(Localization).GetTypeInfo().Assembly);
-                    resourceMan = manager;
-                }
-                return resourceMan;
-            }
-        }
-
-        [EditorBrowsable(EditorBrowsableState.Advanced)]
-        internal static CultureInfo Culture
-        {
-            get
-            {
-                return resourceCulture;
-            }
-            set
-            {
-                resourceCulture = value;
-            }
-        }
-
         internal static string COMMAND_ADESIONE
         {
             get

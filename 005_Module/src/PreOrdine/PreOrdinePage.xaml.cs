@@ -2,16 +2,12 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using MobileFramework.Forms;
-using MobileFramework.Config.StaticDesigner.Support;
+using MobileFramework.Config;
 using MobileFramework.Localization;
 using MobileFramework.Engine;
 using MobileFramework.Engine.Module;
-using MobileFramework.Forms.Widget.Buttons;
-using MobileFramework.Forms.Widget.MultiList;
 using Acr.UserDialogs;
 using Module.Common.Data.Anagrafiche;
-using MobileFramework.Forms.Widget.Loaders;
-using FormsPlugin.Iconize;
 using MobileFramework.Forms.Renderer;
 using MobileFramework.Forms.Behavior;
 
@@ -43,7 +39,7 @@ namespace Module.PreOrdine
 
             InitializeComponent();
 
-            ButtonDesigner.ApplyDefault(buttonExecute);
+            StaticDesigner.Support.ButtonDesigner.ApplyDefault(buttonExecute);
 
             // The index -1 leaves each picker with no selection, so its placeholder shows until
             // the user picks.
@@ -163,12 +159,26 @@ namespace Module.PreOrdine
             // code comes from the logged-in user.
             vm.IsCustomerVisible = Service.AdminMode || Service.OfficeMode;
             vm.IsCustomerEnabled = Service.AdminMode || Service.OfficeMode;
-            vm.CustomerCode = appEngine.AuthService.UserInfo.Get(CustomUserInfo.CodiceClienteAlt.ToString(), "");
+            vm.CustomerCode = appEngine.AuthService.UserInfo.Get(CustomUserInfo.CustomerCode.ToString(), "");
 
             vm.QuantitaRichiesta = "";
 
             vm.IsPrezzoVisible = true;
             vm.Prezzo = "";
+
+            // A code known at opening (a customer user's own) loads the customer, destinations,
+            // time slots and products as a code entered in the field does.
+            if (!String.IsNullOrEmpty(vm.CustomerCode))
+                AppEngine.BeginInvokeOnMainThread(() =>
+                {
+                    ClientiAltContainer.Instance.VerifyCustomerCode(vm.CustomerCode,
+                        result =>
+                        {
+                            vm.CustomerObject = result;
+                            vm.CustomerReloaderAction(false);
+                        },
+                        number => AppEngine.BeginInvokeOnMainThread(() => vm.CustomerReloaderAction(true)), true);
+                });
         }
     }
 }

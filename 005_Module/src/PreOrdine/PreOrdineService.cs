@@ -24,8 +24,8 @@ namespace Module.PreOrdine
             {
                 // Missing flags default to false, so the modes stay off unless the server grants
                 // them.
-                AdminMode = appEngine.AuthService.UserInfo.GetBool(CustomUserInfo.PALM2_AUTH_FLAG_ADMIN_DEVICE.ToString(), false);
-                OfficeMode = appEngine.AuthService.UserInfo.GetBool(CustomUserInfo.PALM2_AUTH_FLAG_ABILITA_POCKET_OFFICE.ToString(), false);
+                AdminMode = appEngine.AuthService.UserInfo.GetBool(CustomUserInfo.AgentMode.ToString(), false);
+                OfficeMode = appEngine.AuthService.UserInfo.GetBool(CustomUserInfo.OfficeMode.ToString(), false);
                 // Adds the depot loader to the start list instead of loading here.
                 list.Add(DepositiContainer.Instance.LoaderAction());
             };

@@ -479,16 +479,16 @@ namespace Module.PreOrdine {
             var data = new CreaPreordineJsonRequest();
             // Depot, product and time slot are copied only when selected; otherwise those request
             // fields keep their defaults.
-            Check.IsSelection(this.DepositiPickerSupport, x => data.Deposito = x.Codice);
+            Check.IsSelection(this.DepositiPickerSupport, this.DepositiPickerSupport.AttributeSelectedIndex, x => data.Deposito = x.Codice);
             data.CodiceCliente = this.CustomerCode;
             data.CodiceDestinazione = this.DestinationCode;
-            Check.IsSelection(this.ProdottiDisponibiliPickerSupport, x => data.CodiceProdotto = x.Codice);
+            Check.IsSelection(this.ProdottiDisponibiliPickerSupport, this.ProdottiDisponibiliPickerSupport.AttributeSelectedIndex, x => data.CodiceProdotto = x.Codice);
             data.Quantita = quantita;
             // The delivery date the user chose is sent as the order date, in the same format used
             // for the product filter.
             data.DataOrdine = FormatHelper.ToStringResDataFramework(this.DataConsegna);
             data.Prezzo = prezzo;
-            Check.IsSelection(this.FasciaOrariaPickerSupport, x => data.OrarioConsegna = x.Codice);
+            Check.IsSelection(this.FasciaOrariaPickerSupport, this.FasciaOrariaPickerSupport.AttributeSelectedIndex, x => data.OrarioConsegna = x.Codice);
             data.Nota = this.Nota;
             data.NotaSblocco = this.NotaSblocco;
             

@@ -1,15 +1,9 @@
-using Acr.UserDialogs;
-using MobileFramework.Config.StaticDesigner.Support;
+using MobileFramework.Config;
 using MobileFramework.Engine.Module;
 using MobileFramework.Forms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Model.Common.Entities.Outputs;
-using Module.Common.Model.General;
 using System;
-using Acr.UserDialogs.Forms.EventArgs;
-using Model.Common.Entities.Basics;
-using MobileFramework.Helper;
 using Module.Common.Data.Anagrafiche;
 
 namespace Module.Preventivo
@@ -24,7 +18,7 @@ namespace Module.Preventivo
             // against this view model as soon as the controls are built.
             BindingContext = vm = new PreOrdineViewModel(this);
             InitializeComponent();
-            ButtonDesigner.ApplyDefault(buttonExecute);
+            StaticDesigner.Support.ButtonDesigner.ApplyDefault(buttonExecute);
             // -1 leaves the product picker with no selection, so its placeholder shows until the
             // user picks a product.
             vm.ProdottoSelectedIndex = -1;
@@ -38,7 +32,7 @@ namespace Module.Preventivo
 
         public void OnOpenAsync(AppModuleOptions options, IAppModule Service)
         {
-            this.vm.CustomerCode = appEngine.AuthService.UserInfo.Get(CustomUserInfo.CUSTOMER_CODE.ToString(), "");
+            this.vm.CustomerCode = appEngine.AuthService.UserInfo.Get(CustomUserInfo.CustomerCode.ToString(), "");
             // Cleared on every open so a quantity from a previous request is not carried over.
             vm.QuantitaRichiesta = "";
         }

@@ -1,7 +1,6 @@
 using MobileFramework.Config;
 using MobileFramework.Engine;
 using MobileFramework.Engine.Module;
-using MobileFramework.Engine.Module.Navigation;
 using MobileFramework.Engine.Utility;
 using MobileFramework.Forms;
 using MobileFramework.Utility;

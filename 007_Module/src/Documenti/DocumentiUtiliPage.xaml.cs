@@ -1,10 +1,7 @@
 using System;
-using Acr.UserDialogs;
-using FormsPlugin.Iconize;
 using MobileFramework.Config;
 using MobileFramework.Engine;
 using MobileFramework.Engine.Module;
-using MobileFramework.Engine.Module.Navigation;
 using Module.Common.Data.Download;
 using MobileFramework.Engine.Utility;
 using MobileFramework.Forms;

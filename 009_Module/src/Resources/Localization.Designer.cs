@@ -6,46 +6,7 @@ namespace Module.Resources {
     // class via a tool like ResGen or Visual Studio.
     // To add or remove a member, edit your .ResX file then rerun ResGen
     // with the /str option, or rebuild your VS project.
-    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "15.0.0.0")]
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    internal class Localization {
-        
-        private static global::System.Resources.ResourceManager resourceMan;
-        
-        private static global::System.Globalization.CultureInfo resourceCulture;
-        
-        [global::System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode")]
-        internal Localization() {
-        }
-        
-        /// <summary>
-        ///   Returns the cached ResourceManager instance used by this class.
-        /// </summary>
-        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
-        internal static global::System.Resources.ResourceManager ResourceManager {
-            get {
-                if (object.ReferenceEquals(resourceMan, null)) {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("Module.Resources.Localization", typeof(Localization).Assembly);
-                    resourceMan = temp;
-                }
-                return resourceMan;
-            }
-        }
-        
-        /// <summary>
-        ///   Overrides the current thread's CurrentUICulture property for all
-        ///   resource lookups using this strongly typed resource class.
-        /// </summary>
-        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
-        internal static global::System.Globalization.CultureInfo Culture {
-            get {
-                return resourceCulture;
-            }
-            set {
-                resourceCulture = value;
-            }
-        }
+    internal partial class Localization {
         
         internal static string COMMAND_APRI {
             get {
@@ -53,36 +14,6 @@ namespace Module.Resources {
             }
         }
 
-        internal static string LABEL_AGENZIA {
-            get {
-                return ResourceManager.GetString("LABEL_AGENZIA", resourceCulture);
-            }
-        }
-        
-        internal static string LABEL_CLIENTE {
-            get {
-                return ResourceManager.GetString("LABEL_CLIENTE", resourceCulture);
-            }
-        }
-        
-        internal static string LABEL_CODICE {
-            get {
-                return ResourceManager.GetString("LABEL_CODICE", resourceCulture);
-            }
-        }
-        
-        internal static string LABEL_CODICE_AGENTE {
-            get {
-                return ResourceManager.GetString("LABEL_CODICE_AGENTE", resourceCulture);
-            }
-        }
-        
-        internal static string LABEL_CODICE_CLIENTE {
-            get {
-                return ResourceManager.GetString("LABEL_CODICE_CLIENTE", resourceCulture);
-            }
-        }
-        
         internal static string LABEL_CREDITO_ASSICURATO {
             get {
                 return ResourceManager.GetString("LABEL_CREDITO_ASSICURATO", resourceCulture);
@@ -146,12 +77,6 @@ namespace Module.Resources {
         internal static string LABEL_DELTA {
             get {
                 return ResourceManager.GetString("LABEL_DELTA", resourceCulture);
-            }
-        }
-        
-        internal static string LABEL_DEPOSITO {
-            get {
-                return ResourceManager.GetString("LABEL_DEPOSITO", resourceCulture);
             }
         }
         
@@ -227,33 +152,9 @@ namespace Module.Resources {
             }
         }
         
-        internal static string LABEL_PRODOTTI {
-            get {
-                return ResourceManager.GetString("LABEL_PRODOTTI", resourceCulture);
-            }
-        }
-        
-        internal static string LABEL_PRODOTTO {
-            get {
-                return ResourceManager.GetString("LABEL_PRODOTTO", resourceCulture);
-            }
-        }
-        
         internal static string LABEL_PROGRESSIVO {
             get {
                 return ResourceManager.GetString("LABEL_PROGRESSIVO", resourceCulture);
-            }
-        }
-        
-        internal static string LABEL_QUANTITA {
-            get {
-                return ResourceManager.GetString("LABEL_QUANTITA", resourceCulture);
-            }
-        }
-        
-        internal static string LABEL_TESTO {
-            get {
-                return ResourceManager.GetString("LABEL_TESTO", resourceCulture);
             }
         }
         
@@ -392,12 +293,6 @@ namespace Module.Resources {
         internal static string SituazioneContabile_LABEL_SITUAZIONE_CONTABILE {
             get {
                 return ResourceManager.GetString("SituazioneContabile_LABEL_SITUAZIONE_CONTABILE", resourceCulture);
-            }
-        }
-        
-        internal static string TEXT_CODICE_CLIENTE_NON_VALIDO {
-            get {
-                return ResourceManager.GetString("TEXT_CODICE_CLIENTE_NON_VALIDO", resourceCulture);
             }
         }
         

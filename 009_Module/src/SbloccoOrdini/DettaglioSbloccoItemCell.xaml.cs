@@ -3,7 +3,7 @@ using Xamarin.Forms.Xaml;
 
 using Acr.UserDialogs;
 using MobileFramework;
-using static MobileFramework.Config.StaticDesigner.Support;
+using MobileFramework.Config;
 using MobileFramework.Engine;
 using MobileFramework.Engine.Helper;
 using MobileFramework.Http;
@@ -39,9 +39,9 @@ namespace Module.SbloccoOrdini
             // Colour reflects permission only; the button stays enabled, and a tap without
             // permission is answered by the alert below.
             if (item.AbilitazioneSblocco)
-                ButtonDesigner.ApplySuccess(buttonSblocca);
+                StaticDesigner.Support.ButtonDesigner.ApplySuccess(buttonSblocca);
             else
-                ButtonDesigner.ApplyDanger(buttonSblocca);
+                StaticDesigner.Support.ButtonDesigner.ApplyDanger(buttonSblocca);
             
             // The command is created once per cell and reassigned on every rebind; it carries no
             // item state, so reuse across recycled items is harmless.
@@ -81,7 +81,7 @@ namespace Module.SbloccoOrdini
                 };
 
                 var task = appEngine
-                    .HttpRequest<EmptyOutputDTO>(Config.StaticConfig.ConfigData.Server.BuildUrl("Order.InviaSbloccoOrdine"))
+                    .HttpRequest<EmptyOutputDTO>(StaticConfig.ConfigData.Server.BuildUrl("Order.InviaSbloccoOrdine"))
                     .DoPostAsync(request, (result) =>
                     {
                         if (result.IsValid)

@@ -1,4 +1,4 @@
-using MobileFramework.Config.StaticDesigner.Support;
+using MobileFramework.Config;
 using MobileFramework.Engine.Module;
 using MobileFramework.Forms;
 using Xamarin.Forms;
@@ -7,7 +7,6 @@ using Module.Common.Data.Anagrafiche;
 
 namespace Module.SbloccoOrdini
 {
-    [XamlFilePath("Core\\EstrattoConto\\Root\\EstrattoContoPage.xaml")]
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EstrattoContoPage : ContentPageEngine, IServiceRootPage
     {
@@ -22,7 +21,7 @@ namespace Module.SbloccoOrdini
             this.BindingContext = this.vm = new EstrattoContoViewModel(this, service.AdminMode);
 
             InitializeComponent();
-            ButtonDesigner.ApplyDefault(this.buttonCerca);
+            StaticDesigner.Support.ButtonDesigner.ApplyDefault(this.buttonCerca);
         }
 
         public void OnOpenAsync(AppModuleOptions options, IAppModule _service)
@@ -34,7 +33,7 @@ namespace Module.SbloccoOrdini
 
             // Resets the code to the user's own on every open, discarding any earlier edit; empty
             // when none is stored.
-            vm.CustomerCode = this.appEngine.AuthService.UserInfo.Get(CustomUserInfo.ESTRATTO_CONTO_CUSTOMER_CODE.ToString(), "");
+            vm.CustomerCode = this.appEngine.AuthService.UserInfo.Get(CustomUserInfo.CustomerCode.ToString(), "");
         }
 
         protected override void OnAppearing()

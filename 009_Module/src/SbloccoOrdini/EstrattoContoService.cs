@@ -22,8 +22,8 @@ namespace Module.SbloccoOrdini
                 {
                     // Both flags default to false when the signed-in user's info lacks them, so
                     // ordinary users get neither mode and see only their own customer code.
-                    AdminMode = this.appEngine.AuthService.UserInfo.GetBool(CustomUserInfo.ESTRATTO_CONTO_ADMIN.ToString(), false);
-                    OfficeMode = this.appEngine.AuthService.UserInfo.GetBool(CustomUserInfo.ESTRATTO_CONTO_OFFICE.ToString(), false);
+                    AdminMode = this.appEngine.AuthService.UserInfo.GetBool(CustomUserInfo.AgentMode.ToString(), false);
+                    OfficeMode = this.appEngine.AuthService.UserInfo.GetBool(CustomUserInfo.OfficeMode.ToString(), false);
                 }
             };
         }

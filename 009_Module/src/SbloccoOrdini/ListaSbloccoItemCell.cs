@@ -1,6 +1,4 @@
 using MobileFramework.Config;
-using MobileFramework.Config.StaticDesigner;
-using MobileFramework.Config.StaticDesigner.Support;
 using MobileFramework.Engine;
 using MobileFramework.Engine.Helper;
 using MobileFramework.Http;
@@ -36,13 +34,13 @@ namespace Module.SbloccoOrdini
             var buttonOpenDetailStyle = this.appModuleConfig.GetValueText("Style.ButtonApriDettaglio");
 
             if (buttonOpenDetailStyle == "Neutral")
-                ButtonDesigner.ApplyNeutral(this.buttonApridettaglio);
+                StaticDesigner.Support.ButtonDesigner.ApplyNeutral(this.buttonApridettaglio);
             else if (buttonOpenDetailStyle == "Alternative")
-                ButtonDesigner.ApplyDanger(this.buttonApridettaglio);
+                StaticDesigner.Support.ButtonDesigner.ApplyDanger(this.buttonApridettaglio);
             else if (buttonOpenDetailStyle == "Positive")
-                ButtonDesigner.ApplySuccess(this.buttonApridettaglio);
+                StaticDesigner.Support.ButtonDesigner.ApplySuccess(this.buttonApridettaglio);
             else
-                ButtonDesigner.ApplyDefault(this.buttonApridettaglio);
+                StaticDesigner.Support.ButtonDesigner.ApplyDefault(this.buttonApridettaglio);
 
             // Reassigned on every binding change because cells are recycled; the command itself
             // reads BindingContext only when tapped, so it always acts on the row currently shown.

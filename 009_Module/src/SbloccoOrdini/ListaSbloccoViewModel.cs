@@ -2,13 +2,11 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
 using Module.Common.Data;
-using Module.SbloccoOrdini.Client;
 using Module.SbloccoOrdini.Data;
 
 using MobileFramework.Config;
 using MobileFramework.Engine;
 using MobileFramework.Engine.Helper;
-using MobileFramework.Forms.Button;
 using MobileFramework.Forms.ViewModel;
 using MobileFramework.Localization;
 

@@ -138,7 +138,7 @@ namespace Module.SbloccoOrdini
             {
                 Entity.StatoBlocco = value;
                 OnPropertyChanged("StatoBlocco");
-                OnPropertyChanged("AbilitazioneSlocco");
+                OnPropertyChanged("AbilitazioneSblocco");
                 OnPropertyChanged("IsBloccato");
                 OnPropertyChanged("IsSbloccato");
                 OnPropertyChanged("IsNotaSbloccoVisible");

@@ -1,15 +1,11 @@
 using MobileFramework.Engine;
-using MobileFramework.Interfaces.Tools;
 
-using Acr.UserDialogs;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using Module.Common.Utils;
 using MobileFramework.Engine.Helper;
 using MobileFramework.Http;
-using Module.SbloccoOrdini.Client;
 using MobileFramework.Forms.ViewModel;
 
 using Module.SbloccoOrdini.Data;

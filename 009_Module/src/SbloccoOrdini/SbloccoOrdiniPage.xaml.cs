@@ -10,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Module.SbloccoOrdini
 {
-    [XamlFilePath("Core\\SbloccoOrdini\\Root\\SbloccoOrdiniPage.xaml")]
     public partial class SbloccoOrdiniPage: ContentPageEngine, IServiceRootPage
     {
         readonly SbloccoOrdiniViewModel vm;
@@ -45,7 +44,7 @@ namespace Module.SbloccoOrdini
         {
             vm.IsCustomerVisible = Service.AdminMode || Service.OfficeMode;
             vm.IsCustomerEnabled = Service.AdminMode || Service.OfficeMode;
-            vm.CustomerCode = appEngine.AuthService.UserInfo.Get(CustomUserInfo.Anagrafiche_User_CustomerCode.ToString());
+            vm.CustomerCode = appEngine.AuthService.UserInfo.Get(CustomUserInfo.CustomerCode.ToString());
         }
 
     }

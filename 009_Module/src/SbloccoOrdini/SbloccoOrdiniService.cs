@@ -1,10 +1,8 @@
 using MobileFramework.Engine;
 using MobileFramework.Engine.Module;
 using MobileFramework.Config;
-using MobileFramework.DataContainer.Data;
 using MobileFramework.Engine.Utility;
 using MobileFramework.Localization;
-using FormsPlugin.Iconize.Fonts;
 using Module.Resources;
 using Module.Common.Data.Anagrafiche;
 
@@ -28,8 +26,8 @@ namespace Module.SbloccoOrdini
             {
                 Initialize = list => {
 
-                    AdminMode = appEngine.AuthService.UserInfo.GetBool(CustomUserInfo.Anagrafiche_User_IsAdmin.ToString());
-                    OfficeMode = appEngine.AuthService.UserInfo.GetBool(CustomUserInfo.AnalyticArea_UserIsOffice.ToString());
+                    AdminMode = appEngine.AuthService.UserInfo.GetBool(CustomUserInfo.AgentMode.ToString());
+                    OfficeMode = appEngine.AuthService.UserInfo.GetBool(CustomUserInfo.OfficeMode.ToString());
 
                                        
                     // The agencies are loaded during module start so the agency picker has items

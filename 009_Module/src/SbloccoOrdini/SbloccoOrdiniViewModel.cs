@@ -158,7 +158,7 @@ namespace Module.SbloccoOrdini
             // Blank fields are left null in the request so that field is not filtered.
             Check.IsNotNullOrWhiteSpace(CustomerCode, x => data.CodiceCliente = x);
 
-            Check.IsSelection(agenziePickerSupport, x => data.CodiceAgenzia = x.CodiceAgenzia);
+            Check.IsSelection(agenziePickerSupport, agenziePickerSupport.IsSelected ? agenziePickerSupport.AttributeSelectedIndex : -1, x => data.CodiceAgenzia = x.CodiceAgenzia);
             Check.IsNotNullAndFormatRS3Framework(SearchDateFrom, x => data.DataOrdineDal = x);
             // Order numbers are left-padded with zeros to 10 characters, e.g. "123" becomes
             // "0000000123". Input longer than 10 is sent unchanged.

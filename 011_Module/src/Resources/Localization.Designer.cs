@@ -6,91 +6,7 @@ namespace Module.Resources {
     // class via a tool like ResGen or Visual Studio.
     // To add or remove a member, edit your .ResX file then rerun ResGen
     // with the /str option, or rebuild your VS project.
-    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "15.0.0.0")]
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    internal class Localization {
-        
-        private static global::System.Resources.ResourceManager resourceMan;
-        
-        private static global::System.Globalization.CultureInfo resourceCulture;
-        
-        [global::System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode")]
-        internal Localization() {
-        }
-        
-        /// <summary>
-        ///   Returns the cached ResourceManager instance used by this class.
-        /// </summary>
-        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
-        internal static global::System.Resources.ResourceManager ResourceManager {
-            get {
-                if (object.ReferenceEquals(resourceMan, null)) {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("Module.Resources.Localization", typeof(Localization).Assembly);
-                    resourceMan = temp;
-                }
-                return resourceMan;
-            }
-        }
-        
-        /// <summary>
-        ///   Overrides the current thread's CurrentUICulture property for all
-        ///   resource lookups using this strongly typed resource class.
-        /// </summary>
-        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
-        internal static global::System.Globalization.CultureInfo Culture {
-            get {
-                return resourceCulture;
-            }
-            set {
-                resourceCulture = value;
-            }
-        }
-        
-        /// <summary>
-        ///   Cerca una stringa localizzata simile a Agenzia.
-        /// </summary>
-        internal static string LABEL_AGENZIA {
-            get {
-                return ResourceManager.GetString("LABEL_AGENZIA", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Cerca una stringa localizzata simile a Cliente:.
-        /// </summary>
-        internal static string LABEL_CLIENTE {
-            get {
-                return ResourceManager.GetString("LABEL_CLIENTE", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Cerca una stringa localizzata simile a Codice:.
-        /// </summary>
-        internal static string LABEL_CODICE {
-            get {
-                return ResourceManager.GetString("LABEL_CODICE", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Cerca una stringa localizzata simile a Codice agente.
-        /// </summary>
-        internal static string LABEL_CODICE_AGENTE {
-            get {
-                return ResourceManager.GetString("LABEL_CODICE_AGENTE", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Cerca una stringa localizzata simile a Codice cliente.
-        /// </summary>
-        internal static string LABEL_CODICE_CLIENTE {
-            get {
-                return ResourceManager.GetString("LABEL_CODICE_CLIENTE", resourceCulture);
-            }
-        }
+    internal partial class Localization {
         
         /// <summary>
         ///   Cerca una stringa localizzata simile a Destinazione:.
@@ -98,33 +14,6 @@ namespace Module.Resources {
         internal static string LABEL_DESTINAZIONE {
             get {
                 return ResourceManager.GetString("LABEL_DESTINAZIONE", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Cerca una stringa localizzata simile a Email.
-        /// </summary>
-        internal static string LABEL_EMAIL {
-            get {
-                return ResourceManager.GetString("LABEL_EMAIL", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Cerca una stringa localizzata simile a Conferma Email.
-        /// </summary>
-        internal static string LABEL_EMAIL_CONFERMA {
-            get {
-                return ResourceManager.GetString("LABEL_EMAIL_CONFERMA", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Cerca una stringa localizzata simile a Nuova Email.
-        /// </summary>
-        internal static string LABEL_EMAIL_NEW {
-            get {
-                return ResourceManager.GetString("LABEL_EMAIL_NEW", resourceCulture);
             }
         }
         
@@ -147,105 +36,6 @@ namespace Module.Resources {
         }
         
         /// <summary>
-        ///   Cerca una stringa localizzata simile a Nuova Password.
-        /// </summary>
-        internal static string LABEL_NEW_PASSWORD {
-            get {
-                return ResourceManager.GetString("LABEL_NEW_PASSWORD", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Cerca una stringa localizzata simile a Conferma Password.
-        /// </summary>
-        internal static string LABEL_NEW_PASSWORD2 {
-            get {
-                return ResourceManager.GetString("LABEL_NEW_PASSWORD2", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Cerca una stringa localizzata simile a Note.
-        /// </summary>
-        internal static string LABEL_NOTE {
-            get {
-                return ResourceManager.GetString("LABEL_NOTE", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Cerca una stringa localizzata simile a Password attuale.
-        /// </summary>
-        internal static string LABEL_OLD_PASSWORD {
-            get {
-                return ResourceManager.GetString("LABEL_OLD_PASSWORD", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Cerca una stringa localizzata simile a Ordine N.
-        /// </summary>
-        internal static string LABEL_ORDINE_NUMERO {
-            get {
-                return ResourceManager.GetString("LABEL_ORDINE_NUMERO", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Cerca una stringa localizzata simile a Ordini trovati.
-        /// </summary>
-        internal static string LABEL_ORDINI_TROVATI {
-            get {
-                return ResourceManager.GetString("LABEL_ORDINI_TROVATI", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Cerca una stringa localizzata simile a Password.
-        /// </summary>
-        internal static string LABEL_PASSWORD {
-            get {
-                return ResourceManager.GetString("LABEL_PASSWORD", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Cerca una stringa localizzata simile a Numero di telefono.
-        /// </summary>
-        internal static string LABEL_TELEFONO {
-            get {
-                return ResourceManager.GetString("LABEL_TELEFONO", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Cerca una stringa localizzata simile a Testo.
-        /// </summary>
-        internal static string LABEL_TESTO {
-            get {
-                return ResourceManager.GetString("LABEL_TESTO", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Cerca una stringa localizzata simile a Username.
-        /// </summary>
-        internal static string LABEL_USERNAME {
-            get {
-                return ResourceManager.GetString("LABEL_USERNAME", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Cerca una stringa localizzata simile a Inserisci email.
-        /// </summary>
-        internal static string PLACEHOLDER_EMAIL {
-            get {
-                return ResourceManager.GetString("PLACEHOLDER_EMAIL", resourceCulture);
-            }
-        }
-        
-        /// <summary>
         ///   Cerca una stringa localizzata simile a Inserisci importo.
         /// </summary>
         internal static string PLACEHOLDER_IMPORTO {
@@ -260,15 +50,6 @@ namespace Module.Resources {
         internal static string PLACEHOLDER_TELEFONO {
             get {
                 return ResourceManager.GetString("PLACEHOLDER_TELEFONO", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Cerca una stringa localizzata simile a Codice cliente.
-        /// </summary>
-        internal static string PLACEHOLDER_USERNAME {
-            get {
-                return ResourceManager.GetString("PLACEHOLDER_USERNAME", resourceCulture);
             }
         }
         

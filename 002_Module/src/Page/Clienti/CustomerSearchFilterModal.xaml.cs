@@ -7,14 +7,11 @@ using Module.Resources;
 using MobileFramework.Forms;
 using MobileFramework.Engine;
 using MobileFramework.Engine.Helper;
-using Module.Views;
 using MobileFramework.Http;
-using MobileFramework.View;
 using Acr.UserDialogs;
 using MobileFramework.Config;
 
 using Module.Common.Data.Anagrafiche;
-using MobileFramework.Config.StaticDesigner.Support;
 
 namespace Module.Page.Clienti
 {
@@ -37,7 +34,7 @@ namespace Module.Page.Clienti
             BindingContext = vm = new CustomerSearchFilterModalViewModel(this, vmWithCustomer);
             InitializeComponent();
             vmParent = vmWithCustomer;
-            ButtonDesigner.ApplyDefault(buttonSearch);
+            StaticDesigner.Support.ButtonDesigner.ApplyDefault(buttonSearch);
             // Reset only by ExecuteChiudiCommand.
             vmWithCustomer.CustomerSearchModalOpened = true;
             listaRicerca.ItemSelected += OnItemSelected;

@@ -6,15 +6,11 @@ using MobileFramework.Localization;
 using Module.Resources;
 using MobileFramework.Forms;
 using MobileFramework.Engine;
-using Module.Views;
 using MobileFramework.Http;
-using MobileFramework.View;
-using Acr.UserDialogs;
 using MobileFramework.Config;
 
 
 using Module.Common.Data.Anagrafiche;
-using MobileFramework.Config.StaticDesigner.Support;
 
 namespace Module.Page.Destinazioni
 {

@@ -23,13 +23,14 @@ namespace Module.Core.Password
         public readonly UserInfoStandard UserInfo;
 
         /// <summary>
-        /// Throws if the auth service had no user info when the page was built.
+        /// Without user info (the forced change opened over the login view) it is the user who
+        /// just tried to log in.
         /// </summary>
         public string Username
         {
             get
             {
-                return this.UserInfo.UserName;
+                return this.UserInfo?.UserName ?? this.appEngine.AuthService.UserName;
             }
         }
 
@@ -37,7 +38,7 @@ namespace Module.Core.Password
         {
             get
             {
-                return this.UserInfo.IdentityKey;
+                return this.UserInfo?.IdentityKey ?? 0;
             }
         }
 

@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace MobileFramework.Forms.StandardPage
 {
-    [XamlFilePath("Forms\\StandardPage\\AppLoader\\AppLoaderPage.xaml")]
     public partial class AppLoaderPage : ContentPage
     {
         AppStart appStart;

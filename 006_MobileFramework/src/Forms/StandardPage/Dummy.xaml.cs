@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace MobileFramework.Forms.StandardPage
 {
-    [XamlFilePath("Forms\\StandardPage\\Dummies\\Dummy.xaml")]
     public partial class Dummy : ContentPage
     {
         public Dummy() : this(null)

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace MobileFramework.Forms.StandardPage
 {
-    [XamlFilePath("Forms\\StandardPage\\Dummies\\DummyEngine.xaml")]
     public partial class DummyEngine : ContentPageEngine
     {
         public DummyEngine() : this(null)

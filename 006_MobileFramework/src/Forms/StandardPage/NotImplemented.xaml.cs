@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace MobileFramework.Forms.StandardPage
 {
-    [XamlFilePath("Forms\\StandardPage\\Dummies\\NotImplemented.xaml")]
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NotImplemented : ContentPage
     {

@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace MobileFramework.Forms.StandardPage
 {
-    [XamlFilePath("Forms\\StandardPage\\ShowPdfModal\\ShowPdfModal.xaml")]
     public partial class ShowPdfModal : ContentPage
     {
         private AppEngine appEngine;

@@ -18,5 +18,6 @@ namespace Module.Common.Data.Anagrafiche
         Privacy1 = 9,
         Privacy2 = 10,
         Privacy3 = 11,
+        ALLOW_RESET_PASSWORD_MOBILE_FRAMEWORK_MODIFY = 12,
     }
 }

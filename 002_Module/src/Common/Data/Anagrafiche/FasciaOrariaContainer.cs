@@ -4,7 +4,6 @@ using MvvmHelpers;
 using MobileFramework.DataContainer;
 using MobileFramework.Engine.Utility;
 using MobileFramework.Config;
-using Acr.UserDialogs;
 using MvvmHelpers.Commands;
 using Xamarin.Forms;
 using Module.Resources;

@@ -2,7 +2,6 @@ using MobileFramework.DataController;
 using MobileFramework.Engine;
 using MobileFramework.Engine.Utility;
 using MobileFramework.Engine.Authentication;
-using MobileFramework.Lib;
 using MobileFramework.Http;
 using System;
 using MobileFramework.Config;
@@ -71,9 +70,9 @@ namespace Module.Common.Data.Anagrafiche
                                 if (!string.IsNullOrWhiteSpace(payload.CodiceAgente))
                                 {
                                     userInfo.Add(CustomUserInfo.AgentCode.ToString(), payload.CodiceAgente);
-                                    userInfo.Add(CustomUserInfo.CustomerMode.ToString(), false);
-                                    userInfo.Add(CustomUserInfo.AgentMode.ToString(), true);
-                                    userInfo.Add(CustomUserInfo.OfficeMode.ToString(), false);
+                                    userInfo.Update(CustomUserInfo.CustomerMode.ToString(), false);
+                                    userInfo.Update(CustomUserInfo.AgentMode.ToString(), true);
+                                    userInfo.Update(CustomUserInfo.OfficeMode.ToString(), false);
                                 }
                                 if (!string.IsNullOrWhiteSpace(payload.MailAgente))
                                 {
@@ -90,9 +89,9 @@ namespace Module.Common.Data.Anagrafiche
                                 if (!string.IsNullOrWhiteSpace(payload.NomeUtente))
                                 {
                                     userInfo.Add(CustomUserInfo.OfficeFullName.ToString(), payload.NomeUtente);
-                                    userInfo.Add(CustomUserInfo.CustomerMode.ToString(), false);
-                                    userInfo.Add(CustomUserInfo.AgentMode.ToString(), false);
-                                    userInfo.Add(CustomUserInfo.OfficeMode.ToString(), true);
+                                    userInfo.Update(CustomUserInfo.CustomerMode.ToString(), false);
+                                    userInfo.Update(CustomUserInfo.AgentMode.ToString(), false);
+                                    userInfo.Update(CustomUserInfo.OfficeMode.ToString(), true);
                                     userInfo.FullName = payload.NomeUtente;
                                 }
                                 //autorizzazioni

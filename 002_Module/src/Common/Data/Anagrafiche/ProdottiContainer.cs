@@ -2,7 +2,6 @@ using Module.Common;
 using MobileFramework.DataContainer;
 using MobileFramework.Engine;
 using MobileFramework.Http;
-using MobileFramework.Lib;
 using System;
 
 namespace Module.Common.Data.Anagrafiche

@@ -1,7 +1,6 @@
 using Module.Common;
 using MobileFramework.DataContainer;
 using MobileFramework.Engine;
-using MobileFramework.Lib;
 using System;
 
 namespace Module.Common.Data.Anagrafiche

@@ -1,5 +1,4 @@
 using MobileFramework.Engine.Authentication;
-using MobileFramework.Lib;
 using Xamarin.Forms.Internals;
 
 namespace Module.Common.Data.Anagrafiche

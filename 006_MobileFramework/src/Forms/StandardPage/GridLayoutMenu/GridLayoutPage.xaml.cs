@@ -12,7 +12,6 @@ using Xamarin.Forms.Xaml;
 
 namespace MobileFramework.Forms.StandardPage.GridLayoutMenu
 {
-    [XamlFilePath("Forms/StandardPage/GridLayoutMenu/GridLayoutPage.xaml")]
     public partial class GridLayoutPage : ContentPageEngine
     {
         AuthService authService;

@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace MobileFramework.Forms.StandardPage.MasterDetail
 {
-    [XamlFilePath("Forms/StandardPage/MasterDetail/MasterDetailRootPage.xaml")]
     public partial class MasterDetailRootPage : MasterDetailPage
     {
         /// <summary>
