@@ -1,6 +1,5 @@
 using MobileFramework.Config;
 using MobileFramework.Forms;
-using FormsPlugin.Iconize;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -5,8 +5,7 @@ using MobileFramework.Forms.ViewModel;
 using MobileFramework.Http;
 using MobileFramework.Localization;
 using Module.Common.Data.Download;
-using Module.Common.ModuleData;
-using Module.RichiesteReclami.Config;
+using Module.Fatture.Data;
 using Module.TracciaOrdini.Data;
 using Xamarin.Forms;
 

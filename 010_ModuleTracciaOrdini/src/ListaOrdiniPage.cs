@@ -1,11 +1,8 @@
 using MobileFramework.Config;
 using MobileFramework.Engine;
-using MobileFramework.Extensions;
 using MobileFramework.Forms;
-using MobileFramework.Forms.Components;
 using MobileFramework.Forms.ViewModel;
 using MobileFramework.Localization;
-using Module.Common.Config;
 using Module.TracciaOrdini.Data;
 using Xamarin.Forms;
 

@@ -92,8 +92,8 @@ namespace Module.TracciaOrdini
                                }
 
                                // Assigning the property, not the field, is what refills
-                               // SearchList.
-                               RisultatoRicerca = result.ResponseData.Data;
+                               // SearchList, on the main thread because the list is bound.
+                               AppEngine.BeginInvokeOnMainThread(() => RisultatoRicerca = result.ResponseData.Data);
                            }
                            else
                            {

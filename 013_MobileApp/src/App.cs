@@ -8,7 +8,10 @@ using MobileFramework.Forms.StandardPage.PushMessage;
 using Module.Auth;
 using Module.Browser;
 using Module.Common.Data.Anagrafiche;
+using Module.Documenti;
 using Module.Main;
+using Module.Richieste;
+using Module.SbloccoOrdini;
 using Module.Settings;
 
 namespace MobileApp
@@ -37,6 +40,10 @@ namespace MobileApp
             moduleMapping.AddService(new SettingsService());
             moduleMapping.AddService(new MessageListService());
             moduleMapping.AddService(new AppInfoService());
+            moduleMapping.AddService(new DocumentiService());
+            moduleMapping.AddService(new RichiesteReclamiService());
+            moduleMapping.AddService(new SbloccoOrdiniService());
+            moduleMapping.AddService(new EstrattoContoService());
             moduleMapping.AddService(new ContattiService((string)StaticConfig.AppConfig["App"]["ContactsUrl"]));
         }
 

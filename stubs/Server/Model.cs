@@ -205,7 +205,7 @@ namespace ServerStandIn
     {
         public string NumeroOrdine { get; set; }
         public DateTime DataOrdine { get; set; }
-        /// <summary>"A" taken, "S" suspended (locked), "E" delivered, "F" invoiced.</summary>
+        /// <summary>"A" taken, "S" suspended (locked), "C" delivered, "F" invoiced.</summary>
         public string StatoOrdine { get; set; }
         public string CodiceCliente { get; set; }
         public string CodiceDestinazione { get; set; }

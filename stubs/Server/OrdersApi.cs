@@ -1,7 +1,5 @@
 // Server stand-in: order services (Order.*): pre-orders, quotes, order tracking, locked orders and
 // their unlocking, account situation, service rating.
-using System.Globalization;
-using System.Text.Json.Nodes;
 
 namespace ServerStandIn
 {
@@ -42,6 +40,7 @@ namespace ServerStandIn
             public string CodiceCliente { get; set; }
         }
 
+        /// <summary>Order.RecuperaOrdiniDaValutare and Order.RecuperaOrdini (RecuperaOrdiniJsonRequest) send the same filter.</summary>
         public class DaValutareIn
         {
             public string CodiceCliente { get; set; }
@@ -90,21 +89,13 @@ namespace ServerStandIn
 
             store.Api(app, "Order.RecuperaOrdini", true, call =>
             {
-                // The app's request class is not in the repository: every usual filter is honoured when present.
-                var req = call.ReadNode();
-                string Text(string name) => req[name] is JsonValue v && v.TryGetValue<string>(out var s) && Has(s) ? s.Trim() : null;
-                string cliente = Text("CodiceCliente"), numero = Text("NumeroOrdine"), stato = Text("StatoOrdine");
-                string destinazione = Text("CodiceDestinazione"), deposito = Text("CodiceDeposito") ?? Text("Deposito");
-                DateTime? dal = DateConverter.FromRequest(Text("DataOrdineDal"), "DataOrdineDal");
-                DateTime? al = DateConverter.FromRequest(Text("DataOrdineAl"), "DataOrdineAl");
-                if (cliente != null)
-                    call.Store.VisibleCustomer(call.User, cliente);
+                var req = call.Read<DaValutareIn>();
+                if (Has(req.CodiceCliente))
+                    call.Store.VisibleCustomer(call.User, req.CodiceCliente);
+                DateTime? dal = DateConverter.FromRequest(req.DataOrdineDal, "DataOrdineDal");
+                DateTime? al = DateConverter.FromRequest(req.DataOrdineAl, "DataOrdineAl");
                 var list = VisibleOrders(call)
-                    .Where(o => cliente == null || Same(o.CodiceCliente, cliente))
-                    .Where(o => numero == null || o.NumeroOrdine == OrderNumber(numero))
-                    .Where(o => stato == null || o.StatoOrdine == stato)
-                    .Where(o => destinazione == null || Same(o.CodiceDestinazione, destinazione))
-                    .Where(o => deposito == null || Same(o.CodiceDeposito, deposito))
+                    .Where(o => !Has(req.CodiceCliente) || Same(o.CodiceCliente, req.CodiceCliente))
                     .Where(o => dal == null || o.DataOrdine.Date >= dal.Value.Date)
                     .Where(o => al == null || o.DataOrdine.Date <= al.Value.Date)
                     .OrderByDescending(o => o.DataOrdine)
@@ -189,7 +180,7 @@ namespace ServerStandIn
                 DateTime? dal = DateConverter.FromRequest(req.DataOrdineDal, "DataOrdineDal");
                 DateTime? al = DateConverter.FromRequest(req.DataOrdineAl, "DataOrdineAl");
                 var list = VisibleOrders(call)
-                    .Where(o => (o.StatoOrdine == "E" || o.StatoOrdine == "F") && o.Valutazione == null)
+                    .Where(o => (o.StatoOrdine == "C" || o.StatoOrdine == "F") && o.Valutazione == null)
                     .Where(o => !Has(req.CodiceCliente) || Same(o.CodiceCliente, req.CodiceCliente))
                     .Where(o => dal == null || o.DataOrdine.Date >= dal.Value.Date)
                     .Where(o => al == null || o.DataOrdine.Date <= al.Value.Date)
@@ -212,7 +203,7 @@ namespace ServerStandIn
                 var order = Has(req.NumeroOrdine) ? VisibleOrders(call).FirstOrDefault(o => o.NumeroOrdine == OrderNumber(req.NumeroOrdine)) : null;
                 if (order == null)
                     throw new ApiError(400, $"Ordine '{req.NumeroOrdine}' non trovato.");
-                if (order.StatoOrdine != "E" && order.StatoOrdine != "F")
+                if (order.StatoOrdine != "C" && order.StatoOrdine != "F")
                     throw new ApiError(400, $"L'ordine {order.NumeroOrdine} non è ancora stato consegnato.");
                 if (order.Valutazione != null)
                     throw new ApiError(400, $"L'ordine {order.NumeroOrdine} è già stato valutato.");

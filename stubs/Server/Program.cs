@@ -231,7 +231,7 @@ namespace ServerStandIn
             decimal documenti = Data.Fatture.Where(f => f.CodiceCliente == customer.CodiceCliente).Sum(f => f.ImportoDaSaldare);
             var orders = Data.Ordini.Where(o => o.CodiceCliente == customer.CodiceCliente).ToList();
             decimal ordini = orders.Where(o => o.StatoOrdine == "A" || o.StatoOrdine == "S").Sum(OrderAmount);
-            decimal consegne = orders.Where(o => o.StatoOrdine == "E").Sum(OrderAmount);
+            decimal consegne = orders.Where(o => o.StatoOrdine == "C").Sum(OrderAmount);
             decimal totale = documenti + ordini + consegne;
             return (documenti, ordini, consegne, totale, customer.Fido - totale);
         }

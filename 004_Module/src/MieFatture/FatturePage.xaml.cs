@@ -26,7 +26,7 @@ namespace Module.MieFatture
 
             InitializeComponent();
 
-            BindingContext = vm = new FattureViewModel(this, service.AdminMode);
+            BindingContext = vm = new FattureViewModel(this, service.AdminMode || service.OfficeMode);
             StaticDesigner.Support.ButtonDesigner.ApplyDefault(buttonCerca);
             StaticDesigner.Support.ButtonDesigner.ApplyDefault(buttonAdesione);
 
