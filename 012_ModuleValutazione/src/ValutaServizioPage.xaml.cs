@@ -23,7 +23,7 @@ namespace Module.Valutazione
             vm.SearchDateTo = System.DateTime.Today.AddDays(3);
             vm.SearchDateFrom = System.DateTime.Today.AddDays(-4);
             // The customer code comes from the logged-in user's account data.
-            vm.CustomerCode = appEngine.AuthService.UserInfo.Get(CustomUserInfo.AccountCode.ToString());
+            vm.CustomerCode = appEngine.AuthService.UserInfo.Get(CustomUserInfo.CustomerCode.ToString());
         }
 
         protected override void OnAppearing()

@@ -75,7 +75,7 @@ namespace Module.Valutazione
         void SelectAndConfirm(object sender, EventArgs args)
         {
             var id = (int)((TappedEventArgs)args).Parameter;
-            ChangeSelected(selectedEmoticon = EvaluetionHandler.Instance.ById(id));
+            ChangeSelected(EvaluetionHandler.Instance.ById(id));
             this._executeEsegui();
         }
 

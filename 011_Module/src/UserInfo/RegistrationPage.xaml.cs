@@ -1,7 +1,6 @@
 using System;
 using MobileFramework.Forms;
 using MobileFramework.Forms.Behavior;
-using MobileFramework.Config.StaticDesigner.Support;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 namespace Module.UserInfo

@@ -5,7 +5,7 @@ using Xamarin.Forms;
 using MobileFramework.Utility;
 using Acr.UserDialogs;
 using Module.Data;
-using MobileFramework.Config.StaticConfig;
+using static MobileFramework.Config.StaticConfig;
 using MobileFramework.Engine.Helper;
 using MobileFramework.Localization;
 using Module.Common.Data.Download;

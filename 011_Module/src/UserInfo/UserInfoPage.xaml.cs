@@ -12,10 +12,10 @@ namespace Module.UserInfo
 	using MobileFramework.Engine.Utility;
 	using Module.Common.Data.Anagrafiche;
 	using MobileFramework.Http;
-	using MobileFramework.Config.StaticConfig;
+	using static MobileFramework.Config.StaticConfig;
 	using Module.Common.Data.Download;
 	using MobileFramework.Http.Output.DTO;
-	using MobileFramework.Config.StaticDesigner.Support;
+	using MobileFramework.Config;
 	using Module.Data;
 	using MobileFramework.Engine;
 
@@ -33,7 +33,7 @@ namespace Module.UserInfo
 			// Read once here; changing CheckPasswordToSave later does not affect a page that
 			// already exists.
 			vm.IsPasswordVisible = service.CheckPasswordToSave;
-			ButtonDesigner.ApplyDefault( buttonAggiorna);
+			StaticDesigner.Support.ButtonDesigner.ApplyDefault( buttonAggiorna);
 		}
 
 		protected override void OnAppearing()
@@ -50,8 +50,9 @@ namespace Module.UserInfo
 			UserInfoStandard info = appEngine.AuthService.UserInfo;
 			vm.UserInfo = info;
 			vm.IsCustomerVisible = Service.CustomerMode;
-			vm.CustomerCode = info.Get( CustomUserInfo.CodiceCliente.ToString(), "");
-			vm.AgentCode = info.Get(CustomUserInfo.Agente.ToString(), "");
+			vm.AdminMode = Service.AdminMode;
+			vm.CustomerCode = info.Get( CustomUserInfo.CustomerCode.ToString(), "");
+			vm.AgentCode = info.Get(CustomUserInfo.AgentCode.ToString(), "");
 
 			vm.Email = "";
 			vm.EmailConferma = "";
@@ -579,9 +580,9 @@ namespace Module.UserInfo
 			{
 				Initialize = list =>
 				{
-					AdminMode = appEngine.AuthService.UserInfo.GetBool( CustomUserInfo.EsclusiveMode.ToString());
+					AdminMode = appEngine.AuthService.UserInfo.GetBool( CustomUserInfo.AgentMode.ToString());
 					OfficeMode = appEngine.AuthService.UserInfo.GetBool( CustomUserInfo.OfficeMode.ToString());
-					CustomerMode = appEngine.AuthService.UserInfo.GetBool( CustomUserInfo.GestioneCliente.ToString());
+					CustomerMode = appEngine.AuthService.UserInfo.GetBool( CustomUserInfo.CustomerMode.ToString());
 				}
 			};
 		}
