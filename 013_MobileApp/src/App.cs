@@ -17,6 +17,9 @@ using Module.Preventivo;
 using Module.Richieste;
 using Module.SbloccoOrdini;
 using Module.Settings;
+using Module.TracciaOrdini;
+using Module.UserInfo;
+using Module.Valutazione;
 
 namespace MobileApp
 {
@@ -52,6 +55,10 @@ namespace MobileApp
             moduleMapping.AddService(new RichiesteReclamiService());
             moduleMapping.AddService(new SbloccoOrdiniService());
             moduleMapping.AddService(new EstrattoContoService());
+            moduleMapping.AddService(new TracciaOrdiniService());
+            moduleMapping.AddService(new RegistrationService());
+            moduleMapping.AddService(new UserInfoService());
+            moduleMapping.AddService(new ValutaServizioService());
             moduleMapping.AddService(new ContattiService((string)StaticConfig.AppConfig["App"]["ContactsUrl"]));
         }
 
@@ -59,6 +66,7 @@ namespace MobileApp
         {
             hamburgerMenu.LinkServiceByName(LoggedMenuService.NAME, "MENU_HOME", PictureBase.Parse("md-home"));
             hamburgerMenu.LinkServiceByName(MessageListService.NAME, "MENU_NOTIFICHE", PictureBase.Parse("md-notifications"));
+            hamburgerMenu.LinkServiceByName(UserInfoService.NAME, "MENU_USER_INFO", PictureBase.Parse("md-person"));
             hamburgerMenu.LinkServiceByName(ChangePasswordService.NAME, "MENU_CHANGE_PASSWORD", PictureBase.Parse("md-lock"));
             hamburgerMenu.LinkServiceByName(SettingsService.NAME, "MENU_SETTINGS", PictureBase.Parse("md-settings"));
             hamburgerMenu.LinkServiceByName(AppInfoService.NAME, "MENU_INFORMAZIONI", PictureBase.Parse("md-info"));

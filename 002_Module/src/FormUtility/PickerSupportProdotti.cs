@@ -39,8 +39,8 @@ namespace Module.FormUtility
             if (useEmpty)
                 Empty = new ProductListItem() { Codice = "", DescrizioneCommerciale = " " };
 
-            // Lists every product in ProdottiContainer.
-            InitializeItems(ProdottiContainer.Instance.ItemList);
+            // Lists every product in ProdottiDisponibiliContainer.
+            InitializeItems(ProdottiDisponibiliContainer.Instance.ItemList);
         }
 
         public override string GetPickerLabel(ProductListItem item)

@@ -15,11 +15,9 @@ namespace Module.UserInfo
 	using static MobileFramework.Config.StaticConfig;
 	using Module.Common.Data.Download;
 	using MobileFramework.Http.Output.DTO;
-	using MobileFramework.Config;
 	using Module.Data;
 	using MobileFramework.Engine;
 
-	[XamlFilePath( "Core\\UserInfo\\Root\\UserInfoPage.xaml")]
 	public partial class UserInfoPage : ContentPageEngine, IServiceRootPage
 	{
 		private readonly UserInfoViewModel vm;
@@ -33,7 +31,7 @@ namespace Module.UserInfo
 			// Read once here; changing CheckPasswordToSave later does not affect a page that
 			// already exists.
 			vm.IsPasswordVisible = service.CheckPasswordToSave;
-			StaticDesigner.Support.ButtonDesigner.ApplyDefault( buttonAggiorna);
+			MobileFramework.Config.StaticDesigner.Support.ButtonDesigner.ApplyDefault( buttonAggiorna);
 		}
 
 		protected override void OnAppearing()
