@@ -2,11 +2,9 @@
 // MainActivity, the app's launch, and the renderers' part in the page lifecycle (Appearing /
 // Disappearing as pages come and go). It prints what a person would see: pages and dialogs.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using Acr.UserDialogs;
 using MobileFramework.Config;
 using MobileFramework.Localization;
@@ -128,7 +126,10 @@ namespace DeviceStandIn
         /// <summary>Runs the main thread on the calling thread until condition holds; false on timeout.</summary>
         public static bool RunUntil(Func<bool> condition, TimeSpan timeout) => MainThread.Pump(condition, timeout);
 
-        /// <summary>The page the user sees: top modal, else the main page, through detail, tab and navigation stack tops.</summary>
+        /// <summary>
+        /// The page the user sees: top modal, else the main page, through the side menu when it is
+        /// open, else the detail, and tab and navigation stack tops.
+        /// </summary>
         public static Page CurrentPage
         {
             get
@@ -136,8 +137,8 @@ namespace DeviceStandIn
                 var page = RootPage;
                 while (true)
                 {
-                    var inner = page is MasterDetailPage md ? md.Detail
-                        : page is FlyoutPage f ? f.Detail
+                    var inner = page is MasterDetailPage md ? (md.IsPresented ? md.Master : md.Detail)
+                        : page is FlyoutPage f ? (f.IsPresented ? f.Flyout : f.Detail)
                         : (page as IPageContainer<Page>)?.CurrentPage;
                     if (inner == null)
                         return page;
@@ -255,6 +256,19 @@ namespace DeviceStandIn
             }
             else if (!main.SendBackButtonPressed())
                 Quit("back");
+        }
+
+        /// <summary>The hamburger button: opens (or closes) the side menu of the shown master-detail page.</summary>
+        public static bool Menu()
+        {
+            var page = RootPage;
+            while (page != null && !(page is MasterDetailPage) && !(page is FlyoutPage))
+                page = (page as IPageContainer<Page>)?.CurrentPage;
+            if (page is MasterDetailPage md)
+                md.IsPresented = !md.IsPresented;
+            else if (page is FlyoutPage f)
+                f.IsPresented = !f.IsPresented;
+            return page != null;
         }
 
         /// <summary>Taps the button with that text on the shown page (or a view with a tap gesture showing that text).</summary>

@@ -20,6 +20,7 @@ click <text>            tap the button (or tile, toolbar item) with that text
 select <n>              tap row n of the page's list
 tap <button>            answer the newest open dialog that has that button
 dialogs                 list the open dialogs
+menu                    open / close the side menu
 back                    the back button
 wait [seconds]          let the app run (default 2 s)
 quit";
@@ -92,6 +93,10 @@ quit";
                     case "dialogs":
                         foreach (var d in UserDialogs.OpenDialogs)
                             DeviceHost.Print($"[{d.Kind}] {d.Title}: {d.Message}  [{string.Join("] [", d.Buttons)}]");
+                        break;
+                    case "menu":
+                        if (!DeviceHost.Menu())
+                            DeviceHost.Print("no side menu on this page");
                         break;
                     case "back":
                         DeviceHost.Back();

@@ -1,0 +1,101 @@
+using System;
+using System.Linq;
+using DeviceStandIn;
+using MobileFramework.Engine;
+using MobileFramework.Forms.StandardPage.GridLayoutMenu;
+using Module.Auth;
+using Xunit;
+
+namespace MobileApp.Tests
+{
+    /// <summary>Jobs 1-5 and 12: start, login, home, side menu, logout, user profile.</summary>
+    public class StartAndSessionTests : AppTest
+    {
+        [Fact]
+        public void StartWithoutSessionShowsLoginPage()
+        {
+            var login = WaitPage<LoginPage>();
+            Assert.DoesNotContain("[", login.Title);
+            Assert.Contains(login.ToolbarItems, t => t.Text == "Informazioni");
+            Assert.Contains("Contatti", Screen);
+        }
+
+        [Fact]
+        public void CustomerLogsInAndHomeShowsHisTiles()
+        {
+            Login("cliente1", "Cliente.2024");
+            Assert.Contains("Le mie fatture", Screen);
+            Assert.DoesNotContain("Sblocco ordini", Screen);
+            Assert.Equal("C000001", AppEngine.Instance.AuthService.UserInfo.Get("CustomerCode"));
+        }
+
+        [Fact]
+        public void AgentAndOfficeProfilesLoadWithTheirOwnTiles()
+        {
+            Login("agente1", "Agente.2024");
+            var agentScreen = Screen;
+            Assert.True(AppEngine.Instance.AuthService.UserInfo.GetBool("AgentMode"));
+            Logout();
+            Login("ufficio1", "Ufficio.2024");
+            Assert.True(AppEngine.Instance.AuthService.UserInfo.GetBool("OfficeMode"));
+            Assert.NotEqual(agentScreen, Screen);
+            Assert.Empty(DeviceHost.Errors);
+        }
+
+        [Fact]
+        public void StoredSessionIsVerifiedOnRestart()
+        {
+            Login("cliente1", "Cliente.2024");
+            DeviceHost.Start(DataFolder);
+            WaitPage<GridLayoutPage>();
+            Assert.Contains("Le mie fatture", Screen);
+        }
+
+        [Fact]
+        public void WrongPasswordShowsServerMessageUnderTheForm()
+        {
+            WaitPage<LoginPage>();
+            Set("Username", "cliente1");
+            Set("Password", "wrong");
+            Run("LoginCommand");
+            var message = WaitFor(() => Get("MessageLabel") as string, "the login message");
+            Assert.IsType<LoginPage>(Page);
+        }
+
+        [Fact]
+        public void ExpiredPasswordOpensChangePasswordPage()
+        {
+            WaitPage<LoginPage>();
+            Set("Username", "scaduto1");
+            Set("Password", "Scaduta.2023");
+            Run("LoginCommand");
+            WaitPage<ChangePasswordPage>();
+        }
+
+        [Fact]
+        public void LogoutReachesServerAndShowsLogin()
+        {
+            Login("cliente1", "Cliente.2024");
+            var token = AppEngine.Instance.AuthService.AccessToken;
+            Logout();
+            Assert.True(DeviceHost.RunUntil(() => Post("Session/Verify", "{}", token).Result.StartsWith("401"), Timeout));
+        }
+
+        [Fact]
+        public void RefusedTokenLogsTheAppOut()
+        {
+            Login("cliente1", "Cliente.2024");
+            Post("Session/LogOff", "{}", AppEngine.Instance.AuthService.AccessToken).Wait();
+            Open("app-documentiUtili");
+            WaitPage<LoginPage>();
+        }
+
+        protected static void Logout()
+        {
+            Open(LogoutModuleName);
+            WaitPage<LoginPage>();
+        }
+
+        const string LogoutModuleName = "sys-logout";
+    }
+}
