@@ -43,6 +43,18 @@ namespace MobileApp.Tests
         }
 
         [Fact]
+        public void SideMenuListsItsItemsAndOpensTheChosenModule()
+        {
+            Login("cliente1", "Cliente.2024");
+            DeviceHost.Menu();
+            var menu = WaitFor(() => Screen.Contains("Esci") ? Screen : null, "the side menu");
+            foreach (var item in new[] { "Home", "Notifiche", "Info account", "Modifica password", "Impostazioni", "Informazioni" })
+                Assert.Contains(item, menu);
+            DeviceHost.Select(1);
+            WaitPage<MobileFramework.Forms.StandardPage.PushMessage.MessageListPage>();
+        }
+
+        [Fact]
         public void StoredSessionIsVerifiedOnRestart()
         {
             Login("cliente1", "Cliente.2024");
