@@ -281,14 +281,14 @@ namespace DeviceStandIn
                     ((IButtonController)button).SendClicked();
                     return true;
                 }
-                if (element is View view && Elements(view).OfType<Label>().Any(l => l.Text == text))
+                if (element is View view && ((view as Label)?.Text == text || Elements(view).OfType<Label>().Any(l => l.Text == text)))
                     foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>())
                     {
                         tap.SendTapped(view);
                         return true;
                     }
             }
-            foreach (var item in CurrentPage.ToolbarItems)
+            foreach (var item in Toolbar(CurrentPage))
                 if (item.Text == text)
                 {
                     ((IMenuItemController)item).Activate();
@@ -297,12 +297,23 @@ namespace DeviceStandIn
             return false;
         }
 
-        /// <summary>Taps row <paramref name="index"/> of the first list on the shown page.</summary>
-        public static bool Select(int index)
+        /// <summary>The toolbar items the page shows (an Iconize item can be hidden).</summary>
+        static IEnumerable<ToolbarItem> Toolbar(Page page) =>
+            page.ToolbarItems.Where(i => !(i is FormsPlugin.Iconize.IconToolbarItem icon) || icon.IsVisible);
+
+        /// <summary>Taps row <paramref name="index"/> of the first list on the shown page; with <paramref name="icon"/>, the tappable icon of that name in the row.</summary>
+        public static bool Select(int index, string icon = null)
         {
             var list = Elements(CurrentPage).OfType<ListView>().FirstOrDefault();
             if (list == null || list.ItemsSource == null || index < 0 || index >= list.ItemsSource.Cast<object>().Count())
                 return false;
+            if (icon != null)
+            {
+                var view = Elements(((ITemplatedItemsView<Cell>)list).TemplatedItems[index]).OfType<View>().FirstOrDefault(v => DescribeElement(v) == "[icon] " + icon);
+                var tap = view?.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
+                tap?.SendTapped(view);
+                return tap != null;
+            }
             list.NotifyRowTapped(index, null);
             return true;
         }
@@ -326,7 +337,7 @@ namespace DeviceStandIn
         public static List<string> Describe(Page page)
         {
             var lines = new List<string> { $"{page.GetType().Name} \"{page.Title}\"" };
-            foreach (var item in page.ToolbarItems)
+            foreach (var item in Toolbar(page))
                 lines.Add($"  [toolbar] {item.Text}");
             foreach (var element in Elements(page))
             {
@@ -352,6 +363,8 @@ namespace DeviceStandIn
                     return string.IsNullOrEmpty(text) ? null : text;
                 case Button button:
                     return $"[button{(button.IsEnabled ? "" : ", disabled")}] {button.Text}";
+                case FormsPlugin.Iconize.IconImage image when image.GestureRecognizers.Count > 0:
+                    return $"[icon] {image.Icon}";
                 case Entry entry:
                     return $"[entry] {entry.Placeholder}: {(entry.IsPassword && !string.IsNullOrEmpty(entry.Text) ? "****" : entry.Text)}";
                 case Editor editor:

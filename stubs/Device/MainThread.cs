@@ -106,7 +106,7 @@ namespace DeviceStandIn
                                 if (t.Due < wake)
                                     wake = t.Due;
                             var wait = wake - now;
-                            Monitor.Wait(gate, wait > TimeSpan.FromMilliseconds(200) ? TimeSpan.FromMilliseconds(200) : wait);
+                            Monitor.Wait(gate, wait > TimeSpan.FromMilliseconds(200) ? TimeSpan.FromMilliseconds(200) : wait < TimeSpan.Zero ? TimeSpan.Zero : wait);
                             continue;
                         }
                     }

@@ -17,7 +17,7 @@ namespace DeviceStandIn
 set <Property> <value>  set a property of the page's view model (BindingContext)
 run <Command> [param]   run a command of the page's view model
 click <text>            tap the button (or tile, toolbar item) with that text
-select <n>              tap row n of the page's list
+select <n> [icon]       tap row n of the page's list (or that [icon] in the row)
 tap <button>            answer the newest open dialog that has that button
 dialogs                 list the open dialogs
 menu                    open / close the side menu
@@ -80,7 +80,8 @@ quit";
                             DeviceHost.Print("no button \"" + rest + "\" on the page");
                         break;
                     case "select":
-                        if (!DeviceHost.Select(int.Parse(rest)))
+                        var row = rest.Split(' ', 2);
+                        if (!DeviceHost.Select(int.Parse(row[0]), row.Length > 1 ? row[1] : null))
                             DeviceHost.Print("no such row");
                         break;
                     case "tap":

@@ -54,7 +54,7 @@ namespace ServerStandIn
         public class ListaFattureIn
         {
             public string CodiceCliente { get; set; }
-            public int Stato { get; set; }
+            public int? Stato { get; set; }
             public string DataInizio { get; set; }
             public string DataFine { get; set; }
             public string NumeroDocumentoDal { get; set; }
@@ -167,8 +167,8 @@ namespace ServerStandIn
                     .Where(f => to == null || f.Data.Date <= to.Value.Date)
                     .Where(f => numFrom == null || string.CompareOrdinal(f.Numero.PadLeft(10, '0'), numFrom) >= 0)
                     .Where(f => numTo == null || string.CompareOrdinal(f.Numero.PadLeft(10, '0'), numTo) <= 0)
-                    // Stato: 1 paid, 2 overdue; 0 (what the app sends) means every state.
-                    .Where(f => req.Stato <= 0 || Store.InvoiceState(f) == req.Stato)
+                    // Stato: 0 unpaid, 1 paid, 2 overdue; null (what the app sends) means every state.
+                    .Where(f => req.Stato == null || Store.InvoiceState(f) == req.Stato)
                     .OrderByDescending(f => f.Data)
                     .Select(f => InvoiceOut(call.Store, f))
                     .ToList();

@@ -315,7 +315,8 @@ namespace ServerStandIn
             {
                 NumeroOrdine = (last + 1).ToString("D10"),
                 DataOrdine = date,
-                StatoOrdine = blocks.Count > 0 ? "S" : "A",
+                // A customer with a pre-order already sent (the pre-orders carry their sender) gets "S".
+                StatoOrdine = call.Data.Ordini.Any(o => o.Utente != null && o.CodiceCliente == customer.CodiceCliente) ? "S" : "A",
                 CodiceCliente = customer.CodiceCliente,
                 CodiceDestinazione = destination.Codice,
                 CodiceDeposito = depot,

@@ -25,6 +25,7 @@ namespace ServerStandIn
             var builder = WebApplication.CreateBuilder(new WebApplicationOptions { ContentRootPath = baseDir, Args = Array.Empty<string>() });
             builder.Logging.ClearProviders();
             builder.WebHost.UseUrls(url);
+            builder.Services.AddSingleton(store); // lets a host (the tests) read what the server holds
             var app = builder.Build();
 
             SessionApi.Map(app, store);

@@ -40,7 +40,7 @@ namespace MobileFramework.Engine
                 appEngine.AuthService.LoadUserInfoSync();
 
             // Carico Messaggi dopo il completamento delle impostazioni
-            appEngine.PushMessageManager.GetMessagesFromServerAsync();
+            appEngine.PushMessageManager.GetMessagesFromServerAsync().Wait();
         }
 
         public AppModuleConfig GetModuleConfig(string appModuleName)
@@ -62,8 +62,8 @@ namespace MobileFramework.Engine
             var moduleMapping = appEngine.ModuleMapping;
             ResetBackClickCounter();
 
-            // When logged in, user info is loaded synchronously before the page switch. Messages
-            // are fetched without waiting for them.
+            // When logged in, user info and messages are loaded synchronously before the page
+            // switch, so the home shows the unread badge when it first appears.
             if (appEngine.IsLogged)
             {
                 CompleteApplicationSetupLoadingRemoteData();

@@ -13,9 +13,10 @@ namespace Module.Fatture.Data
         public string CodiceCliente { get; set; }
 
         /// <summary>
-        /// Invoice state filter, same numeric codes as Fattura.Stato.
+        /// Invoice state filter, same numeric codes as Fattura.Stato; left unset (null) for every
+        /// state.
         /// </summary>
-        public int Stato { get; set; }
+        public int? Stato { get; set; }
 
         public string DataInizio { get; set; }
 

@@ -30,8 +30,14 @@ namespace MobileFramework.Forms.StandardPage.GridLayoutMenu
 				_notificationIconAlert = value;
 				OnPropertyChanged("NotificationIconStandard");
 				OnPropertyChanged("NotificationIconAlert");
+				OnPropertyChanged("BadgeCount");
 			}
 		}
+
+		/// <summary>
+		/// Unread messages, shown on the alert icon.
+		/// </summary>
+		public int BadgeCount => appEngine.PushMessageManager.BadgeCount;
 
 		public bool NotificationIconStandard
 		{

@@ -1,0 +1,182 @@
+using System.Linq;
+using System.Reflection;
+using DeviceStandIn;
+using Microsoft.Extensions.DependencyInjection;
+using MobileFramework.Forms.StandardPage.GridLayoutMenu;
+using Module.Page.Clienti;
+using Module.Page.Destinazioni;
+using Module.PreOrdine;
+using ServerStandIn;
+using Xamarin.Forms;
+using Xunit;
+
+namespace MobileApp.Tests
+{
+    /// <summary>Jobs 15 and 16: pre-order and quote request (005).</summary>
+    public class PreOrderQuoteTests : AppTest
+    {
+        Data Held => Server.Services.GetRequiredService<Store>().Data;
+
+        [Fact]
+        public void CustomerUserSendsPreOrder_SecondOneIsAlreadySent()
+        {
+            Login("cliente2", "Bianchi.2024");
+            OpenPreOrder();
+            WaitFor(() => Get("DestinationCode") as string, "the only destination");
+            Assert.Contains("Corso Vercelli 88", Screen);
+            Assert.False((bool)Get("IsCustomerVisible"));
+
+            Set("DepositoSelectedIndex", 2); // D02 Deposito Torino
+            WaitFor(() => Screen.Contains("G - Giornata") ? "slot" : null, "the depot's only time slot");
+            var products = ((PreOrdineViewModel)Model).ProdottiDisponibiliPickerSupport.Items;
+            WaitFor(() => products.Count == 3 ? "ok" : null, "the depot's products");
+            Assert.Equal(new[] { " ", "Cemento Portland 42,5 R (sacco 25 kg)", "Ghiaia 8-16 mm (t)" }, products);
+            FillAndSend(product: 1, quantity: "10", price: "9.5");
+            var alert = WaitDialog();
+            Assert.Equal("Creazione preordine dalla sessione corrente\n" + Held.Ordini.Last().NumeroOrdine, alert.Message);
+            alert.Tap(alert.Buttons[0]);
+            WaitPage<GridLayoutPage>();
+            var order = Held.Ordini.Last();
+            Assert.Equal(("C000002", "D001", "D02", "G", "A"), (order.CodiceCliente, order.CodiceDestinazione, order.CodiceDeposito, order.OrarioConsegna, order.StatoOrdine));
+
+            OpenPreOrder();
+            WaitFor(() => Get("DestinationCode") as string, "the only destination");
+            Set("DepositoSelectedIndex", 2);
+            WaitFor(() => Screen.Contains("G - Giornata") ? "slot" : null, "the depot's only time slot");
+            FillAndSend(product: 2, quantity: "4", price: "25");
+            Answer("Esiste già un preordine inviato al sistema");
+            Assert.Equal("S", Held.Ordini.Last().StatoOrdine);
+        }
+
+        [Fact]
+        public void AgentPreOrder_ChecksComeInOrder_ThenTheCodeEntryAndDestinationModalSend()
+        {
+            Login("agente1", "Agente.2024");
+            OpenPreOrder();
+            Assert.True((bool)Get("IsCustomerVisible"));
+            Send("Cliente obbligatorio");
+
+            TypeCustomerCode("C000001");
+            WaitFor(() => Get("CustomerObject"), "the customer");
+            WaitFor(() => (bool)Get("IsDestinationEnabled") ? "several" : null, "the destinations");
+            Assert.Null(Get("DestinationCode"));
+            Send("Destinazione obbligatoria");
+
+            Run("OpenDestinationListModalCommand");
+            WaitPage<DestinationListModal>();
+            Assert.Equal(3, ((DestinationListModalViewModel)Model).SearchList.Count);
+            DeviceHost.Select(1);
+            WaitPage<PreOrdinePage>();
+            Assert.Equal("D002", Get("DestinationCode"));
+
+            Set("DepositoSelectedIndex", 1); // D01 Deposito Milano: three slots, none chosen by itself
+            WaitFor(() => Slots == 3 ? "slots" : null, "the time slots");
+            Send("Selezionare una fascia oraria valida");
+            Set("FasciaOrariaSelectedIndex", 2);
+            Send("Prodotto obbligatorio");
+            Set("ProdottoDisponibileSelectedIndex", 2);
+            Set("QuantitaRichiesta", "0");
+            Send("Quantità non valida");
+            Assert.True((bool)Get("IsNotPrezzoVisible")); // listino L01: the fixed-price label
+            Set("QuantitaRichiesta", "5");
+            Run("RequestCommand");
+            Answer("Creazione preordine dalla sessione corrente");
+            var order = Held.Ordini.Last();
+            Assert.Equal(("C000001", "D002", "N", "agente1"), (order.CodiceCliente, order.CodiceDestinazione, order.OrarioConsegna, order.Utente));
+        }
+
+        [Fact]
+        public void ChangingTheCustomerReloadsDestinationsSlotsAndPrice()
+        {
+            Login("agente1", "Agente.2024");
+            OpenPreOrder();
+            Set("DepositoSelectedIndex", 1);
+            TypeCustomerCode("C000001");
+            WaitFor(() => Slots == 3 ? "slots" : null, "C000001's slots");
+            Assert.True((bool)Get("IsDestinationEnabled"));
+            Set("FasciaOrariaSelectedIndex", 2);
+
+            Run("OpenCustomerSeachModalCommand");
+            WaitPage<CustomerSearchFilterModal>();
+            Set("RagioneSociale", "Bianchi");
+            Run("CercaCommand");
+            WaitFor(() => ((CustomerSearchFilterModalViewModel)Model).SearchList.Count == 1 ? "row" : null, "the found customer");
+            DeviceHost.Select(0);
+            WaitPage<PreOrdinePage>();
+            Assert.Equal("C000002", Get("CustomerCode"));
+            WaitFor(() => Get("DestinationCode") as string, "the new customer's only destination");
+            WaitFor(() => Slots == 2 ? "slots" : null, "C000002's slots");
+            Assert.Equal(-1, Get("FasciaOrariaSelectedIndex"));
+            Assert.True((bool)Get("IsPrezzoVisible")); // listino PLT
+            Set("FasciaOrariaSelectedIndex", 0);
+            Set("ProdottoDisponibileSelectedIndex", 1);
+            Set("QuantitaRichiesta", "3");
+            Send("Prezzo non valido");
+        }
+
+        [Fact]
+        public void QuoteWithProductAndQuantityGetsItsCode()
+        {
+            Login("cliente1", "Cliente.2024");
+            Open("app-preventivo");
+            WaitPage<Module.Preventivo.ChiediPreventivoPage>();
+            Assert.Equal(5, ((Module.Preventivo.PreOrdineViewModel)Model).ProductList.Count);
+            Set("ProdottoSelectedIndex", 4);
+            Set("QuantitaRichiesta", "12");
+            Run("RequestCommand");
+            var quote = WaitFor(() => Held.Preventivi.LastOrDefault(), "the quote on the server");
+            Answer("Creazione preventivo dalla sessione corrente\n" + quote.CodicePreventivo);
+            WaitPage<GridLayoutPage>();
+            Assert.Equal(("C000001", "P005", 12), (quote.CodiceCliente, quote.CodiceProdotto, quote.Quantita));
+        }
+
+        [Fact]
+        public void QuoteWithoutProductOrQuantityShowsTheMessage()
+        {
+            Login("cliente1", "Cliente.2024");
+            Open("app-preventivo");
+            WaitPage<Module.Preventivo.ChiediPreventivoPage>();
+            Set("QuantitaRichiesta", "12");
+            Run("RequestCommand");
+            Assert.Equal("Prodotto obbligatorio", WaitFor(() => Get("MessageLabel") as string, "the message"));
+            Set("ProdottoSelectedIndex", 0);
+            Set("QuantitaRichiesta", "0");
+            Run("RequestCommand");
+            Assert.Equal("Quantità non valida", WaitFor(() => Get("MessageLabel") as string, "the message"));
+            Assert.Empty(Held.Preventivi);
+        }
+
+        static int Slots => ((PreOrdineViewModel)Model).FasciaOrariaPickerSupport.Items.Count;
+
+        static void OpenPreOrder()
+        {
+            Open("app-preordine");
+            WaitPage<PreOrdinePage>();
+        }
+
+        /// <summary>Sends the pre-order and checks the alert it gives.</summary>
+        static void Send(string alert)
+        {
+            Run("RequestCommand");
+            Answer(alert);
+        }
+
+        static void FillAndSend(int product, string quantity, string price)
+        {
+            Set("ProdottoDisponibileSelectedIndex", product);
+            Set("QuantitaRichiesta", quantity);
+            Set("Prezzo", price);
+            Run("RequestCommand");
+        }
+
+        /// <summary>What the phone does when the user taps the code field, types and leaves it.</summary>
+        static void TypeCustomerCode(string code)
+        {
+            var entry = Page.FindByName<Entry>("entryCustomerCode");
+            var focused = (BindablePropertyKey)typeof(VisualElement).GetField("IsFocusedPropertyKey", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            ((IVisualElementController)entry).SetValueFromRenderer(focused, true);
+            ((IElementController)entry).SetValueFromRenderer(Entry.TextProperty, code);
+            ((IVisualElementController)entry).SetValueFromRenderer(focused, false);
+        }
+    }
+}
