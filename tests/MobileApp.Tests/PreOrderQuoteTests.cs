@@ -20,6 +20,7 @@ namespace MobileApp.Tests
         [Fact]
         public void CustomerUserSendsPreOrder_SecondOneIsAlreadySent()
         {
+            DeviceHost.Output = new System.IO.StreamWriter("/tmp/h8-dev.log") { AutoFlush = true };
             Login("cliente2", "Bianchi.2024");
             OpenPreOrder();
             WaitFor(() => Get("DestinationCode") as string, "the only destination");
