@@ -290,6 +290,7 @@ namespace ServerStandIn
                 b.TipoBloccoFido = fidoExpired ? "SC" : "FI";
                 b.ImportoFidoDisponibile = fidoExpired ? 0 : exposure.FidoResiduo;
                 b.ImportoSaldoCliente = exposure.Totale;
+                b.ImportoPrezzoOrdine = amount;
             }
             if (customer.Insoluti > 0)
                 NewBlock("002").ImportoSaldoCliente = customer.Insoluti;

@@ -131,6 +131,7 @@ namespace MobileApp.Tests
             WaitPage<MessageListPage>();
             WaitFor(() => Rows.Count == 3, "the messages");
             Assert.True(DeviceHost.Select(Rows.FindIndex(r => r.Contains("Nuovo listino"))));
+            Assert.True(DeviceHost.RunUntil(() => ServerStatus("1001") == 3, Timeout));
             SideMenu("Home");
             WaitPage<GridLayoutPage>();
             Assert.Contains("[toolbar] 1", Screen);

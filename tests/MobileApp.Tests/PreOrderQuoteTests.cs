@@ -15,23 +15,25 @@ namespace MobileApp.Tests
     /// <summary>Jobs 15 and 16: pre-order and quote request (005).</summary>
     public class PreOrderQuoteTests : AppTest
     {
+        public PreOrderQuoteTests()
+        {
+            var log = new System.IO.StreamWriter("/tmp/h8-dev.log", true) { AutoFlush = true };
+            log.WriteLine("==== test");
+            DeviceHost.Output = log;
+        }
+
         Data Held => Server.Services.GetRequiredService<Store>().Data;
 
         [Fact]
         public void CustomerUserSendsPreOrder_SecondOneIsAlreadySent()
         {
-            DeviceHost.Output = new System.IO.StreamWriter("/tmp/h8-dev.log") { AutoFlush = true };
             Login("cliente2", "Bianchi.2024");
             OpenPreOrder();
-            WaitFor(() => Get("DestinationCode") as string, "the only destination");
+            SelectDepot(2, 3); // D02 Deposito Torino
             Assert.Contains("Corso Vercelli 88", Screen);
             Assert.False((bool)Get("IsCustomerVisible"));
-
-            Set("DepositoSelectedIndex", 2); // D02 Deposito Torino
-            WaitFor(() => Screen.Contains("G - Giornata") ? "slot" : null, "the depot's only time slot");
-            var products = ((PreOrdineViewModel)Model).ProdottiDisponibiliPickerSupport.Items;
-            WaitFor(() => products.Count == 3 ? "ok" : null, "the depot's products");
-            Assert.Equal(new[] { " ", "Cemento Portland 42,5 R (sacco 25 kg)", "Ghiaia 8-16 mm (t)" }, products);
+            Assert.Equal(new[] { " ", "Cemento Portland 42,5 R (sacco 25 kg)", "Ghiaia 8-16 mm (t)" }, Products);
+            Assert.Equal(0, Get("FasciaOrariaSelectedIndex")); // its only time slot
             FillAndSend(product: 1, quantity: "10", price: "9.5");
             var alert = WaitDialog();
             Assert.Equal("Creazione preordine dalla sessione corrente\n" + Held.Ordini.Last().NumeroOrdine, alert.Message);
@@ -41,9 +43,7 @@ namespace MobileApp.Tests
             Assert.Equal(("C000002", "D001", "D02", "G", "A"), (order.CodiceCliente, order.CodiceDestinazione, order.CodiceDeposito, order.OrarioConsegna, order.StatoOrdine));
 
             OpenPreOrder();
-            WaitFor(() => Get("DestinationCode") as string, "the only destination");
-            Set("DepositoSelectedIndex", 2);
-            WaitFor(() => Screen.Contains("G - Giornata") ? "slot" : null, "the depot's only time slot");
+            SelectDepot(2, 3);
             FillAndSend(product: 2, quantity: "4", price: "25");
             Answer("Esiste già un preordine inviato al sistema");
             Assert.Equal("S", Held.Ordini.Last().StatoOrdine);
@@ -149,10 +149,22 @@ namespace MobileApp.Tests
 
         static int Slots => ((PreOrdineViewModel)Model).FasciaOrariaPickerSupport.Items.Count;
 
+        static System.Collections.Generic.List<string> Products => ((PreOrdineViewModel)Model).ProdottiDisponibiliPickerSupport.Items;
+
+        /// <summary>Waits for the customer's load (its destination and all products of the date), picks the depot, waits for its products.</summary>
+        static void SelectDepot(int index, int products)
+        {
+            WaitFor(() => Get("DestinationCode") as string, "the only destination");
+            WaitFor(() => Products.Count == 5 ? "all" : null, "the products of every depot");
+            Set("DepositoSelectedIndex", index);
+            WaitFor(() => Products.Count == products ? "ok" : null, "the depot's products");
+        }
+
         static void OpenPreOrder()
         {
             Open("app-preordine");
             WaitPage<PreOrdinePage>();
+            WaitFor(() => Get("QuantitaRichiesta") as string, "the page open"); // OnOpenAsync done
         }
 
         /// <summary>Sends the pre-order and checks the alert it gives.</summary>

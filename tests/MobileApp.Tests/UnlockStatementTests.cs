@@ -1,123 +1,161 @@
 using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using System.Linq;
 using DeviceStandIn;
 using MobileFramework.Engine;
 using Module.SbloccoOrdini;
 using Module.SituazioneContabile;
+using Newtonsoft.Json.Linq;
 using Xamarin.Forms;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace MobileApp.Tests
 {
     /// <summary>Jobs 19-20: unlock orders (with account situation and statement) and account statement.</summary>
     public class UnlockStatementTests : AppTest
     {
-        readonly ITestOutputHelper output;
-
-        public UnlockStatementTests(ITestOutputHelper output) { this.output = output; }
-
-        /// <summary>Taps the button with that text in row <paramref name="row"/> of the shown list.</summary>
-        static void ClickInRow(int row, string text)
+        /// <summary>The cell of a row as the list view shows it, once the list changes queued for the main thread have reached it.</summary>
+        static Cell Row(int row)
         {
-            var list = DeviceHost.Elements(Page).OfType<ListView>().First();
-            var cell = (ViewCell)((ITemplatedItemsView<Cell>)list).TemplatedItems[row];
-            var button = DeviceHost.Elements(cell).OfType<Button>().First(b => b.Text == text);
-            ((IButtonController)button).SendClicked();
+            DeviceHost.Pump(TimeSpan.FromMilliseconds(100));
+            return ((ITemplatedItemsView<Cell>)DeviceHost.Elements(Page).OfType<ListView>().First()).TemplatedItems[row];
         }
 
-        static string[] UserDialogsLog() => Acr.UserDialogs.UserDialogs.OpenDialogs.Select(d => d.Kind + ": " + d.Title + ": " + d.Message).ToArray();
+        static string RowText(int row) => DeviceHost.Describe(Page).First(l => l.StartsWith($"  [row {row}]"));
 
-        [Fact]
-        public void Explore()
+        /// <summary>Taps the button with that text in a row of the shown list.</summary>
+        static void ClickInRow(int row, string text) =>
+            ((IButtonController)DeviceHost.Elements(Row(row)).OfType<Button>().First(b => b.Text == text)).SendClicked();
+
+        /// <summary>Asks the server, as the logged-in user, and returns its JSON answer.</summary>
+        static JObject ServerData(string api, string json)
+        {
+            var answer = Post(api, json, AppEngine.Instance.AuthService.AccessToken).Result;
+            return JObject.Parse(answer.Substring(answer.IndexOf(' ') + 1));
+        }
+
+        static string Money(JToken value) => ((decimal)value).ToString("#,##0.00", CultureInfo.GetCultureInfo("it-IT")) + " €";
+
+        /// <summary>An agent opens "Sblocco ordini" and fills the search form.</summary>
+        static void Search(string customer, string orderNumber = null, string agency = null)
         {
             Login("agente1", "Agente.2024");
             Open("app-sbloccoOrdini");
             WaitPage<SbloccoOrdiniPage>();
-            DeviceHost.Pump(TimeSpan.FromSeconds(1));
-            output.WriteLine(Screen);
-            Set("CustomerCode", "C000001");
-            Set("SearchDateFrom", DateTime.Today.AddDays(-10));
+            WaitFor(() => (bool)Get("IsCustomerVisible"), "the customer field");
+            Set("CustomerCode", customer);
+            Set("OrderNumber", orderNumber);
+            if (agency != null)
+                Set("AgencySelectedIndex", ((List<string>)Get("AgencyList")).IndexOf(agency));
+            Set("SearchDateFrom", DateTime.Today.AddDays(-7));
             Run("SearchCommand");
+        }
+
+        static void OpenFirstOrder()
+        {
             WaitPage<ListaSbloccoPage>();
-            DeviceHost.Pump(TimeSpan.FromSeconds(1));
-            output.WriteLine(Screen);
+            WaitFor(() => (int)Get("NumeroOrdiniEstratti"), "the locked orders");
             ClickInRow(0, "Seleziona");
             WaitPage<DettaglioSbloccoPage>();
-            output.WriteLine(Screen);
-            DeviceHost.Click("Situazione contabile");
-            WaitPage<SituazioneContabileModal>();
-            output.WriteLine(Screen);
-            DeviceHost.Click("Chiudi");
-            WaitPage<DettaglioSbloccoPage>();
-            DeviceHost.Click("Estratto conto");
-            WaitFor(() => DeviceHost.Opened.LastOrDefault(), "pdf");
-            output.WriteLine(string.Join("\n", DeviceHost.Opened));
-            output.WriteLine(string.Join("\n", UserDialogsLog()));
-            var rows = ((ITemplatedItemsView<Cell>)DeviceHost.Elements(Page).OfType<ListView>().First()).TemplatedItems;
-            ((LockedOrderDetailListItem)rows[1].BindingContext).NotaSblocco = "ok agente";
-            ClickInRow(1, "Sblocca");
-            DeviceHost.Pump(TimeSpan.FromSeconds(1));
-            output.WriteLine(Screen);
-            output.WriteLine(string.Join("\n", UserDialogsLog()));
-            output.WriteLine(Post("Order/RecuperaOrdiniDaSbloccareDettaglio", "{\"NumeroOrdine\":\"0000200005\"}", AppEngine.Instance.AuthService.AccessToken).Result);
-            ClickInRow(2, "Sblocca");
-            DeviceHost.Pump(TimeSpan.FromSeconds(1));
-            DeviceHost.Back();
-            WaitPage<ListaSbloccoPage>();
-            DeviceHost.Pump(TimeSpan.FromSeconds(1));
-            output.WriteLine(Screen);
-            output.WriteLine(string.Join("\n", DeviceHost.Errors));
         }
 
         [Fact]
-        public void Explore2()
+        public void AgentUnlocksTheBlocksOfAnOrderAndItLeavesTheList()
+        {
+            Search("C000001", agency: "Agenzia Milano Nord");
+            WaitPage<ListaSbloccoPage>();
+            Assert.Equal(1, WaitFor(() => (int)Get("NumeroOrdiniEstratti"), "the locked orders"));
+            var order = (LockedOrderListItem)Row(0).BindingContext;
+            Assert.Equal("0000200005", order.Numero);
+            Assert.Equal(new[] { "md-looks-one", "md-crop-square", "md-crop-square", "md-looks-two" },
+                new[] { order.Lock1.Icon, order.Lock2.Icon, order.Lock3.Icon, order.Lock4.Icon });
+
+            OpenFirstOrder();
+            Assert.Contains("C000001 - Rossi Costruzioni S.r.l.", RowText(0));
+            Assert.Contains("2.640,00 €", RowText(1));
+            DeviceHost.Elements(Row(1)).OfType<Editor>().First().Text = "Fido verificato";
+            ClickInRow(1, "Sblocca");
+            WaitFor(() => RowText(1).Contains("Sblocco eseguito"), "the unlock");
+            var block = ServerData("Order/RecuperaOrdiniDaSbloccareDettaglio", "{\"NumeroOrdine\":\"0000200005\"}")["Data"][0]["ListaBlocchi"][0];
+            Assert.Equal(("S", "Fido verificato", "agente1"), ((string)block["StatoBlocco"], (string)block["NoteBlocco"], (string)block["UtenteSblocco"]));
+            Assert.Contains("[button] Sblocca", RowText(2));
+
+            ClickInRow(2, "Sblocca");
+            WaitFor(() => RowText(2).Contains("Sblocco eseguito"), "the second unlock");
+            DeviceHost.Back();
+            WaitPage<ListaSbloccoPage>();
+            Assert.Equal(0, Get("NumeroOrdiniEstratti"));
+            Assert.DoesNotContain("0000200005", Screen);
+            Assert.Empty(DeviceHost.Errors);
+        }
+
+        [Fact]
+        public void OrderDetailShowsAccountSituationAndOpensTheStatement()
+        {
+            Search("C000001");
+            OpenFirstOrder();
+            DeviceHost.Click("Situazione contabile");
+            WaitPage<SituazioneContabileModal>();
+            var situation = ServerData("Order/RecuperaSitContCliente", "{\"CodiceCliente\":\"C000001\"}");
+            foreach (var field in new[] { "ImportoFido", "SituazioneContabile", "DocumentiEmessi", "OrdiniAcquisiti", "FidoResiduo" })
+                Assert.Contains(Money(situation[field]), Screen);
+            DeviceHost.Click("Chiudi");
+            WaitPage<DettaglioSbloccoPage>();
+
+            DeviceHost.Click("Estratto conto");
+            var file = WaitFor(() => DeviceHost.Opened.LastOrDefault(), "the statement");
+            var pdf = ServerData("Docs/GetEstrattoContoData", "{\"CodiceCliente\":\"C000001\"}");
+            Assert.Equal(Convert.FromBase64String((string)pdf["BlobData"]), File.ReadAllBytes(file));
+        }
+
+        [Fact]
+        public void SearchWithoutLockedOrdersSaysSoAndGoesBack()
+        {
+            Search("C000001", "999");
+            Answer("Nessun record trovato");
+            WaitPage<SbloccoOrdiniPage>();
+        }
+
+        [Fact]
+        public void BlockNotEnabledForTheUserGivesItsMessageAndStaysLocked()
+        {
+            Search("C000004", "200007");
+            OpenFirstOrder();
+            ClickInRow(1, "Sblocca");
+            Answer("sblocco riservato alla direzione");
+            Assert.Contains("[button] Sblocca", RowText(1));
+            var block = ServerData("Order/RecuperaOrdiniDaSbloccareDettaglio", "{\"NumeroOrdine\":\"0000200007\"}")["Data"][0]["ListaBlocchi"][0];
+            Assert.Equal("B", (string)block["StatoBlocco"]);
+        }
+
+        [Fact]
+        public void CustomerOpensHisAccountStatement()
+        {
+            Login("cliente1", "Cliente.2024");
+            Open("app-estrattoConto");
+            WaitPage<EstrattoContoPage>();
+            WaitFor(() => Get("CustomerCode") as string, "the customer code");
+            Assert.Equal("C000001", Get("CustomerCode"));
+            Assert.False((bool)Get("IsCustomerVisible"));
+            DeviceHost.Click("Apri");
+            var file = WaitFor(() => DeviceHost.Opened.LastOrDefault(), "the statement");
+            var pdf = ServerData("Docs/GetEstrattoContoData", "{\"CodiceCliente\":\"C000001\"}");
+            Assert.Equal(Convert.FromBase64String((string)pdf["BlobData"]), File.ReadAllBytes(file));
+        }
+
+        [Fact]
+        public void UnknownCustomerCodeIsRefused()
         {
             Login("agente1", "Agente.2024");
             Open("app-estrattoConto");
             WaitPage<EstrattoContoPage>();
-            DeviceHost.Pump(TimeSpan.FromSeconds(1));
-            output.WriteLine(Screen);
-            Run("OpenCustomerSeachModalCommand");
-            WaitPage<Module.Page.Clienti.CustomerSearchFilterModal>();
-            output.WriteLine(Screen);
-            Set("RagioneSociale", "Bianchi");
-            Run("CercaCommand");
-            DeviceHost.Pump(TimeSpan.FromSeconds(1));
-            output.WriteLine(Screen);
-            DeviceHost.Select(0);
-            WaitPage<EstrattoContoPage>();
-            output.WriteLine(Screen);
-            DeviceHost.Click("Apri");
-            WaitFor(() => DeviceHost.Opened.LastOrDefault(), "pdf");
-            output.WriteLine(string.Join("\n", DeviceHost.Opened));
+            WaitFor(() => (bool)Get("IsCustomerVisible"), "the customer field");
             Set("CustomerCode", "C999999");
             DeviceHost.Click("Apri");
-            var d = WaitDialog();
-            output.WriteLine(d.Title + ": " + d.Message);
-            d.Tap(d.Buttons[0]);
-            // sblocco no result / not enabled
-            Open("app-sbloccoOrdini");
-            WaitPage<SbloccoOrdiniPage>();
-            DeviceHost.Pump(TimeSpan.FromSeconds(1));
-            output.WriteLine(string.Join(",", (System.Collections.IEnumerable)Get("AgencyList")));
-            Set("OrderNumber", "999");
-            Run("SearchCommand");
-            d = WaitDialog();
-            output.WriteLine(d.Title + ": " + d.Message);
-            d.Tap(d.Buttons[0]);
-            WaitPage<SbloccoOrdiniPage>();
-            Set("OrderNumber", "200006");
-            Run("SearchCommand");
-            WaitPage<ListaSbloccoPage>();
-            DeviceHost.Pump(TimeSpan.FromSeconds(1));
-            ClickInRow(0, "Seleziona");
-            WaitPage<DettaglioSbloccoPage>();
-            output.WriteLine(Screen);
-            ClickInRow(2, "Sblocca");
-            d = WaitDialog();
-            output.WriteLine(d.Title + ": " + d.Message);
-            output.WriteLine(string.Join("\n", DeviceHost.Errors));
+            Answer("Non è stato possibile determinare il codice cliente");
+            Assert.Empty(DeviceHost.Opened);
         }
     }
 }

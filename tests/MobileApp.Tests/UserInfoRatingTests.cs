@@ -44,7 +44,7 @@ namespace MobileApp.Tests
             Assert.Contains("\"Privacy3\":\"true\"", info);
 
             Assert.True(DeviceHost.Click("Informativa sulla privacy"));
-            WaitFor(() => DeviceHost.Opened.FirstOrDefault(f => f.EndsWith("informativa-privacy.pdf")), "the privacy document");
+            WaitFor(() => DeviceHost.Opened.FirstOrDefault(f => f.EndsWith("informativa_privacy.pdf")), "the privacy document");
         }
 
         [Fact]
