@@ -137,6 +137,7 @@ namespace MobileApp.Tests
             Assert.Contains("[toolbar] 1", Screen);
             Run("MessagesCommand");
             WaitPage<MessageListPage>();
+            WaitFor(() => Rows.Count == 3, "the messages");
             Trash(Rows.FindIndex(r => r.Contains("Fattura scaduta")));
             SideMenu("Home");
             WaitPage<GridLayoutPage>();
@@ -165,13 +166,15 @@ namespace MobileApp.Tests
             cell.BindingContext = list.ItemsSource.Cast<object>().ElementAt(row);
             cell.Parent = list;
             var trash = DeviceHost.Elements(cell.View).OfType<IconImage>().First(i => i.Icon == "fa-trash-o");
-            trash.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(trash);
+            Device.BeginInvokeOnMainThread(() => trash.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(trash));
+            DeviceHost.Pump(TimeSpan.FromMilliseconds(200));
         }
 
         /// <summary>The server's IdStatus of message 6f1c...&lt;suffix&gt; for the signed-in user.</summary>
         static int ServerStatus(string suffix)
         {
-            var reply = Post("Notify/GetMessages", "{}", AppEngine.Instance.AuthService.AccessToken).Result;
+            var token = AppEngine.Instance.AuthService.AccessToken;
+            var reply = System.Threading.Tasks.Task.Run(() => Post("Notify/GetMessages", "{}", token)).Result;
             var data = JsonDocument.Parse(reply.Substring(4)).RootElement.GetProperty("Data");
             return data.EnumerateArray().First(m => m.GetProperty("Uuid").GetString().EndsWith(suffix)).GetProperty("IdStatus").GetInt32();
         }

@@ -186,6 +186,8 @@ namespace MobileApp.Tests
         static void TypeCustomerCode(string code)
         {
             var entry = Page.FindByName<Entry>("entryCustomerCode");
+            Assert.NotNull(entry);
+            Assert.Equal("", string.Join(",", typeof(VisualElement).GetFields(BindingFlags.NonPublic | BindingFlags.Public| BindingFlags.Static).Select(f => f.Name).Where(n => n.Contains("ocus"))) + typeof(VisualElement).Assembly.Location);
             var focused = (BindablePropertyKey)typeof(VisualElement).GetField("IsFocusedPropertyKey", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             ((IVisualElementController)entry).SetValueFromRenderer(focused, true);
             ((IElementController)entry).SetValueFromRenderer(Entry.TextProperty, code);

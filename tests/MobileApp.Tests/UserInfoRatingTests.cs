@@ -27,8 +27,7 @@ namespace MobileApp.Tests
             Login("cliente1", "Cliente.2024");
             DeviceHost.Menu();
             SelectRow("Info account");
-            WaitPage<UserInfoPage>();
-            WaitScreen("C000001");
+            WaitUserInfo();
             Assert.Contains("mario.rossi@rossicostruzioni.it", Screen);
             Assert.Contains("+39 02 5551234", Screen);
 
@@ -52,13 +51,12 @@ namespace MobileApp.Tests
         {
             Login("cliente1", "Cliente.2024");
             Open("app-userInfo");
-            WaitPage<UserInfoPage>();
-            WaitScreen("C000001");
+            WaitUserInfo();
             Set("ChangeEmail", true);
             Set("Email", "nuova@example.it");
             Set("EmailConferma", "altra@example.it");
             Run("UpdateDataCommand");
-            Assert.Contains("le email non corrispondono", WaitFor(() => Get("MessageLabel") as string, "the message"));
+            Assert.Contains("le email non corrispondono", WaitFor(() => Get("MessageLabel") is string { Length: > 0 } m ? m : null, "the message"));
             DeviceHost.Pump(System.TimeSpan.FromMilliseconds(300));
             Assert.Empty(Acr.UserDialogs.UserDialogs.OpenDialogs);
             Assert.Contains("mario.rossi@rossicostruzioni.it", Post("Anagrafiche/RecuperaInfoUtente", "{}", AppEngine.Instance.AuthService.AccessToken).Result);
@@ -104,6 +102,14 @@ namespace MobileApp.Tests
             Run("EseguiCommand");
             Answer("Seleziona un valore valido");
             Assert.IsType<ValutazioneModal>(Page);
+        }
+
+        /// <summary>Waits for the user info page to show the data its open task fills in.</summary>
+        static void WaitUserInfo()
+        {
+            WaitPage<UserInfoPage>();
+            WaitScreen("C000001");
+            DeviceHost.Pump(System.TimeSpan.FromMilliseconds(300));
         }
 
         static void WaitScreen(string text) => WaitFor(() => Screen.Contains(text) ? Screen : null, text + " on the screen");

@@ -25,11 +25,10 @@ namespace Module.SbloccoOrdini.Download
 
         public string Url { get; set; } = StaticConfig.ConfigData.Server.BuildUrl("Docs.GetEstrattoContoData");
 
-        private AppEngine appEngine;
+        private AppEngine appEngine => AppEngine.Instance;
 
         private DocumentEstrattoConto()
         {
-            appEngine = AppEngine.Instance;
         }
 
         public void DownloadAndOpenAsync(string code, Action<HttpEngineResponse<GetEstrattoContoDataJsonResponse>> onError)
