@@ -93,8 +93,8 @@ namespace MobileApp.Tests
             using var http = new HttpClient();
             var request = new HttpRequestMessage(HttpMethod.Post, "http://127.0.0.1:5080/api/" + path) { Content = new StringContent(json, System.Text.Encoding.UTF8, "application/json") };
             if (token != null) request.Headers.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", token);
-            var response = await http.SendAsync(request);
-            return (int)response.StatusCode + " " + await response.Content.ReadAsStringAsync();
+            var response = await http.SendAsync(request).ConfigureAwait(false);
+            return (int)response.StatusCode + " " + await response.Content.ReadAsStringAsync().ConfigureAwait(false);
         }
     }
 }

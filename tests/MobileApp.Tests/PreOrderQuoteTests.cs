@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using DeviceStandIn;
 using Microsoft.Extensions.DependencyInjection;
 using MobileFramework.Forms.StandardPage.GridLayoutMenu;
@@ -33,7 +32,8 @@ namespace MobileApp.Tests
             Assert.Contains("Corso Vercelli 88", Screen);
             Assert.False((bool)Get("IsCustomerVisible"));
             Assert.Equal(new[] { " ", "Cemento Portland 42,5 R (sacco 25 kg)", "Ghiaia 8-16 mm (t)" }, Products);
-            Assert.Equal(0, Get("FasciaOrariaSelectedIndex")); // its only time slot
+            WaitFor(() => Slots == 1 ? "one" : null, "the depot's only time slot");
+            Assert.Equal(0, Get("FasciaOrariaSelectedIndex")); // chosen by itself
             FillAndSend(product: 1, quantity: "10", price: "9.5");
             var alert = WaitDialog();
             Assert.Equal("Creazione preordine dalla sessione corrente\n" + Held.Ordini.Last().NumeroOrdine, alert.Message);
@@ -186,9 +186,7 @@ namespace MobileApp.Tests
         static void TypeCustomerCode(string code)
         {
             var entry = Page.FindByName<Entry>("entryCustomerCode");
-            Assert.NotNull(entry);
-            Assert.Equal("", string.Join(",", typeof(VisualElement).GetFields(BindingFlags.NonPublic | BindingFlags.Public| BindingFlags.Static).Select(f => f.Name).Where(n => n.Contains("ocus"))) + typeof(VisualElement).Assembly.Location);
-            var focused = (BindablePropertyKey)typeof(VisualElement).GetField("IsFocusedPropertyKey", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            var focused = VisualElement.IsFocusedPropertyKey;
             ((IVisualElementController)entry).SetValueFromRenderer(focused, true);
             ((IElementController)entry).SetValueFromRenderer(Entry.TextProperty, code);
             ((IVisualElementController)entry).SetValueFromRenderer(focused, false);
