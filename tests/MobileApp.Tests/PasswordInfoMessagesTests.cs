@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
 using DeviceStandIn;
-using FormsPlugin.Iconize;
 using MobileFramework.Engine;
 using MobileFramework.Forms.StandardPage;
 using MobileFramework.Forms.StandardPage.GridLayoutMenu;
@@ -11,7 +10,6 @@ using MobileFramework.Forms.StandardPage.PushMessage;
 using Module.Auth;
 using Module.Settings;
 using ServerStandIn;
-using Xamarin.Forms;
 using Xunit;
 
 namespace MobileApp.Tests
@@ -159,16 +157,7 @@ namespace MobileApp.Tests
         static List<string> Rows => DeviceHost.Describe(Page).Where(l => l.StartsWith("  [row ")).ToList();
 
         /// <summary>Taps the trash icon of a message row.</summary>
-        static void Trash(int row)
-        {
-            var list = DeviceHost.Elements(Page).OfType<ListView>().First();
-            var cell = (ViewCell)list.ItemTemplate.CreateContent();
-            cell.BindingContext = list.ItemsSource.Cast<object>().ElementAt(row);
-            cell.Parent = list;
-            var trash = DeviceHost.Elements(cell.View).OfType<IconImage>().First(i => i.Icon == "fa-trash-o");
-            Device.BeginInvokeOnMainThread(() => trash.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(trash));
-            DeviceHost.Pump(TimeSpan.FromMilliseconds(200));
-        }
+        static void Trash(int row) => Assert.True(DeviceHost.Select(row, "fa-trash-o"));
 
         /// <summary>The server's IdStatus of message 6f1c...&lt;suffix&gt; for the signed-in user.</summary>
         static int ServerStatus(string suffix)

@@ -2,6 +2,7 @@ using System.Linq;
 using DeviceStandIn;
 using Microsoft.Extensions.DependencyInjection;
 using MobileFramework.Forms.StandardPage.GridLayoutMenu;
+using Module.Common.Data.Anagrafiche;
 using Module.Page.Clienti;
 using Module.Page.Destinazioni;
 using Module.PreOrdine;
@@ -71,7 +72,7 @@ namespace MobileApp.Tests
             Assert.Equal("D002", Get("DestinationCode"));
 
             Set("DepositoSelectedIndex", 1); // D01 Deposito Milano: three slots, none chosen by itself
-            WaitFor(() => Slots == 3 ? "slots" : null, "the time slots");
+            WaitFor(() => Slots == 3 && ProductsLoaded ? "slots" : null, "the depot's time slots and products");
             Send("Selezionare una fascia oraria valida");
             Set("FasciaOrariaSelectedIndex", 2);
             Send("Prodotto obbligatorio");
@@ -94,7 +95,7 @@ namespace MobileApp.Tests
             Set("DepositoSelectedIndex", 1);
             TypeCustomerCode("C000001");
             WaitFor(() => Slots == 3 ? "slots" : null, "C000001's slots");
-            Assert.True((bool)Get("IsDestinationEnabled"));
+            WaitFor(() => (bool)Get("IsDestinationEnabled") ? "several" : null, "C000001's destinations");
             Set("FasciaOrariaSelectedIndex", 2);
 
             Run("OpenCustomerSeachModalCommand");
@@ -106,7 +107,7 @@ namespace MobileApp.Tests
             WaitPage<PreOrdinePage>();
             Assert.Equal("C000002", Get("CustomerCode"));
             WaitFor(() => Get("DestinationCode") as string, "the new customer's only destination");
-            WaitFor(() => Slots == 2 ? "slots" : null, "C000002's slots");
+            WaitFor(() => Slots == 2 && ProductsLoaded ? "slots" : null, "C000002's slots and products");
             Assert.Equal(-1, Get("FasciaOrariaSelectedIndex"));
             Assert.True((bool)Get("IsPrezzoVisible")); // listino PLT
             Set("FasciaOrariaSelectedIndex", 0);
@@ -125,6 +126,8 @@ namespace MobileApp.Tests
             Set("ProdottoSelectedIndex", 4);
             Set("QuantitaRichiesta", "12");
             Run("RequestCommand");
+            DeviceHost.Pump(System.TimeSpan.FromSeconds(1));
+            System.IO.File.AppendAllText("/tmp/h8-diag.txt", "\n---\n" + Screen + "\nidx=" + Get("ProdottoSelectedIndex") + " msg=" + Get("MessageLabel") + " cust=" + Get("CustomerCode") + " errors=" + string.Join("|", DeviceHost.Errors) + " src=" + ((Module.Preventivo.PreOrdineViewModel)Model).ProdottiPickerSupport.Source?.Count);
             var quote = WaitFor(() => Held.Preventivi.LastOrDefault(), "the quote on the server");
             Answer("Creazione preventivo dalla sessione corrente\n" + quote.CodicePreventivo);
             WaitPage<GridLayoutPage>();
@@ -149,6 +152,10 @@ namespace MobileApp.Tests
 
         static int Slots => ((PreOrdineViewModel)Model).FasciaOrariaPickerSupport.Items.Count;
 
+        /// <summary>The last product load has reached the picker.</summary>
+        static bool ProductsLoaded => ProdottiDisponibiliContainer.Instance.IsReady
+            && ((PreOrdineViewModel)Model).ProdottiDisponibiliPickerSupport.Source == ProdottiDisponibiliContainer.Instance.ItemList;
+
         static System.Collections.Generic.List<string> Products => ((PreOrdineViewModel)Model).ProdottiDisponibiliPickerSupport.Items;
 
         /// <summary>Waits for the customer's load (its destination and all products of the date), picks the depot, waits for its products.</summary>
@@ -157,7 +164,7 @@ namespace MobileApp.Tests
             WaitFor(() => Get("DestinationCode") as string, "the only destination");
             WaitFor(() => Products.Count == 5 ? "all" : null, "the products of every depot");
             Set("DepositoSelectedIndex", index);
-            WaitFor(() => Products.Count == products ? "ok" : null, "the depot's products");
+            WaitFor(() => Products.Count == products && ProductsLoaded ? "ok" : null, "the depot's products");
         }
 
         static void OpenPreOrder()

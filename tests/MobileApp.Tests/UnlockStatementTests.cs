@@ -38,13 +38,20 @@ namespace MobileApp.Tests
 
         static string Money(JToken value) => ((decimal)value).ToString("#,##0.00", CultureInfo.GetCultureInfo("it-IT")) + " €";
 
+        /// <summary>Opens a module; the page fills its fields from a worker task (OnOpenAsync), so wait as a user looking at it would.</summary>
+        static void OpenPage<T>(string module) where T : Page
+        {
+            Open(module);
+            WaitPage<T>();
+            DeviceHost.Pump(TimeSpan.FromMilliseconds(300));
+        }
+
         /// <summary>An agent opens "Sblocco ordini" and fills the search form.</summary>
         static void Search(string customer, string orderNumber = null, string agency = null)
         {
             Login("agente1", "Agente.2024");
-            Open("app-sbloccoOrdini");
-            WaitPage<SbloccoOrdiniPage>();
-            WaitFor(() => (bool)Get("IsCustomerVisible"), "the customer field");
+            OpenPage<SbloccoOrdiniPage>("app-sbloccoOrdini");
+            Assert.True((bool)Get("IsCustomerVisible"));
             Set("CustomerCode", customer);
             Set("OrderNumber", orderNumber);
             if (agency != null)
@@ -134,9 +141,7 @@ namespace MobileApp.Tests
         public void CustomerOpensHisAccountStatement()
         {
             Login("cliente1", "Cliente.2024");
-            Open("app-estrattoConto");
-            WaitPage<EstrattoContoPage>();
-            WaitFor(() => Get("CustomerCode") as string, "the customer code");
+            OpenPage<EstrattoContoPage>("app-estrattoConto");
             Assert.Equal("C000001", Get("CustomerCode"));
             Assert.False((bool)Get("IsCustomerVisible"));
             DeviceHost.Click("Apri");
@@ -149,9 +154,8 @@ namespace MobileApp.Tests
         public void UnknownCustomerCodeIsRefused()
         {
             Login("agente1", "Agente.2024");
-            Open("app-estrattoConto");
-            WaitPage<EstrattoContoPage>();
-            WaitFor(() => (bool)Get("IsCustomerVisible"), "the customer field");
+            OpenPage<EstrattoContoPage>("app-estrattoConto");
+            Assert.True((bool)Get("IsCustomerVisible"));
             Set("CustomerCode", "C999999");
             DeviceHost.Click("Apri");
             Answer("Non è stato possibile determinare il codice cliente");

@@ -8,7 +8,8 @@ namespace MobileFramework.DataContainer {
     /// Cached list of DTOs loaded through an action chain; a null ItemList means not loaded.
     /// </summary>
     public abstract class DataContainerBase<DTO> {
-        protected readonly AppEngine appEngine = AppEngine.Instance;
+        // The running engine: a new App (a recreated activity) brings a new one, the containers stay.
+        protected AppEngine appEngine => AppEngine.Instance;
 
         public DataContainerStatus Status { get; private set; }
 

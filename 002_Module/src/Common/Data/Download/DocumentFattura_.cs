@@ -22,11 +22,10 @@ namespace Module.Common.Data.Download
 
         public string Url { get; set; } = StaticConfig.ConfigData.Server.BuildUrl("Fatture.GetFatturaData");
 
-        private AppEngine appEngine;
+        private AppEngine appEngine => AppEngine.Instance;
         
         private DocumentFattura()
         {
-            appEngine = AppEngine.Instance;
         }
 
 

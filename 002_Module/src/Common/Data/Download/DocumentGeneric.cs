@@ -16,7 +16,7 @@ namespace Module.Common.Data.Download
     public class DocumentGeneric
     {
         private static DocumentGeneric _instance = new DocumentGeneric();
-        private AppEngine appEngine;
+        private AppEngine appEngine => AppEngine.Instance;
         public static DocumentGeneric Instance { get => _instance; }
 
         /// <summary>
@@ -27,7 +27,6 @@ namespace Module.Common.Data.Download
         
         private DocumentGeneric()
         {
-            appEngine   = AppEngine.Instance;
         }
 
         /// <summary>

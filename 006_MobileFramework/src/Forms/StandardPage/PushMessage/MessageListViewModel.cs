@@ -90,9 +90,10 @@ namespace MobileFramework.Forms.StandardPage.PushMessage
 				{
                     this.appEngine.PushMessageManager.GetValidLocalMessagesAsync().ContinueWith(x =>
 					{
-						// Runs in a continuation, so x.Result rethrows if loading faulted, and the
-						// list is rebuilt on whatever thread the continuation uses.
-						RisultatoRicerca = x.Result;
+						// Runs in a continuation, so x.Result rethrows if loading faulted; the
+						// list shown by the page is rebuilt on the main thread.
+						var messages = x.Result;
+						AppEngine.BeginInvokeOnMainThread(() => RisultatoRicerca = messages);
                     });
 				});
 			}
