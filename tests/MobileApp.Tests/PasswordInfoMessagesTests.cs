@@ -37,6 +37,7 @@ namespace MobileApp.Tests
             ChangePassword("Scaduta.2023", "Nuova.2025", "Nuova.2026");
             Answer("non coincidono");
             Assert.IsType<ChangePasswordPage>(Page);
+            // Nothing reached the server: the expired password is still the current one.
             Assert.StartsWith("400", Post("Authorize/UpdateUserPassword", "{\"UserName\":\"scaduto1\",\"OldPassword\":\"Nuova.2025\",\"NewPassword\":\"Altra.2025\"}").Result);
         }
 
@@ -124,6 +125,7 @@ namespace MobileApp.Tests
         public void UnreadCountLeavesOutReadExpiredAndDeletedMessages()
         {
             Login("cliente1", "Cliente.2024");
+            // The server lists 4: one already read, one expired.
             Assert.Contains("[toolbar] 2", Screen);
             Run("MessagesCommand");
             WaitPage<MessageListPage>();
@@ -162,13 +164,12 @@ namespace MobileApp.Tests
         /// <summary>The server's IdStatus of message 6f1c...&lt;suffix&gt; for the signed-in user.</summary>
         static int ServerStatus(string suffix)
         {
-            var token = AppEngine.Instance.AuthService.AccessToken;
-            var reply = System.Threading.Tasks.Task.Run(() => Post("Notify/GetMessages", "{}", token)).Result;
+            var reply = Post("Notify/GetMessages", "{}", AppEngine.Instance.AuthService.AccessToken).Result;
             var data = JsonDocument.Parse(reply.Substring(4)).RootElement.GetProperty("Data");
             return data.EnumerateArray().First(m => m.GetProperty("Uuid").GetString().EndsWith(suffix)).GetProperty("IdStatus").GetInt32();
         }
 
-        /// <summary>Logs the expired user in: the change-password page opens over the login page.</summary>
+        /// <summary>Logs the expired user in: the login answers 4:7 and the change-password page opens.</summary>
         static void OpenForcedChangePassword()
         {
             WaitPage<LoginPage>();
@@ -190,8 +191,7 @@ namespace MobileApp.Tests
         static void SideMenu(string entry)
         {
             Assert.True(DeviceHost.Menu());
-            var rows = DeviceHost.Describe(Page).Where(l => l.StartsWith("  [row ")).ToList();
-            Assert.True(DeviceHost.Select(rows.FindIndex(r => r.Contains(entry))), Screen);
+            Assert.True(DeviceHost.Select(Rows.FindIndex(r => r.Contains(entry))), Screen);
         }
     }
 }

@@ -15,13 +15,6 @@ namespace MobileApp.Tests
     /// <summary>Jobs 15 and 16: pre-order and quote request (005).</summary>
     public class PreOrderQuoteTests : AppTest
     {
-        public PreOrderQuoteTests()
-        {
-            var log = new System.IO.StreamWriter("/tmp/h8-dev.log", true) { AutoFlush = true };
-            log.WriteLine("==== test");
-            DeviceHost.Output = log;
-        }
-
         Data Held => Server.Services.GetRequiredService<Store>().Data;
 
         [Fact]
@@ -35,13 +28,18 @@ namespace MobileApp.Tests
             Assert.Equal(new[] { " ", "Cemento Portland 42,5 R (sacco 25 kg)", "Ghiaia 8-16 mm (t)" }, Products);
             WaitFor(() => Slots == 1 ? "one" : null, "the depot's only time slot");
             Assert.Equal(0, Get("FasciaOrariaSelectedIndex")); // chosen by itself
-            FillAndSend(product: 1, quantity: "10", price: "9.5");
+            Set("DataConsegna", System.DateTime.Today.AddDays(7));
+            WaitFor(() => Products.Count == 4 && ProductsLoaded ? "ok" : null, "the products of that date");
+            Assert.Equal("Malta premiscelata (sacco 25 kg)", Products[3]);
+            Set("Nota", "Scarico dal retro");
+            FillAndSend(product: 3, quantity: "10", price: "7.5");
             var alert = WaitDialog();
             Assert.Equal("Creazione preordine dalla sessione corrente\n" + Held.Ordini.Last().NumeroOrdine, alert.Message);
             alert.Tap(alert.Buttons[0]);
             WaitPage<GridLayoutPage>();
             var order = Held.Ordini.Last();
-            Assert.Equal(("C000002", "D001", "D02", "G", "A"), (order.CodiceCliente, order.CodiceDestinazione, order.CodiceDeposito, order.OrarioConsegna, order.StatoOrdine));
+            Assert.Equal(("C000002", "D001", "D02", "G", "P005", "Scarico dal retro", "A"),
+                (order.CodiceCliente, order.CodiceDestinazione, order.CodiceDeposito, order.OrarioConsegna, order.Righe[0].CodiceProdotto, order.Nota, order.StatoOrdine));
 
             OpenPreOrder();
             SelectDepot(2, 3);
@@ -120,14 +118,11 @@ namespace MobileApp.Tests
         public void QuoteWithProductAndQuantityGetsItsCode()
         {
             Login("cliente1", "Cliente.2024");
-            Open("app-preventivo");
-            WaitPage<Module.Preventivo.ChiediPreventivoPage>();
+            OpenPage<Module.Preventivo.ChiediPreventivoPage>("app-preventivo");
             Assert.Equal(5, ((Module.Preventivo.PreOrdineViewModel)Model).ProductList.Count);
             Set("ProdottoSelectedIndex", 4);
             Set("QuantitaRichiesta", "12");
             Run("RequestCommand");
-            DeviceHost.Pump(System.TimeSpan.FromSeconds(1));
-            System.IO.File.AppendAllText("/tmp/h8-diag.txt", "\n---\n" + Screen + "\nidx=" + Get("ProdottoSelectedIndex") + " msg=" + Get("MessageLabel") + " cust=" + Get("CustomerCode") + " errors=" + string.Join("|", DeviceHost.Errors) + " src=" + ((Module.Preventivo.PreOrdineViewModel)Model).ProdottiPickerSupport.Source?.Count);
             var quote = WaitFor(() => Held.Preventivi.LastOrDefault(), "the quote on the server");
             Answer("Creazione preventivo dalla sessione corrente\n" + quote.CodicePreventivo);
             WaitPage<GridLayoutPage>();
@@ -138,15 +133,14 @@ namespace MobileApp.Tests
         public void QuoteWithoutProductOrQuantityShowsTheMessage()
         {
             Login("cliente1", "Cliente.2024");
-            Open("app-preventivo");
-            WaitPage<Module.Preventivo.ChiediPreventivoPage>();
+            OpenPage<Module.Preventivo.ChiediPreventivoPage>("app-preventivo");
             Set("QuantitaRichiesta", "12");
             Run("RequestCommand");
-            Assert.Equal("Prodotto obbligatorio", WaitFor(() => Get("MessageLabel") as string, "the message"));
+            WaitFor(() => Screen.Contains("Prodotto obbligatorio") ? "shown" : null, "the message under the form");
             Set("ProdottoSelectedIndex", 0);
             Set("QuantitaRichiesta", "0");
             Run("RequestCommand");
-            Assert.Equal("Quantità non valida", WaitFor(() => Get("MessageLabel") as string, "the message"));
+            WaitFor(() => Screen.Contains("Quantità non valida") ? "shown" : null, "the message under the form");
             Assert.Empty(Held.Preventivi);
         }
 
@@ -167,11 +161,14 @@ namespace MobileApp.Tests
             WaitFor(() => Products.Count == products && ProductsLoaded ? "ok" : null, "the depot's products");
         }
 
-        static void OpenPreOrder()
+        static void OpenPreOrder() => OpenPage<PreOrdinePage>("app-preordine");
+
+        /// <summary>Opens the module and waits for its page's OnOpenAsync (it ends by blanking the quantity).</summary>
+        static void OpenPage<T>(string module) where T : Xamarin.Forms.Page
         {
-            Open("app-preordine");
-            WaitPage<PreOrdinePage>();
-            WaitFor(() => Get("QuantitaRichiesta") as string, "the page open"); // OnOpenAsync done
+            Open(module);
+            WaitPage<T>();
+            WaitFor(() => Get("QuantitaRichiesta") as string, "the page open");
         }
 
         /// <summary>Sends the pre-order and checks the alert it gives.</summary>
