@@ -24,9 +24,8 @@ namespace MobileApp.Tests
             Login("cliente1", "Cliente.2024");
             Open(DocumentiService.NAME);
             WaitPage<DocumentiUtiliPage>();
-            var list = WaitFor(() => Elements<ListView>().FirstOrDefault(l => l.ItemsSource.Cast<object>().Any()), "the documents");
             var docs = Store.Data.Documenti.Where(d => d.InElenco && d.Ruoli.Count == 0).OrderByDescending(d => d.DataCreazione).ToList();
-            Assert.Equal(docs.Count, list.ItemsSource.Cast<object>().Count());
+            WaitFor(() => Elements<ListView>().FirstOrDefault(l => l.ItemsSource.Cast<object>().Count() == docs.Count), "the documents");
             Assert.Contains("1. " + docs[0].Descrizione, Screen);
             Assert.True(DeviceHost.Select(0, "md-picture-as-pdf"));
             var opened = WaitFor(() => DeviceHost.Opened.FirstOrDefault(), "the opened document");

@@ -91,8 +91,9 @@ namespace MobileApp.Tests
             Login("agente1", "Agente.2024");
             OpenPreOrder();
             Set("DepositoSelectedIndex", 1);
+            WaitFor(() => ProductsLoaded ? "ok" : null, "the depot's products");
             TypeCustomerCode("C000001");
-            WaitFor(() => Slots == 3 ? "slots" : null, "C000001's slots");
+            WaitFor(() => Slots == 3 && ProductsLoaded ? "slots" : null, "C000001's slots");
             WaitFor(() => (bool)Get("IsDestinationEnabled") ? "several" : null, "C000001's destinations");
             Set("FasciaOrariaSelectedIndex", 2);
 
