@@ -145,7 +145,7 @@ namespace MobileApp.Tests
             Login("agente1", "Agente.2024");
             Open(FattureService.NAME);
             WaitPage<FatturePage>();
-            Assert.True(DeviceHost.RunUntil(() => (bool)Get("IsCustomerEnabled"), Timeout));
+            Assert.True(DeviceHost.RunUntil(() => (bool)Get("StateActive"), Timeout)); // the page has filled its fields
         }
 
         static InvoiceListItem[] Rows() =>
