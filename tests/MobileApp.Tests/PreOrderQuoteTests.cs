@@ -43,6 +43,7 @@ namespace MobileApp.Tests
 
             OpenPreOrder();
             SelectDepot(2, 3);
+            WaitFor(() => Slots == 1 && (int)Get("FasciaOrariaSelectedIndex") == 0 ? "one" : null, "the depot's only time slot");
             FillAndSend(product: 2, quantity: "4", price: "25");
             Answer("Esiste già un preordine inviato al sistema");
             Assert.Equal("S", Held.Ordini.Last().StatoOrdine);
