@@ -87,6 +87,36 @@ namespace MobileApp.Tests
         }
 
         [Fact]
+        public void ChangingTheCustomerReloadsDestinationsSlotsAndPrice()
+        {
+            Login("agente1", "Agente.2024");
+            OpenPreOrder();
+            Set("DepositoSelectedIndex", 1);
+            WaitFor(() => Products.Count == 4 && ProductsLoaded ? "ok" : null, "the depot's products");
+            TypeCustomerCode("C000001");
+            WaitFor(() => Slots == 3 && ProductsLoaded ? "slots" : null, "C000001's slots");
+            WaitFor(() => (bool)Get("IsDestinationEnabled") ? "several" : null, "C000001's destinations");
+            Set("FasciaOrariaSelectedIndex", 2);
+
+            Run("OpenCustomerSeachModalCommand");
+            WaitPage<CustomerSearchFilterModal>();
+            Set("RagioneSociale", "Bianchi");
+            Run("CercaCommand");
+            WaitFor(() => ((CustomerSearchFilterModalViewModel)Model).SearchList.Count == 1 ? "row" : null, "the found customer");
+            DeviceHost.Select(0);
+            WaitPage<PreOrdinePage>();
+            Assert.Equal("C000002", Get("CustomerCode"));
+            WaitFor(() => Get("DestinationCode") as string, "the new customer's only destination");
+            WaitFor(() => Slots == 2 && ProductsLoaded ? "slots" : null, "C000002's slots and products");
+            Assert.Equal(-1, Get("FasciaOrariaSelectedIndex"));
+            Assert.True((bool)Get("IsPrezzoVisible")); // listino PLT
+            Set("FasciaOrariaSelectedIndex", 0);
+            Set("ProdottoDisponibileSelectedIndex", 1);
+            Set("QuantitaRichiesta", "3");
+            Send("Prezzo non valido");
+        }
+
+        [Fact]
         public void QuoteWithProductAndQuantityGetsItsCode()
         {
             Login("cliente1", "Cliente.2024");
@@ -124,11 +154,12 @@ namespace MobileApp.Tests
 
         static System.Collections.Generic.List<string> Products => ((PreOrdineViewModel)Model).ProdottiDisponibiliPickerSupport.Items;
 
-        /// <summary>Waits for the customer's load (its destination and all products of the date), picks the depot, waits for its products.</summary>
+        /// <summary>Waits for the customer's load (its destination, time slots and all products of the date), picks the depot, waits for its products.</summary>
         static void SelectDepot(int index, int products)
         {
             WaitFor(() => Get("DestinationCode") as string, "the only destination");
             WaitFor(() => Products.Count == 5 ? "all" : null, "the products of every depot");
+            WaitFor(() => FasciaOrariaContainer.Instance.IsReady ? "ok" : null, "the customer's time slots");
             Set("DepositoSelectedIndex", index);
             WaitFor(() => Products.Count == products && ProductsLoaded ? "ok" : null, "the depot's products");
         }
