@@ -94,21 +94,8 @@ namespace Module.PreOrdine
                     { 
                         // This verifies vm.CustomerCode rather than the entry text, so it relies
                         // on the two-way binding having pushed the text first.
-                        ClientiAltContainer.Instance.VerifyCustomerCode(vm.CustomerCode,
-                            new Action<CustomerListItem>(result =>
-                            {
-                                vm.CustomerObject = result;
-
-                                vm.CustomerReloaderAction(false);
-                            }
-                            ),
-                            new Action<int>(number => 
-                            {
-                                AppEngine.BeginInvokeOnMainThread(() =>
-                                {
-                                    vm.CustomerReloaderAction(true);
-                                });
-
+                        VerifyCustomerCode(() =>
+                        {
                                 // The alert's OK action blanks the code, which makes the user
                                 // enter or search for a new one.
                                 UserDialogs.Instance.Alert(new AlertConfig()
@@ -120,10 +107,28 @@ namespace Module.PreOrdine
                                         vm.CustomerCode = "";
                                     })
                                 );
-                            }
-                            ), true);
+                        });
                     });
             }
+        }
+
+        /// <summary>
+        /// Checks vm.CustomerCode: a valid code loads the customer, destinations, time slots and
+        /// products; an invalid one clears them, then runs invalid.
+        /// </summary>
+        void VerifyCustomerCode(Action invalid = null)
+        {
+            ClientiAltContainer.Instance.VerifyCustomerCode(vm.CustomerCode,
+                result =>
+                {
+                    vm.CustomerObject = result;
+                    vm.CustomerReloaderAction(false);
+                },
+                number =>
+                {
+                    AppEngine.BeginInvokeOnMainThread(() => vm.CustomerReloaderAction(true));
+                    invalid?.Invoke();
+                }, true);
         }
 
         void entryDataConsegna_Focused(object sender, FocusEventArgs e)
@@ -169,16 +174,7 @@ namespace Module.PreOrdine
             // A code known at opening (a customer user's own) loads the customer, destinations,
             // time slots and products as a code entered in the field does.
             if (!String.IsNullOrEmpty(vm.CustomerCode))
-                AppEngine.BeginInvokeOnMainThread(() =>
-                {
-                    ClientiAltContainer.Instance.VerifyCustomerCode(vm.CustomerCode,
-                        result =>
-                        {
-                            vm.CustomerObject = result;
-                            vm.CustomerReloaderAction(false);
-                        },
-                        number => AppEngine.BeginInvokeOnMainThread(() => vm.CustomerReloaderAction(true)), true);
-                });
+                AppEngine.BeginInvokeOnMainThread(() => VerifyCustomerCode());
         }
     }
 }

@@ -830,7 +830,6 @@ namespace MobileFramework.Engine.Authentication
                 // otherwise the store keeps no password to update.
                 if (SavePassword)
                 {
-                    Password = data.NewPassword;
                     SecurityStore.UpdatePropertyPassword(data.UserName, Password);
                 }
 
