@@ -68,9 +68,7 @@ namespace ServerStandIn
             store.Api(app, "Anagrafiche.RecuperaDestinazioni", true, call =>
             {
                 var req = call.Read<CodiceClienteIn>();
-                var customer = Has(req.CodiceCliente)
-                    ? call.Store.VisibleCustomers(call.User).FirstOrDefault(c => string.Equals(c.CodiceCliente, req.CodiceCliente.Trim(), StringComparison.OrdinalIgnoreCase))
-                    : null;
+                var customer = call.Store.FindVisibleCustomer(call.User, req.CodiceCliente);
                 return List((customer?.Destinazioni ?? new List<Destination>()).Select(d => new { d.Codice, d.RagioneSociale, d.Indirizzo, d.Cap, d.Localita, d.Provincia }));
             });
 
@@ -98,7 +96,7 @@ namespace ServerStandIn
                 if (Has(req.CodiceCliente))
                 {
                     // A customer the user may not serve, or not enabled for deliveries, gets nothing.
-                    var customer = call.Store.VisibleCustomers(call.User).FirstOrDefault(c => string.Equals(c.CodiceCliente, req.CodiceCliente.Trim(), StringComparison.OrdinalIgnoreCase));
+                    var customer = call.Store.FindVisibleCustomer(call.User, req.CodiceCliente);
                     if (customer == null || !customer.AbilitaConsegna)
                         products = Enumerable.Empty<Product>();
                 }

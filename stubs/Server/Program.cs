@@ -201,15 +201,16 @@ namespace ServerStandIn
             }
         }
 
+        /// <summary>A customer the user may work on, or null (also for a blank code).</summary>
+        public Customer FindVisibleCustomer(User user, string code) => string.IsNullOrWhiteSpace(code) ? null
+            : VisibleCustomers(user).FirstOrDefault(c => string.Equals(c.CodiceCliente, code.Trim(), StringComparison.OrdinalIgnoreCase));
+
         /// <summary>A customer the user may work on, or a 400 naming the code.</summary>
         public Customer VisibleCustomer(User user, string code)
         {
             if (string.IsNullOrWhiteSpace(code))
                 throw new ApiError(400, "Codice cliente obbligatorio.");
-            var customer = VisibleCustomers(user).FirstOrDefault(c => string.Equals(c.CodiceCliente, code.Trim(), StringComparison.OrdinalIgnoreCase));
-            if (customer == null)
-                throw new ApiError(400, $"Cliente '{code.Trim()}' non trovato.");
-            return customer;
+            return FindVisibleCustomer(user, code) ?? throw new ApiError(400, $"Cliente '{code.Trim()}' non trovato.");
         }
 
         public Customer Customer(string code) => Data.Clienti.FirstOrDefault(c => c.CodiceCliente == code);

@@ -38,6 +38,14 @@ namespace MobileApp.Tests
 
         static string Money(JToken value) => ((decimal)value).ToString("#,##0.00", CultureInfo.GetCultureInfo("it-IT")) + " €";
 
+        /// <summary>The file the device opened is the server's account statement of the customer.</summary>
+        static void AssertStatementOpened(string customer)
+        {
+            var file = WaitFor(() => DeviceHost.Opened.LastOrDefault(), "the statement");
+            var pdf = ServerData("Docs/GetEstrattoContoData", "{\"CodiceCliente\":\"" + customer + "\"}");
+            Assert.Equal(Convert.FromBase64String((string)pdf["BlobData"]), File.ReadAllBytes(file));
+        }
+
         /// <summary>Opens a module; the page fills its fields from a worker task (OnOpenAsync), so wait as a user looking at it would.</summary>
         static void OpenPage<T>(string module) where T : Page
         {
@@ -112,9 +120,7 @@ namespace MobileApp.Tests
             WaitPage<DettaglioSbloccoPage>();
 
             DeviceHost.Click("Estratto conto");
-            var file = WaitFor(() => DeviceHost.Opened.LastOrDefault(), "the statement");
-            var pdf = ServerData("Docs/GetEstrattoContoData", "{\"CodiceCliente\":\"C000001\"}");
-            Assert.Equal(Convert.FromBase64String((string)pdf["BlobData"]), File.ReadAllBytes(file));
+            AssertStatementOpened("C000001");
         }
 
         [Fact]
@@ -145,9 +151,7 @@ namespace MobileApp.Tests
             Assert.Equal("C000001", Get("CustomerCode"));
             Assert.False((bool)Get("IsCustomerVisible"));
             DeviceHost.Click("Apri");
-            var file = WaitFor(() => DeviceHost.Opened.LastOrDefault(), "the statement");
-            var pdf = ServerData("Docs/GetEstrattoContoData", "{\"CodiceCliente\":\"C000001\"}");
-            Assert.Equal(Convert.FromBase64String((string)pdf["BlobData"]), File.ReadAllBytes(file));
+            AssertStatementOpened("C000001");
         }
 
         [Fact]
