@@ -301,20 +301,52 @@ namespace DeviceStandIn
         static IEnumerable<ToolbarItem> Toolbar(Page page) =>
             page.ToolbarItems.Where(i => !(i is FormsPlugin.Iconize.IconToolbarItem icon) || icon.IsVisible);
 
-        /// <summary>Taps row <paramref name="index"/> of the first list on the shown page; with <paramref name="icon"/>, the tappable icon of that name in the row.</summary>
-        public static bool Select(int index, string icon = null)
+        /// <summary>
+        /// Taps row <paramref name="index"/> of the first list on the shown page; with <paramref name="text"/>,
+        /// the tappable icon of that name or the button with that text in the row.
+        /// </summary>
+        public static bool Select(int index, string text = null)
         {
             var list = Elements(CurrentPage).OfType<ListView>().FirstOrDefault();
             if (list == null || list.ItemsSource == null || index < 0 || index >= list.ItemsSource.Cast<object>().Count())
                 return false;
-            if (icon != null)
+            if (text != null)
             {
-                var view = Elements(((ITemplatedItemsView<Cell>)list).TemplatedItems[index]).OfType<View>().FirstOrDefault(v => DescribeElement(v) == "[icon] " + icon);
+                var views = Elements(Row(list, index)).OfType<View>().ToList();
+                if (views.OfType<Button>().FirstOrDefault(b => b.Text == text && b.IsEnabled) is Button button)
+                {
+                    ((IButtonController)button).SendClicked();
+                    return true;
+                }
+                var view = views.FirstOrDefault(v => DescribeElement(v) == "[icon] " + text);
                 var tap = view?.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
                 tap?.SendTapped(view);
                 return tap != null;
             }
             list.NotifyRowTapped(index, null);
+            return true;
+        }
+
+        /// <summary>The cell the list shows for row <paramref name="index"/> (the one its buttons and fields belong to).</summary>
+        static Cell Row(ListView list, int index) => ((ITemplatedItemsView<Cell>)list).TemplatedItems[index];
+
+        /// <summary>
+        /// Types <paramref name="text"/> into the entry or editor whose placeholder is <paramref name="field"/>, on the
+        /// shown page or, with <paramref name="row"/>, in that row of its first list: as the keyboard does, the field
+        /// gets the focus, the text and then loses the focus (Focused, TextChanged, Unfocused).
+        /// </summary>
+        public static bool Type(string field, string text, int? row = null)
+        {
+            var list = row == null ? null : Elements(CurrentPage).OfType<ListView>().FirstOrDefault();
+            if (row != null && (list?.ItemsSource == null || row < 0 || row >= list.ItemsSource.Cast<object>().Count()))
+                return false;
+            var input = Elements(list == null ? CurrentPage : Row(list, row.Value)).OfType<InputView>()
+                .FirstOrDefault(v => v.IsEnabled && string.Equals(v.Placeholder ?? "", field, StringComparison.OrdinalIgnoreCase));
+            if (input == null)
+                return false;
+            ((IVisualElementController)input).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
+            ((IElementController)input).SetValueFromRenderer(input is Entry ? Entry.TextProperty : Editor.TextProperty, text);
+            ((IVisualElementController)input).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
             return true;
         }
 

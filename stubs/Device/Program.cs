@@ -17,7 +17,10 @@ namespace DeviceStandIn
 set <Property> <value>  set a property of the page's view model (BindingContext)
 run <Command> [param]   run a command of the page's view model
 click <text>            tap the button (or tile, toolbar item) with that text
-select <n> [icon]       tap row n of the page's list (or that [icon] in the row)
+select <n> [text]       tap row n of the page's list (or the [icon] or button with that text in the row)
+type [n] <field>: <text>
+                        type into the entry or editor with that placeholder (in row n of the list):
+                        it gets the focus, the text, then loses the focus, as with the keyboard
 tap <button>            answer the newest open dialog that has that button
 dialogs                 list the open dialogs
 menu                    open / close the side menu
@@ -82,7 +85,10 @@ quit";
                     case "select":
                         var row = rest.Split(' ', 2);
                         if (!DeviceHost.Select(int.Parse(row[0]), row.Length > 1 ? row[1] : null))
-                            DeviceHost.Print("no such row");
+                            DeviceHost.Print(row.Length > 1 ? "no \"" + row[1] + "\" in row " + row[0] : "no such row");
+                        break;
+                    case "type":
+                        Type(rest);
                         break;
                     case "tap":
                         var dialog = UserDialogs.OpenDialogs.LastOrDefault(d => d.Buttons.Contains(rest));
@@ -135,6 +141,24 @@ quit";
             var type = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
             object value = text == "" && type != typeof(string) ? null : TypeDescriptor.GetConverter(type).ConvertFromString(null, System.Globalization.CultureInfo.CurrentCulture, text);
             property.SetValue(model, value);
+        }
+
+        static void Type(string rest)
+        {
+            int colon = rest?.IndexOf(':') ?? -1;
+            if (colon < 0)
+                throw new InvalidOperationException("type [n] <field>: <text>");
+            var field = rest.Substring(0, colon).Trim();
+            var text = rest.Substring(colon + 1).Trim();
+            var first = field.Split(' ', 2);
+            int? row = null;
+            if (int.TryParse(first[0], out var n))
+            {
+                row = n;
+                field = first.Length > 1 ? first[1].Trim() : "";
+            }
+            if (!DeviceHost.Type(field, text, row))
+                DeviceHost.Print("no field \"" + field + "\"" + (row == null ? " on the page" : " in row " + row));
         }
 
         static void RunCommand(string rest)

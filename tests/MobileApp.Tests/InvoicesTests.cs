@@ -35,15 +35,13 @@ namespace MobileApp.Tests
             var token = AppEngine.Instance.AuthService.AccessToken;
             Assert.Contains("\"Total\":1", Post("Fatture/GetListaFatture", "{\"CodiceCliente\":\"C000001\",\"Stato\":0}", token).Result);
 
-            var cell = Cell(0);
-            var icon = DeviceHost.Elements(cell).OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
-            icon.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(icon);
+            Assert.True(DeviceHost.Select(0, "md-picture-as-pdf"));
             var opened = WaitFor(() => DeviceHost.Opened.FirstOrDefault(), "the invoice PDF");
             var answer = Post("Fatture/GetFatturaData", "{\"DocumentEnteEmittente\":\"SEDE\",\"DocumentYear\":\"" + DateTime.Today.AddDays(-10).Year + "\",\"DocumentCode\":\"FT0000103\"}", token).Result;
             var blob = System.Text.Json.JsonDocument.Parse(answer.Substring(4)).RootElement.GetProperty("BlobData").GetString();
             Assert.Equal(Convert.FromBase64String(blob), File.ReadAllBytes(opened));
 
-            ((IButtonController)DeviceHost.Elements(cell).OfType<Button>().Single()).SendClicked();
+            Assert.True(DeviceHost.Select(0, "Segnala"));
             WaitPage<RichiesteReclamiPage>();
             Assert.Equal("Reclamo fattura 0000000103", WaitFor(() => Get("RequestObject") as string, "the subject"));
 
@@ -156,8 +154,5 @@ namespace MobileApp.Tests
             var label = DeviceHost.Elements(Page).OfType<Label>().First(l => l.Text == text);
             label.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(label);
         }
-
-        static ViewCell Cell(int row) =>
-            (ViewCell)((ITemplatedItemsView<Cell>)DeviceHost.Elements(Page).OfType<ListView>().First()).TemplatedItems[row];
     }
 }

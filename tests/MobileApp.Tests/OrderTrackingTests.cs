@@ -42,7 +42,7 @@ namespace MobileApp.Tests
 
             DeviceHost.Back();
             WaitPage<ListaOrdiniPage>();
-            ClickInRow(row, "Segnalazioni");
+            Assert.True(DeviceHost.Select(row, "Segnalazioni"));
             WaitPage<RichiesteReclamiPage>();
             Assert.Equal("Reclamo ordine 0000200003", WaitFor(() => Get("RequestObject") as string, "the subject"));
             Assert.Empty(DeviceHost.Errors);
@@ -94,14 +94,5 @@ namespace MobileApp.Tests
 
         static int Row(string number) =>
             ((ListaOrdiniViewModel)Model).SearchList.Select(i => i.Numero).ToList().IndexOf(number);
-
-        /// <summary>Taps the button with that text on a row of the list, as shown by its cell.</summary>
-        static void ClickInRow(int row, string text)
-        {
-            var list = DeviceHost.Elements(Page).OfType<ListView>().First();
-            var cell = (ViewCell)((ITemplatedItemsView<Cell>)list).TemplatedItems[row];
-            var button = DeviceHost.Elements(cell.View).OfType<Button>().First(b => b.Text == text);
-            ((IButtonController)button).SendClicked();
-        }
     }
 }

@@ -57,7 +57,7 @@ namespace MobileApp.Tests
             Assert.True((bool)Get("IsCustomerVisible"));
             Send("Cliente obbligatorio");
 
-            TypeCustomerCode("C000001");
+            DeviceHost.Type("Codice cliente", "C000001");
             WaitFor(() => Get("CustomerObject"), "the customer");
             WaitFor(() => (bool)Get("IsDestinationEnabled") ? "several" : null, "the destinations");
             Assert.Null(Get("DestinationCode"));
@@ -93,7 +93,7 @@ namespace MobileApp.Tests
             OpenPreOrder();
             Set("DepositoSelectedIndex", 1);
             WaitFor(() => Products.Count == 4 && ProductsLoaded ? "ok" : null, "the depot's products");
-            TypeCustomerCode("C000001");
+            DeviceHost.Type("Codice cliente", "C000001");
             WaitFor(() => Slots == 3 && ProductsLoaded ? "slots" : null, "C000001's slots");
             WaitFor(() => (bool)Get("IsDestinationEnabled") ? "several" : null, "C000001's destinations");
             Set("FasciaOrariaSelectedIndex", 2);
@@ -187,16 +187,6 @@ namespace MobileApp.Tests
             Set("QuantitaRichiesta", quantity);
             Set("Prezzo", price);
             Run("RequestCommand");
-        }
-
-        /// <summary>What the phone does when the user taps the code field, types and leaves it.</summary>
-        static void TypeCustomerCode(string code)
-        {
-            var entry = Page.FindByName<Entry>("entryCustomerCode");
-            var focused = VisualElement.IsFocusedPropertyKey;
-            ((IVisualElementController)entry).SetValueFromRenderer(focused, true);
-            ((IElementController)entry).SetValueFromRenderer(Entry.TextProperty, code);
-            ((IVisualElementController)entry).SetValueFromRenderer(focused, false);
         }
     }
 }

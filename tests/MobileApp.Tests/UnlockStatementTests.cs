@@ -26,8 +26,11 @@ namespace MobileApp.Tests
         static string RowText(int row) => DeviceHost.Describe(Page).First(l => l.StartsWith($"  [row {row}]"));
 
         /// <summary>Taps the button with that text in a row of the shown list.</summary>
-        static void ClickInRow(int row, string text) =>
-            ((IButtonController)DeviceHost.Elements(Row(row)).OfType<Button>().First(b => b.Text == text)).SendClicked();
+        static void ClickInRow(int row, string text)
+        {
+            DeviceHost.Pump(TimeSpan.FromMilliseconds(100));
+            Assert.True(DeviceHost.Select(row, text));
+        }
 
         /// <summary>Asks the server, as the logged-in user, and returns its JSON answer.</summary>
         static JObject ServerData(string api, string json)
@@ -90,7 +93,7 @@ namespace MobileApp.Tests
             OpenFirstOrder();
             Assert.Contains("C000001 - Rossi Costruzioni S.r.l.", RowText(0));
             Assert.Contains("2.640,00 €", RowText(1));
-            DeviceHost.Elements(Row(1)).OfType<Editor>().First().Text = "Fido verificato";
+            Assert.True(DeviceHost.Type("Note", "Fido verificato", 1));
             ClickInRow(1, "Sblocca");
             WaitFor(() => RowText(1).Contains("Sblocco eseguito"), "the unlock");
             var block = ServerData("Order/RecuperaOrdiniDaSbloccareDettaglio", "{\"NumeroOrdine\":\"0000200005\"}")["Data"][0]["ListaBlocchi"][0];
