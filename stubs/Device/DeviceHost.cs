@@ -307,8 +307,8 @@ namespace DeviceStandIn
         /// </summary>
         public static bool Select(int index, string text = null)
         {
-            var list = Elements(CurrentPage).OfType<ListView>().FirstOrDefault();
-            if (list == null || list.ItemsSource == null || index < 0 || index >= list.ItemsSource.Cast<object>().Count())
+            var list = ListWithRow(index);
+            if (list == null)
                 return false;
             if (text != null)
             {
@@ -327,6 +327,13 @@ namespace DeviceStandIn
             return true;
         }
 
+        /// <summary>The first list on the shown page, if it has row <paramref name="index"/>.</summary>
+        static ListView ListWithRow(int index)
+        {
+            var list = Elements(CurrentPage).OfType<ListView>().FirstOrDefault();
+            return list?.ItemsSource == null || index < 0 || index >= list.ItemsSource.Cast<object>().Count() ? null : list;
+        }
+
         /// <summary>The cell the list shows for row <paramref name="index"/> (the one its buttons and fields belong to).</summary>
         static Cell Row(ListView list, int index) => ((ITemplatedItemsView<Cell>)list).TemplatedItems[index];
 
@@ -337,8 +344,8 @@ namespace DeviceStandIn
         /// </summary>
         public static bool Type(string field, string text, int? row = null)
         {
-            var list = row == null ? null : Elements(CurrentPage).OfType<ListView>().FirstOrDefault();
-            if (row != null && (list?.ItemsSource == null || row < 0 || row >= list.ItemsSource.Cast<object>().Count()))
+            var list = row == null ? null : ListWithRow(row.Value);
+            if (row != null && list == null)
                 return false;
             var input = Elements(list == null ? CurrentPage : Row(list, row.Value)).OfType<InputView>()
                 .FirstOrDefault(v => v.IsEnabled && string.Equals(v.Placeholder ?? "", field, StringComparison.OrdinalIgnoreCase));

@@ -57,7 +57,7 @@ namespace MobileApp.Tests
             Assert.True((bool)Get("IsCustomerVisible"));
             Send("Cliente obbligatorio");
 
-            DeviceHost.Type("Codice cliente", "C000001");
+            Assert.True(DeviceHost.Type("Codice cliente", "C000001"));
             WaitFor(() => Get("CustomerObject"), "the customer");
             WaitFor(() => (bool)Get("IsDestinationEnabled") ? "several" : null, "the destinations");
             Assert.Null(Get("DestinationCode"));
@@ -93,7 +93,7 @@ namespace MobileApp.Tests
             OpenPreOrder();
             Set("DepositoSelectedIndex", 1);
             WaitFor(() => Products.Count == 4 && ProductsLoaded ? "ok" : null, "the depot's products");
-            DeviceHost.Type("Codice cliente", "C000001");
+            Assert.True(DeviceHost.Type("Codice cliente", "C000001"));
             WaitFor(() => Slots == 3 && ProductsLoaded ? "slots" : null, "C000001's slots");
             WaitFor(() => (bool)Get("IsDestinationEnabled") ? "several" : null, "C000001's destinations");
             Set("FasciaOrariaSelectedIndex", 2);
