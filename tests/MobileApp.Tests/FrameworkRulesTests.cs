@@ -1,11 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using MobileFramework.Config;
+using MobileFramework.Config.Design;
 using MobileFramework.Engine;
 using MobileFramework.Engine.Module;
 using MobileFramework.Engine.Utility;
+using MobileFramework.Forms.Utility;
 using MobileFramework.OnPlatform;
 using MobileFramework.Utility;
 using Xamarin.Forms;
@@ -49,6 +52,52 @@ namespace MobileApp.Tests
             Assert.True(result.ErrorFound);
             Assert.False(result.StopBefore);
             Assert.Equal("failed", result.ErrorList[0].Message);
+        }
+
+        [Fact]
+        public void ActionChain_AStopIsReportedAndEndsTheChainOnce()
+        {
+            // Pipe: a stop at the first of two actions leaves the second one unrun.
+            var ran = new List<int>();
+            var results = new List<ActionChainResult>();
+            var pipe = new ActionChain { UseProgress = false };
+            pipe.AddAction(c => { ran.Add(0); c.ActionCompletedAndStopChain(); });
+            pipe.AddAction(c => { ran.Add(1); c.ActionCompleted(); });
+            pipe.StartActionSequence(LaunchMode.Pipe, results.Add);
+            Assert.Equal(new[] { 0 }, ran);
+            Assert.True(results.Single().StopBefore);
+            Assert.False(results.Single().CompletedOk);
+
+            // Async: an action still running when another stops the chain ends later without a second FollowUp.
+            results.Clear();
+            ActionChainController running = null;
+            var chain = new ActionChain { UseProgress = false };
+            chain.AddAction(c => running = c);
+            chain.AddAction(c => c.ActionCompletedAndStopChain());
+            chain.StartActionSequence(LaunchMode.Async, results.Add);
+            running.ActionCompleted();
+            Assert.True(Assert.Single(results).StopBefore);
+        }
+
+        [Fact]
+        public void Check_AnEmptyDateCallsMandatory()
+        {
+            var missing = new List<string>();
+            var form = new DatedForm();
+            Check.IsNotNullAndFormatRS3Framework(form, nameof(DatedForm.Date), missing.Add, missing.Add);
+            Check.IsValidDateTime(new UserDialogsDateTimePromptBinder(), "Consegna", d => missing.Add(d.ToString()), missing.Add);
+            form.Date = new DateTime(2024, 3, 5);
+            Check.IsNotNullAndFormatRS3Framework(form, nameof(DatedForm.Date), missing.Add, missing.Add);
+            Assert.Equal(new[] { "Date", "Consegna", "2024-03-05T00:00:00" }, missing);
+        }
+
+        class DatedForm { public DateTime? Date { get; set; } }
+
+        [Fact]
+        public void DesignDataButton_ASideLeftOutOfTheMarginIsZero()
+        {
+            Assert.Null(new DesignDataButton().ConvertedMargin);
+            Assert.Equal(new Thickness(0, 8, 0, 0), new DesignDataButton { MarginTop = 8 }.ConvertedMargin);
         }
 
         [Fact]

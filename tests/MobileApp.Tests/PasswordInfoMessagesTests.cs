@@ -23,6 +23,7 @@ namespace MobileApp.Tests
             OpenForcedChangePassword();
             ChangePassword("Scaduta.2023", "Nuova.2025", "Nuova.2025");
             WaitPage<LoginPage>();
+            Assert.Equal("Nuova.2025", AppEngine.Instance.AuthService.Password); // passwords not saved
             Set("Username", "scaduto1");
             Set("Password", "Scaduta.2023");
             Run("LoginCommand");
@@ -110,7 +111,10 @@ namespace MobileApp.Tests
             WaitFor(() => Rows.Count == 3, "the messages");
             Assert.True(DeviceHost.Select(Rows.FindIndex(r => r.Contains("Nuovo listino"))));
             Assert.True(DeviceHost.RunUntil(() => ServerStatus("1001") == 3, Timeout));
+            bool? removedOnMainThread = null;
+            ((MessageListViewModel)Model).SearchList.CollectionChanged += (s, e) => removedOnMainThread = MainThread.IsMainThread;
             Trash(Rows.FindIndex(r => r.Contains("Fattura scaduta")));
+            Assert.True(WaitFor(() => removedOnMainThread, "the row removed"));
             Assert.DoesNotContain(Rows, r => r.Contains("Fattura scaduta"));
             var store = (Store)Server.Services.GetService(typeof(Store));
             lock (store)

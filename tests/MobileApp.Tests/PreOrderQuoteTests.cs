@@ -114,6 +114,12 @@ namespace MobileApp.Tests
             Set("ProdottoDisponibileSelectedIndex", 1);
             Set("QuantitaRichiesta", "3");
             Send("Prezzo non valido");
+
+            // A minus sign stays only in front, and does not count among the 8 integer digits.
+            Assert.True(DeviceHost.Type("PREZZO", "2-5"));
+            Assert.Equal("25", Get("Prezzo"));
+            Assert.True(DeviceHost.Type("PREZZO", "-12345678"));
+            Assert.Equal("-12345678", Get("Prezzo"));
         }
 
         [Fact]

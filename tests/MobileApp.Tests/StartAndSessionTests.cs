@@ -1,9 +1,12 @@
 using System;
 using System.Linq;
 using DeviceStandIn;
+using Microsoft.Extensions.DependencyInjection;
 using MobileFramework.Engine;
 using MobileFramework.Forms.StandardPage.GridLayoutMenu;
 using Module.Auth;
+using ServerStandIn;
+using Xamarin.Forms;
 using Xunit;
 
 namespace MobileApp.Tests
@@ -50,6 +53,16 @@ namespace MobileApp.Tests
             var menu = WaitFor(() => Screen.Contains("Esci") ? Screen : null, "the side menu");
             foreach (var item in new[] { "Home", "Notifiche", "Info account", "Modifica password", "Impostazioni", "Informazioni" })
                 Assert.Contains(item, menu);
+
+            // A recycled row shows only its new item; an empty one shows nothing.
+            var rows = ((ITemplatedItemsView<Cell>)DeviceHost.Elements(Page).OfType<ListView>().Single()).TemplatedItems;
+            var cell = (ViewCell)rows[0];
+            var home = cell.BindingContext;
+            cell.BindingContext = rows[1].BindingContext;
+            Assert.Equal(new[] { "Notifiche" }, DeviceHost.Elements(cell).OfType<Label>().Select(l => l.Text));
+            cell.BindingContext = null;
+            Assert.Empty(DeviceHost.Elements(cell).OfType<Label>());
+            cell.BindingContext = home;
             DeviceHost.Select(1);
             WaitPage<MobileFramework.Forms.StandardPage.PushMessage.MessageListPage>();
         }
@@ -61,6 +74,27 @@ namespace MobileApp.Tests
             DeviceHost.Start(DataFolder);
             WaitPage<GridLayoutPage>();
             Assert.Contains("Le mie fatture", Screen);
+            Assert.True(AppEngine.Instance.AuthService.IsPermitted("app-mieFatture")); // from the stored menu
+        }
+
+        [Fact]
+        public void AnalyticsRowsArePostedOnceAndTheBufferEmpties()
+        {
+            Login("cliente1", "Cliente.2024");
+            var analytics = AppEngine.Instance.AnalyticsManager;
+            Assert.True(DeviceHost.RunUntil(() => !analytics.SendInProgress, Timeout));
+            // A send asked for while one runs (an app sleep during the start's send) posts nothing more.
+            analytics.SendBufferDataAsync();
+            analytics.SendBufferDataAsync();
+            var store = Server.Services.GetRequiredService<Store>();
+            Assert.True(DeviceHost.RunUntil(() => !analytics.SendInProgress && store.Data.Statistiche.Count > 0, Timeout));
+            DeviceHost.Pump(TimeSpan.FromMilliseconds(500));
+            lock (store)
+                Assert.Equal(store.Data.Statistiche.Count, store.Data.Statistiche.Select(s => (string)s["EventUUId"]).Distinct().Count());
+
+            var table = AppEngine.Instance.CoreTables.Analytics;
+            Assert.True(table.DeleteAsync(table.ToListAsync().Result).Wait(Timeout));
+            Assert.Equal(0, table.CountAsync().Result);
         }
 
         [Fact]

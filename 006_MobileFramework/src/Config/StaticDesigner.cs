@@ -100,8 +100,8 @@ namespace MobileFramework.Config
 						using (StreamReader sr = new StreamReader(configStream))
 						using (JsonTextReader reader = new JsonTextReader(sr))
 						{
-							// A missing or unparsable shared file leaves AppDesign unchanged, so a
-							// later platform override has nothing to merge into.
+							// A missing or unparsable shared file leaves AppDesign unchanged; a later
+							// platform file is then used on its own.
 							AppDesign = (JObject)JObject.ReadFrom(reader);
 						}
 					}
@@ -159,10 +159,13 @@ namespace MobileFramework.Config
 								// Platform values override shared ones key by key; with Union,
 								// arrays keep the shared items and add only new ones instead of
 								// being replaced.
-								AppDesign.Merge(overrideConfigDevice, new JsonMergeSettings
-								{
-									MergeArrayHandling = MergeArrayHandling.Union
-								});
+								if (AppDesign == null)
+									AppDesign = overrideConfigDevice;
+								else
+									AppDesign.Merge(overrideConfigDevice, new JsonMergeSettings
+									{
+										MergeArrayHandling = MergeArrayHandling.Union
+									});
 							}
 
 						} 
@@ -390,9 +393,8 @@ namespace MobileFramework.Config
 			{
 				foreach (string item in assembly.GetManifestResourceNames())
 				{
-					// Matches when the built name contains a manifest name, not only on an exact
-					// match.
-					if (_resourceName.Contains(item))
+					// Only an exact manifest name matches.
+					if (_resourceName == item)
 						return ImageSource.FromResource(_resourceName, assembly);
 				}
 				if (StaticConfig.IsDebug) StaticDesigner.Support.PrintResourceName(assembly);

@@ -213,7 +213,8 @@ namespace MobileFramework.Engine
 
                     AppEngine.BeginInvokeOnMainThread(async () =>
                     {
-                        ModalOpen(() => page, true);
+                        if (page != null)
+                            ModalOpen(() => page, true);
                         _openInProgress = false;
                     });
                     
@@ -296,12 +297,11 @@ namespace MobileFramework.Engine
                         }
                         else
                         {
-                            // This cast assumes Detail is an IconNavigationPage. Any other Detail
-                            // type throws, and the catch does not see it because it happens inside
-                            // the dispatched lambda.
+                            // Detail is a NavigationPage (an IconNavigationPage when set by the
+                            // master branch above).
                             Page page = appModule.OpenRootPage();
                             if (page != null)
-                                await ((IconNavigationPage)mainPage.Detail)
+                                await ((NavigationPage)mainPage.Detail)
                                     .PushAsync(page).ContinueWith(x => _openInProgress = false);
                             else
                                 _openInProgress = false;
@@ -405,14 +405,14 @@ namespace MobileFramework.Engine
         }
 
         /// <summary>
-        /// With toRoot, GoBackToRoot is queued first and then a single pop is queued as well, so
-        /// both run.
+        /// With toRoot, only GoBackToRoot is queued; otherwise a single pop.
         /// </summary>
         public void GoBack(bool toRoot = false)
         {
             if (toRoot)
             {
                 GoBackToRoot();
+                return;
             }
             
             AppEngine.BeginInvokeOnMainThread(() =>

@@ -33,7 +33,7 @@ namespace MobileFramework.Localization
                 Device.RuntimePlatform == Device.Android)
             {
                 // Other platforms leave Culture null, so resources use the thread's UI culture and
-                // the error texts that read Culture.Name throw.
+                // the error texts show no culture name.
                 Culture = DependencyService.Get<ILocalize>().GetCurrentCultureInfo();
             }
         }
@@ -97,12 +97,12 @@ namespace MobileFramework.Localization
                         resources += ((resources.Length > 0) ? ", " : "") + "'" + GlobalLocalizationCoordinate.ResourceId + "'";
                     }
 
-                    Logger.Instance.Error(string.Format("Key '{0}' was not found in resources {1} for culture '{2}'.", key, resources, Culture.Name), false);
+                    Logger.Instance.Error(string.Format("Key '{0}' was not found in resources {1} for culture '{2}'.", key, resources, Culture?.Name), false);
                     // With formatError set, the key and culture name come back in brackets so a
                     // missing text is visible on screen; otherwise null is returned.
                     if (formatError)
                     {
-                        value = string.Format("[{0}:{1}]", key, Culture.Name); // Lets the user know something is wrong if the specified key doesn't exist.
+                        value = string.Format("[{0}:{1}]", key, Culture?.Name); // Lets the user know something is wrong if the specified key doesn't exist.
                     }
                 }
 
@@ -115,7 +115,7 @@ namespace MobileFramework.Localization
                 {
                     // The E prefix marks a lookup that threw, as opposed to a key that was only
                     // missing.
-                    return string.Format("E[{0}:{1}]", key, Culture.Name);
+                    return string.Format("E[{0}:{1}]", key, Culture?.Name);
                 }
 
                 return null;

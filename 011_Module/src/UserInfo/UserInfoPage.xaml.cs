@@ -526,8 +526,8 @@ namespace Module.UserInfo
 
 		/// <summary>
 		/// Only document number 3 has a known type; any other number asks for the type
-		/// "sconosciuto". The error message is built beforehand, because the callback shows it for
-		/// every result, whatever happens with the download.
+		/// "sconosciuto". The error message is built beforehand; DocumentGeneric calls the
+		/// callback only when the download fails.
 		/// </summary>
 		internal void DownloadDocumento(int numero)
 		{

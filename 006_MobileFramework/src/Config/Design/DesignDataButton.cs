@@ -67,11 +67,11 @@ namespace MobileFramework.Config.Design
             get
             {
                 // Null only when none of the four sides was configured. Callers can then skip
-                // setting Margin entirely.
+                // setting Margin entirely; a side left out is 0.
                 if (!MarginLeft.HasValue && !MarginTop.HasValue && !MarginRight.HasValue && !MarginBottom.HasValue)
                     return null;
 
-                return new Thickness((double)this.MarginLeft, (double)this.MarginTop, (double)this.MarginRight, (double)this.MarginBottom);
+                return new Thickness(this.MarginLeft ?? 0, this.MarginTop ?? 0, this.MarginRight ?? 0, this.MarginBottom ?? 0);
             }
         }
 

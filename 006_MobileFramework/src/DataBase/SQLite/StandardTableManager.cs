@@ -92,7 +92,7 @@ namespace MobileFramework.DataBase.SQLite
         {
             // Each row is deleted on its own, so one failure does not stop the rest. The count
             // returned covers only the rows whose delete did not throw.
-            return new Task<int>(() =>
+            return Task.Run(() =>
             {
                 int numberDeleted = 0;
                 foreach (T item in items)

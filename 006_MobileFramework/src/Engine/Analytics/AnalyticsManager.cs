@@ -44,10 +44,11 @@ namespace MobileFramework.Engine.Analytics {
         /// </summary>
         public void SendBufferDataAsync(bool userules = false) {
             try {
-                // A send already running is only logged, not stopped, so two uploads can overlap
-                // and post the same rows.
+                // A send already running makes this one a no-op, so two uploads never post the
+                // same rows.
                 if (SendInProgress) {
                     Logger.Instance.Warn("SendBufferDataAsync in progress: jump!");
+                    return;
                 }
                 SendInProgress = true;
                 // Only rows stamped before now are read, so events inserted during the send wait

@@ -691,7 +691,8 @@ namespace MobileFramework.Engine.Authentication
         /// <summary>
         /// Start-up check for a stored session. A session counts only with both a cached menu and a
         /// token the server still accepts; otherwise local session data is flushed. With auto-login
-        /// on and a rejected token, a fresh login with the stored credentials follows.
+        /// on and a rejected token, a fresh login with the stored credentials follows, unless a
+        /// mandatory password change is pending.
         /// </summary>
         internal async Task _validateAccessTokenAndNavigateAsync()
         {
@@ -723,8 +724,8 @@ namespace MobileFramework.Engine.Authentication
                 else
                 {
                     // Auto-login is only set up here; the login call runs after DoGetAsync has
-                    // completed, outside the callback.
-                    if (AutoLogin)
+                    // completed, outside the callback. A pending mandatory password change wins.
+                    if (AutoLogin && !_changePasswordMandatoryFlag)
                         continueWithAutologin = true;
 
                     Logger.Instance.Warn("Previous access token not more valid; implicit logout");

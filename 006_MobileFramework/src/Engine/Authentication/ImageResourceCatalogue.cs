@@ -12,6 +12,7 @@ namespace MobileFramework.Engine.Authentication {
         /// </summary>
         public List<MobileMenuNode> Root { get; set; }
 
+        [Newtonsoft.Json.JsonProperty]
         private readonly List<string> permissions;
 
         /// <summary>
@@ -70,8 +71,8 @@ namespace MobileFramework.Engine.Authentication {
         }
 
         /// <summary>
-        /// The permission list is a private field, so JSON round-tripping through these two methods
-        /// stores only Root; a restored menu answers false to every IsPermitted call.
+        /// The private permission list is written with Root, so a restored menu answers
+        /// IsPermitted as the parsed one did.
         /// </summary>
         internal static MobileMenuRoot DeserializeObject(string savedMenu) {
             return Newtonsoft.Json.JsonConvert.DeserializeObject<MobileMenuRoot>(savedMenu);

@@ -16,10 +16,12 @@ namespace MobileFramework.Engine.Helper
         //Progress
         private int progressOpenedCounter = 0;
         private IProgressDialog lastProgressOpened = null;
+        private readonly object progressLock = new object();
         private DialogHelper() { }
 
         /// <summary>
-        /// Shows the dialog, then waits for all tasks on a worker thread before hiding it.
+        /// Shows the dialog, then waits for all tasks on a worker thread before hiding it; a failed
+        /// task still hides it, and its error fails the returned task.
         /// </summary>
         public Task StartTasksWithLoadingDialogAsync(Task[] tasks)
         {
@@ -28,8 +30,14 @@ namespace MobileFramework.Engine.Helper
             {
                 task = new Task(() =>
                 {
-                    Task.WaitAll(tasks);
-                    LoadingDialogHide();
+                    try
+                    {
+                        Task.WaitAll(tasks);
+                    }
+                    finally
+                    {
+                        LoadingDialogHide();
+                    }
                 });                
             }
             task.Start();
@@ -40,10 +48,12 @@ namespace MobileFramework.Engine.Helper
             Task task = null;
             LoadingDialogShow();
             {
-                // The hide runs after all tasks finish, whether they succeed or fail.
+                // The hide runs after all tasks finish, whether they succeed or fail; a failure is
+                // then passed on to the returned task.
                 task = Task.WhenAll(tasks).ContinueWith(x =>
                 {
                     LoadingDialogHide();
+                    x.GetAwaiter().GetResult();
                 });
             }
             return task;
@@ -71,11 +81,13 @@ namespace MobileFramework.Engine.Helper
         public IProgressDialog LoadingDialogShow(string message=null)
         {
             // Each call adds one to the counter; nested calls reuse the dialog already open.
-            progressOpenedCounter++;
-            if (lastProgressOpened != null)
+            lock (progressLock)
             {
-                return lastProgressOpened;                
-            }
+                progressOpenedCounter++;
+                if (lastProgressOpened != null)
+                {
+                    return lastProgressOpened;                
+                }
                 if(String.IsNullOrWhiteSpace(message))
                     message = I18n.Translate("LABEL_LOADING");
                 var options = new ProgressDialogConfig()
@@ -85,44 +97,53 @@ namespace MobileFramework.Engine.Helper
                 // Indeterminate progress with no mask, so the screen behind stays usable.
                 lastProgressOpened = UserDialogs.Instance.Progress(options);
                 lastProgressOpened.Show();
-            return lastProgressOpened;
+                return lastProgressOpened;
+            }
         }
 
         public void LoadingDialogHide(Boolean forceHide = false)
         {
-            // Matches one show; forceHide or extra hides clamp the counter to 0.
-            progressOpenedCounter--;
-            if (forceHide)
+            lock (progressLock)
             {
-                progressOpenedCounter = 0;
-            }
-            if (progressOpenedCounter < 0)
-            {
-                progressOpenedCounter = 0;
-            }
-            // Only the last hide disposes the dialog, on the main thread, and then resets the
-            // state.
-            if (lastProgressOpened != null && progressOpenedCounter == 0)
-            {
-                AppEngine.BeginInvokeOnMainThread(new Action(() =>
+                // Matches one show; forceHide or extra hides clamp the counter to 0.
+                progressOpenedCounter--;
+                if (forceHide)
                 {
-                    AppEngine.BeginAsyncAction(new Action(() =>
+                    progressOpenedCounter = 0;
+                }
+                if (progressOpenedCounter < 0)
+                {
+                    progressOpenedCounter = 0;
+                }
+                // Only the last hide disposes the dialog, on the main thread, and then resets the
+                // state, unless a show has taken the dialog again in the meantime.
+                if (lastProgressOpened != null && progressOpenedCounter == 0)
+                {
+                    AppEngine.BeginInvokeOnMainThread(new Action(() =>
                     {
-                        try
+                        AppEngine.BeginAsyncAction(new Action(() =>
                         {
-                            if (lastProgressOpened.IsShowing)
+                            lock (progressLock)
                             {
-                                lastProgressOpened.Dispose();
-                            }                            
-                        }
-                        catch (Exception ex)
-                        {
-                            Logger.Instance.Error($"Exception in dispose loaded dialog", ex, false);
-                        }
-                        lastProgressOpened = null;
-                        progressOpenedCounter = 0;
+                                if (lastProgressOpened == null || progressOpenedCounter > 0)
+                                    return;
+                                try
+                                {
+                                    if (lastProgressOpened.IsShowing)
+                                    {
+                                        lastProgressOpened.Dispose();
+                                    }                            
+                                }
+                                catch (Exception ex)
+                                {
+                                    Logger.Instance.Error($"Exception in dispose loaded dialog", ex, false);
+                                }
+                                lastProgressOpened = null;
+                                progressOpenedCounter = 0;
+                            }
+                        }));
                     }));
-                }));
+                }
             }
         }
 

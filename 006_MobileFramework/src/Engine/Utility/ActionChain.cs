@@ -132,8 +132,8 @@ namespace MobileFramework.Engine.Utility
                           while (index < ActionList.Count && Running)
                           {
                               ActionStart(ActionList[index], index);
-                              // ActionRemaining drops to zero after the last action or to -1 on a
-                              // stop; either ends the loop.
+                              // ActionRemaining drops to zero after the last action, and a stop
+                              // clears Running; either ends the loop.
                               if (ActionRemaining <= 0)
                               {
                                   break;
@@ -213,8 +213,8 @@ namespace MobileFramework.Engine.Utility
 
         /// <summary>
         /// Records the error, if any, with the total action count, then updates the counters. In
-        /// Pipe mode a stop only sets ActionRemaining to -1 and leaves completion to the start
-        /// loop.
+        /// Pipe mode a stop only clears Running and leaves completion to the start loop. Finishes
+        /// that come after the chain has ended are only counted.
         /// </summary>
         internal void ActionFinish(bool follow, ActionChainError error = null)
         {
@@ -231,10 +231,15 @@ namespace MobileFramework.Engine.Utility
             {
                 if (!follow)
                 {
-                    // A negative count marks a stop for the Pipe loop. ActionChainResult then
-                    // reports StopBefore as false.
-                    ActionRemaining = -1;
+                    // Ends the Pipe loop; the actions not run stay in ActionRemaining, so
+                    // ActionChainResult reports StopBefore.
+                    Running = false;
                 }
+                return;
+            }
+
+            if (!Running)
+            {
                 return;
             }
 

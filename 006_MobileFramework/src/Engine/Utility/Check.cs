@@ -215,10 +215,18 @@ namespace MobileFramework.Engine.Utility
 
         public static void IsNotNullAndFormatRS3Framework(object element, string propertyName, Action<string> action, Action<string> mandatory = null)
         {
-            // The property must hold a non-null DateTime, since the unboxing cast throws
-            // otherwise. The mandatory parameter is never used.
-            DateTime value = (DateTime)element.GetType().GetProperty(propertyName).GetValue(element, null);
-            action(value.ToStringResDataFramework());
+            // An empty date calls mandatory, as the sibling checks do.
+            DateTime? value = (DateTime?)element.GetType().GetProperty(propertyName).GetValue(element, null);
+            if (value != null)
+            {
+                action(value.Value.ToStringResDataFramework());
+                return;
+            }
+
+            if (mandatory != null)
+            {
+                mandatory(propertyName);
+            }
         }
 
         [Obsolete]

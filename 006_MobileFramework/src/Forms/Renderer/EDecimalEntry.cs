@@ -101,8 +101,8 @@ namespace MobileFramework.Forms.Renderer
                             continue;
                     }
 
-                    // A '-' is kept only while at most one character has been accepted.
-                    if (_ == '-' && resultString.Length > 1)
+                    // A '-' is kept only as the first character.
+                    if (_ == '-' && resultString.Length > 0)
                         continue;
 
                     if (resultString.Contains(".") || resultString.Contains(","))
@@ -116,9 +116,9 @@ namespace MobileFramework.Forms.Renderer
                     {
                         if (_ != '.' && _ != ',')
                         {
-                            // Int counts the characters accepted so far, a '-' included, so with
-                            // MaxInt 3 "-123" keeps "-12".
-                            Int = resultString.Length;
+                            // Int counts the digits accepted so far, without the '-', so with
+                            // MaxInt 3 "-123" keeps "-123".
+                            Int = resultString.TrimStart('-').Length;
                             if (MaxInt > 0 && Int >= MaxInt)
                                 continue;
                         }

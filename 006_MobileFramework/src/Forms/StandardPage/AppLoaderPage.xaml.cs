@@ -12,11 +12,11 @@ namespace MobileFramework.Forms.StandardPage
         public string Message { get; set; }
 
         /// <summary>
-        /// The message argument is accepted but never stored, so Message stays null unless set
-        /// afterwards.
+        /// The message is shown under the loader.
         /// </summary>
         public AppLoaderPage(AppStart appStart, string message = null)
         {
+            Message = message;
             // BindingContext is set before InitializeComponent so bindings in the XAML resolve
             // against this page from the start.
             BindingContext = this;

@@ -29,10 +29,9 @@ namespace MobileFramework.Forms.Utility
 		public bool IsDataVisible           { get { return BindingGet<bool>(); } set { BindingSet(value); OnPropertyChanged(); } }
 
 		/// <summary>
-		/// Stored as DateTime rather than DateTime?, so before anything is set the getter likely
-		/// returns DateTime.MinValue rather than null.
+		/// Null until a date or time is picked or set.
 		/// </summary>
-		public DateTime? DateTime { get { return BindingGet<DateTime>(); } set { BindingSetAndDirty(value); OnPropertyChanged(); } }
+		public DateTime? DateTime { get { return BindingGet<DateTime?>(); } set { BindingSetAndDirty(value); OnPropertyChanged(); } }
 
 		public String DataLabel             { get { return BindingGet<string>(); } set { BindingSet(value); OnPropertyChanged(); } }
 

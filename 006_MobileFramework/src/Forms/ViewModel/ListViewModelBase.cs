@@ -236,6 +236,8 @@ namespace MobileFramework.Forms.ViewModel
 							return;
 						}
 
+						// The reload is over, so the list shows the new rows.
+						BookingReload = false;
 						SetupSearchDataAndPaging = (ListOutputDTOBase<DTO>) result.ResponseData;
 
 						LoadInProgress = false;

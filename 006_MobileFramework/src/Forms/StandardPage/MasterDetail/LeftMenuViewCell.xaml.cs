@@ -13,14 +13,16 @@ namespace MobileFramework.Forms.StandardPage.MasterDetail
         }
 
         /// <summary>
-        /// Each binding change adds another icon and label to singleLine without removing the
-        /// earlier ones, so a reused cell builds up children. The context must be a MenuItem,
-        /// because the cast throws otherwise.
+        /// Each binding change replaces the icon and label in singleLine, so a reused cell shows
+        /// only its current item; a context that is not a MenuItem leaves the row empty.
         /// </summary>
         protected override void OnBindingContextChanged()
         {
             base.OnBindingContextChanged();
-            MobileFramework.Engine.MenuItem X = (MobileFramework.Engine.MenuItem)this.BindingContext;
+            singleLine.Children.Clear();
+            MobileFramework.Engine.MenuItem X = this.BindingContext as MobileFramework.Engine.MenuItem;
+            if (X == null)
+                return;
 
             // The icon is painted at 50 by 50 in the menu icon colour and goes before the title.
             View pic = PictureSupport.Instance.Paint(X.Picture,50, 50, Config.StaticDesigner.LeftMenuIconColor);

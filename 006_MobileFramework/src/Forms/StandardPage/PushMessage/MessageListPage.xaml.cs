@@ -54,16 +54,20 @@ namespace MobileFramework.Forms.StandardPage.PushMessage
 
             listaRicerca.SelectedItem = null;
             // Only an unread message is registered as read; the change notifications are raised
-            // after the task finishes, whatever its outcome, so the tick colour updates once
-            // Entity.Read is set.
+            // on the main thread after the task finishes, whatever its outcome, so the tick colour
+            // updates once Entity.Read is set. A failure is reported.
             if(!(item.StatusRead))
             {
                 Task t = this.appEngine.PushMessageManager.RegisterAsRead(item.Entity);
                 t.ContinueWith((X) =>
                 {
-
-                    item.OnPropertyChanged("StatusRead");
-                    item.OnPropertyChanged("ColorRead");
+                    if (X.IsFaulted)
+                        Logger.Instance.Error("Error registering message as read", X.Exception.GetBaseException(), true);
+                    AppEngine.BeginInvokeOnMainThread(() =>
+                    {
+                        item.OnPropertyChanged("StatusRead");
+                        item.OnPropertyChanged("ColorRead");
+                    });
                 });
             }
             else

@@ -90,8 +90,13 @@ namespace MobileFramework.Forms.StandardPage.PushMessage
 				{
                     this.appEngine.PushMessageManager.GetValidLocalMessagesAsync().ContinueWith(x =>
 					{
-						// Runs in a continuation, so x.Result rethrows if loading faulted; the
-						// list shown by the page is rebuilt on the main thread.
+						// A failed load is reported and leaves the list as it is; the list shown by
+						// the page is rebuilt on the main thread.
+						if (x.IsFaulted)
+						{
+							Logger.Instance.Error("Error loading local messages", x.Exception.GetBaseException(), true);
+							return;
+						}
 						var messages = x.Result;
 						AppEngine.BeginInvokeOnMainThread(() => RisultatoRicerca = messages);
                     });
@@ -100,17 +105,25 @@ namespace MobileFramework.Forms.StandardPage.PushMessage
 		}
 
         /// <summary>
-        /// Blocks the caller until the message is marked deleted and its row is removed; only the
-        /// first row with a matching Uuid is dropped.
+        /// Once the message is marked deleted, its row is removed on the main thread; only the
+        /// first row with a matching Uuid is dropped. A failed mark is reported and keeps the row.
         /// </summary>
         public void DeleteMessage(String uuid)
         {
             this.appEngine.PushMessageManager.LocalMessageMarkDeletedAsync(uuid).ContinueWith((X) =>
             {
-                var toRemove = this.SearchList.Where((t) => t.Entity.Uuid == uuid).FirstOrDefault();
-                if (toRemove != null)
-                    this.SearchList.Remove(toRemove);
-            }).Wait();
+                if (X.IsFaulted)
+                {
+                    Logger.Instance.Error("Error deleting message", X.Exception.GetBaseException(), true);
+                    return;
+                }
+                AppEngine.BeginInvokeOnMainThread(() =>
+                {
+                    var toRemove = this.SearchList.Where((t) => t.Entity.Uuid == uuid).FirstOrDefault();
+                    if (toRemove != null)
+                        this.SearchList.Remove(toRemove);
+                });
+            });
 
         }
 
