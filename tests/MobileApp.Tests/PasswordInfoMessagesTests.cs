@@ -113,9 +113,8 @@ namespace MobileApp.Tests
             Assert.True(DeviceHost.RunUntil(() => ServerStatus("1001") == 3, Timeout));
             bool? removedOnMainThread = null;
             ((MessageListViewModel)Model).SearchList.CollectionChanged += (s, e) => removedOnMainThread = MainThread.IsMainThread;
-            Trash(Rows.FindIndex(r => r.Contains("Fattura scaduta")));
-            Assert.True(WaitFor(() => removedOnMainThread, "the row removed"));
-            Assert.DoesNotContain(Rows, r => r.Contains("Fattura scaduta"));
+            Trash("Fattura scaduta");
+            Assert.True(removedOnMainThread);
             var store = (Store)Server.Services.GetService(typeof(Store));
             lock (store)
                 store.Data.Messaggi.Add(new Message { Uuid = "nuovo-1", Title = "Consegne sabato", Text = "Sabato le consegne sono sospese.", DateInsert = DateTime.Now.AddMinutes(-1), Utenti = { "cliente1" } });
@@ -142,7 +141,7 @@ namespace MobileApp.Tests
             Run("MessagesCommand");
             WaitPage<MessageListPage>();
             WaitFor(() => Rows.Count == 3, "the messages");
-            Trash(Rows.FindIndex(r => r.Contains("Fattura scaduta")));
+            Trash("Fattura scaduta");
             SideMenu("Home");
             WaitPage<GridLayoutPage>();
             Assert.False((bool)Get("NotificationIconAlert"));
@@ -162,8 +161,12 @@ namespace MobileApp.Tests
 
         static List<string> Rows => DeviceHost.Describe(Page).Where(l => l.StartsWith("  [row ")).ToList();
 
-        /// <summary>Taps the trash icon of a message row.</summary>
-        static void Trash(int row) => Assert.True(DeviceHost.Select(row, "fa-trash-o"));
+        /// <summary>Taps the trash icon of the message with that title and waits for its row to go.</summary>
+        static void Trash(string title)
+        {
+            Assert.True(DeviceHost.Select(Rows.FindIndex(r => r.Contains(title)), "fa-trash-o"));
+            WaitFor(() => Rows.Any(r => r.Contains(title)) ? null : "gone", "the row removed");
+        }
 
         /// <summary>The server's IdStatus of message 6f1c...&lt;suffix&gt; for the signed-in user.</summary>
         static int ServerStatus(string suffix)
