@@ -2,7 +2,7 @@ using Acr.UserDialogs;
 using MobileFramework.Engine.Module;
 using MobileFramework.Engine.Utility;
 using MobileFramework.Localization;
-using MobileFramework.OnPlatformeFramework;
+using MobileFramework.OnPlatform;
 using Module.Common.Data.Anagrafiche;
 using Module.Resources;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 using MobileFramework.Engine.Module;
-using MobileFramework.OnPlatformeFramework;
+using MobileFramework.OnPlatform;
 using System;
 using Xamarin.Forms;
 

@@ -1,6 +1,6 @@
 using MobileFramework.Engine.Module;
 using MobileFramework.Engine.Utility;
-using MobileFramework.OnPlatformeFramework;
+using MobileFramework.OnPlatform;
 using Module.Resources;
 using System.Collections.Generic;
 using Xamarin.Forms;

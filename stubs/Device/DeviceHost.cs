@@ -10,7 +10,6 @@ using MobileFramework.Config;
 using MobileFramework.Localization;
 using MobileFramework.OnPlatform;
 using MobileFramework.OnPlatform.DeviceInfo;
-using MobileFramework.OnPlatformeFramework;
 using Plugin.DeviceInfo;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;

@@ -14,7 +14,6 @@ using MobileFramework.Config;
 using MobileFramework.Localization;
 using MobileFramework.OnPlatform;
 using MobileFramework.OnPlatform.DeviceInfo;
-using MobileFramework.OnPlatformeFramework;
 using Xamarin.Forms;
 
 namespace DeviceStandIn

@@ -1,6 +1,6 @@
 using MobileFramework.Config;
 using MobileFramework.Config.Design;
-using MobileFramework.DataBase.SQLite;
+using MobileFramework.Database.SQLite;
 using MobileFramework.DataController;
 using MobileFramework.Engine.Analytics;
 using MobileFramework.Engine.Authentication;

@@ -1,4 +1,4 @@
-using MobileFramework.DataBase.SQLite;
+using MobileFramework.Database.SQLite;
 using MobileFramework.Database.Structure.v1;
 using MobileFramework.Engine;
 using MobileFramework.Utility;

@@ -2,7 +2,7 @@ using MobileFramework.Utility;
 using SQLite;
 using System;
 
-namespace MobileFramework.DataBase.SQLite {
+namespace MobileFramework.Database.SQLite {
     /// This class could be replaced by plugin or nuget package,
     /// but now is easier hard code
     public class EntityCommonFields : IEntityCommonFields {

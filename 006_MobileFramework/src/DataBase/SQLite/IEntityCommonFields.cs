@@ -1,6 +1,6 @@
 using System;
 
-namespace MobileFramework.DataBase.SQLite
+namespace MobileFramework.Database.SQLite
 {
     /// <summary>
     /// Audit fields for SQLite entities. A null Deleted marks a row that has not been deleted.

@@ -7,7 +7,7 @@ using System;
 using System.IO;
 using Xamarin.Forms;
 
-namespace MobileFramework.DataBase.SQLite {
+namespace MobileFramework.Database.SQLite {
     public class SQLiteManager {
         public SQLiteAsyncConnection CurrentDataBase { get; }
 

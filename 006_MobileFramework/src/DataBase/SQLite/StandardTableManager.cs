@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 
-namespace MobileFramework.DataBase.SQLite
+namespace MobileFramework.Database.SQLite
 {
     /// <summary>
     /// Manage the standard entity with the id as primary key

@@ -1,4 +1,4 @@
-using MobileFramework.DataBase.SQLite;
+using MobileFramework.Database.SQLite;
 using SQLite;
 using Xamarin.Forms.Internals;
 

@@ -1,4 +1,4 @@
-using MobileFramework.DataBase.SQLite;
+using MobileFramework.Database.SQLite;
 using MobileFramework.Utility;
 using SQLite;
 using System;

@@ -1,4 +1,4 @@
-using MobileFramework.DataBase.SQLite;
+using MobileFramework.Database.SQLite;
 using MobileFramework.Engine.PushMessage.DTO;
 using MobileFramework.Utility;
 using SQLite;

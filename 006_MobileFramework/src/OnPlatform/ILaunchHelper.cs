@@ -1,4 +1,4 @@
-namespace MobileFramework.OnPlatformeFramework
+namespace MobileFramework.OnPlatform
 {
     /// <summary>
     /// Opens native apps and settings screens. The optional email fields default to null.
