@@ -25,8 +25,8 @@ namespace MobileFramework.Engine.Authentication {
         internal MobileMenuRoot(string rs3menu) : this() {
             // The server sends a list whose first element is a wrapper; only its children become
             // the menu. An empty list makes First() throw.
-            List<DTO.LoginDTO.RS3MenuNode> listRenbetor = Newtonsoft.Json.JsonConvert.DeserializeObject<List<DTO.LoginDTO.RS3MenuNode>>(rs3menu);
-            Root = _parseRS3Node(listRenbetor.First().Childs);
+            List<DTO.LoginDTO.RS3MenuNode> rs3MenuNodes = Newtonsoft.Json.JsonConvert.DeserializeObject<List<DTO.LoginDTO.RS3MenuNode>>(rs3menu);
+            Root = _parseRS3Node(rs3MenuNodes.First().Childs);
         }
 
         /// <summary>
