@@ -485,9 +485,9 @@ namespace MobileFramework.Engine.Authentication
             if (useDialog)
                 DialogHelper.Instance.LoadingDialogShow();
 
-            bool withGUID = vm != null;
+            bool withViewModel = vm != null;
 
-            if (withGUID)
+            if (withViewModel)
             {
                 vm.MessageLabel = "";
                 UserName = vm.Username;
@@ -541,7 +541,7 @@ namespace MobileFramework.Engine.Authentication
                     _lastUsernameUpdate(UserName);
 
 
-                    if (withGUID)
+                    if (withViewModel)
                     {
                         await appEngine.CoreTables.AppDictionary.InsertOrReplaceAsync(new AppDictionaryEntity("auth.save.username", cachedUserName, "auth"));
                         await appEngine.CoreTables.AppDictionary.InsertOrReplaceAsync(new AppDictionaryEntity("auth.save.password", cachedPassword, "auth"));
@@ -589,7 +589,7 @@ namespace MobileFramework.Engine.Authentication
                         // Code "4:7" opens the mandatory change screen only for a login from a
                         // view model; a stored-credential login with this code falls through to
                         // the error branch.
-                        if (result.Code == "4:7" & withGUID)
+                        if (result.Code == "4:7" & withViewModel)
                         {
                             appEngine.AnalyticsManager.TraceDeviceAndUserInformationAsync();
                             _openChangePasswordMandatory();
@@ -605,7 +605,7 @@ namespace MobileFramework.Engine.Authentication
 
                             appEngine.AnalyticsManager.RegisterAsync(TraceType.LoginError, UserName, analyticsBundle);
 
-                            if (withGUID)
+                            if (withViewModel)
                                 vm.MessageLabel = result.Message;
                             else
                                 appEngine.Navigation.GoToRoot();
@@ -641,20 +641,20 @@ namespace MobileFramework.Engine.Authentication
         /// </summary>
         private void _openChangePasswordMandatory()
         {
-            var parameterMapper = appEngine.ModuleMapping;
+            var moduleMapping = appEngine.ModuleMapping;
 
-            if (parameterMapper.ChangePasswordModule != null)
+            if (moduleMapping.ChangePasswordModule != null)
             {
                 _setChangePasswordMandatoryFlag(true);
 
                 // init completed action and save status, the initial route it will be the root
 
-                parameterMapper.ChangePasswordModule.SetCompleteWithSuccessAction(() =>
+                moduleMapping.ChangePasswordModule.SetCompleteWithSuccessAction(() =>
                 {
                     appEngine.Navigation.GoToRoot();
                 });
 
-                appEngine.Navigation.GoTo(parameterMapper.ChangePasswordModule,true,null,false,false);
+                appEngine.Navigation.GoTo(moduleMapping.ChangePasswordModule,true,null,false,false);
             }
         }
 
@@ -837,14 +837,14 @@ namespace MobileFramework.Engine.Authentication
                 AppEngine.BeginInvokeOnMainThread(() =>
                 {
 
-                    var parameterMapper = appEngine.ModuleMapping;
+                    var moduleMapping = appEngine.ModuleMapping;
                     // The success action is taken and cleared before it is invoked, so it runs at
                     // most once, even if invoking it starts another password change.
-                    if (parameterMapper.ChangePasswordModule != null&&parameterMapper.ChangePasswordModule.CompleteWithSuccessAction != null)
+                    if (moduleMapping.ChangePasswordModule != null&&moduleMapping.ChangePasswordModule.CompleteWithSuccessAction != null)
                     {
                         Logger.Instance.Info("Change password success, execute custom action");
-                        var custom = parameterMapper.ChangePasswordModule.CompleteWithSuccessAction;
-                        parameterMapper.ChangePasswordModule.SetCompleteWithSuccessAction(null);
+                        var custom = moduleMapping.ChangePasswordModule.CompleteWithSuccessAction;
+                        moduleMapping.ChangePasswordModule.SetCompleteWithSuccessAction(null);
                         custom?.Invoke();
                     }
 
