@@ -378,25 +378,25 @@ namespace MobileFramework.Engine
                     }
                     else if (MainPage is MasterDetailPage)
                     {
-                        var navigation = (MasterDetailPage) MainPage;
+                        var masterDetailPage = (MasterDetailPage) MainPage;
                         // On MasterDetail the push is always animated, and the local animated flag
                         // is not used there.
-                        await ((NavigationPage) navigation.Detail).Navigation.PushAsync(page, true);
-                        navigation.IsPresented = false;
+                        await ((NavigationPage) masterDetailPage.Detail).Navigation.PushAsync(page, true);
+                        masterDetailPage.IsPresented = false;
                     }
                     else
                     {
                         MainPage = page;
                     }
 
-                    var page1 = page as IWithOpenAsyncPage;
-                    if (page1 != null)
+                    var openAsyncPage = page as IWithOpenAsyncPage;
+                    if (openAsyncPage != null)
                     {
                         Logger.Instance.Info("Execute OnOpenAsync method of CHILD page");
                         // OnOpenAsync runs on a thread-pool task after the push. Nothing awaits it
                         // and its exceptions are not observed.
                         Task task = new Task(() => {
-                            page1.OnOpenAsync();
+                            openAsyncPage.OnOpenAsync();
                         });
                         task.Start();
                     }
