@@ -160,31 +160,31 @@ namespace MobileFramework.Engine
         public  Logger TrackEvent(string name, IDictionary<string, string> properties = null)
         {
 
-            IAppCenterHelper gd= DependencyService.Get<IAppCenterHelper>();
+            IAppCenterHelper appCenterHelper= DependencyService.Get<IAppCenterHelper>();
 
             // The missing helper is reported with showDialog set to false, so this problem is
             // logged but never raises a dialog.
-            if (gd == null) {   
+            if (appCenterHelper == null) {   
             Logger.Instance.Error("IAppCenterHelper is null, check configuration!", false);
                 return this;
             }
 
-            gd.TrackEvent(name, properties);
+            appCenterHelper.TrackEvent(name, properties);
             return this;
         }
 
         public  Logger TrackError(string message, System.Exception exception, IDictionary<string, string> properties = null)
         {
-              IAppCenterHelper gd= DependencyService.Get<IAppCenterHelper>();
+              IAppCenterHelper appCenterHelper= DependencyService.Get<IAppCenterHelper>();
 
-            if (gd== null)
+            if (appCenterHelper== null)
             {
                 Logger.Instance.Error("IAppCenterHelper is null, check configuration!", false);
                 return this;
             }
 
             properties = _addCommonPropertiesy(properties, message, exception);
-            gd.TrackError(exception, properties);
+            appCenterHelper.TrackError(exception, properties);
             return this;
         }
 
