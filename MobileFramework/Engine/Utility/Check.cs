@@ -45,11 +45,11 @@ namespace MobileFramework.Engine.Utility
         {
             // The property must exist and be a string, otherwise the cast or lookup throws to the
             // caller. Unlike Do, this overload has no catch.
-            string var = (string)element.GetType().GetProperty(propertyName).GetValue(element, null);
+            string value = (string)element.GetType().GetProperty(propertyName).GetValue(element, null);
 
-            if (!String.IsNullOrWhiteSpace(var))
+            if (!String.IsNullOrWhiteSpace(value))
             {
-                action(var.Trim());
+                action(value.Trim());
             }
             else
             {
@@ -190,11 +190,11 @@ namespace MobileFramework.Engine.Utility
             action(value);
         }
 
-        public static void IsValidDateTime(UserDialogsDateTimePromptBinder deliveryDate, string propertyName, Action<DateTime> action, Action<string> mandatory)
+        public static void IsValidDateTime(UserDialogsDateTimePromptBinder dateTimePromptBinder, string propertyName, Action<DateTime> action, Action<string> mandatory)
         {
-            if(deliveryDate.DateTime != null)
+            if(dateTimePromptBinder.DateTime != null)
             {
-                DateTime value = (DateTime)deliveryDate.DateTime;
+                DateTime value = (DateTime)dateTimePromptBinder.DateTime;
                 action(value);
                 return;
             }
