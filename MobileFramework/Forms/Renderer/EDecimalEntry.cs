@@ -80,11 +80,11 @@ namespace MobileFramework.Forms.Renderer
             String resultString = "";
             var lastChar = '_';
 
-            foreach (var _ in text.ToCharArray())
+            foreach (var ch in text.ToCharArray())
             {
-                if ("-1234567890,.".IndexOf(_) >= 0)
+                if ("-1234567890,.".IndexOf(ch) >= 0)
                 {
-                    if (_ == '.' || _ == ',')
+                    if (ch == '.' || ch == ',')
                     {
                         if (MaxDecimal == 0)
                             continue;
@@ -92,7 +92,7 @@ namespace MobileFramework.Forms.Renderer
                         // A leading separator becomes "0." or "0,", so ".5" turns into "0.5".
                         if (resultString.Length == 0)
                         {
-                            resultString = "0" + _;
+                            resultString = "0" + ch;
                             Int = 1;
                             continue;
                         }
@@ -102,7 +102,7 @@ namespace MobileFramework.Forms.Renderer
                     }
 
                     // A '-' is kept only as the first character.
-                    if (_ == '-' && resultString.Length > 0)
+                    if (ch == '-' && resultString.Length > 0)
                         continue;
 
                     if (resultString.Contains(".") || resultString.Contains(","))
@@ -114,7 +114,7 @@ namespace MobileFramework.Forms.Renderer
                     }
                     else
                     {
-                        if (_ != '.' && _ != ',')
+                        if (ch != '.' && ch != ',')
                         {
                             // Int counts the digits accepted so far, without the '-', so with
                             // MaxInt 3 "-123" keeps "-123".
@@ -124,8 +124,8 @@ namespace MobileFramework.Forms.Renderer
                         }
                     }
 
-                    resultString += _;
-                    lastChar = _;
+                    resultString += ch;
+                    lastChar = ch;
                 }
             }
 

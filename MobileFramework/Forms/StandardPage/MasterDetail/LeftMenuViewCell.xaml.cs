@@ -20,27 +20,27 @@ namespace MobileFramework.Forms.StandardPage.MasterDetail
         {
             base.OnBindingContextChanged();
             singleLine.Children.Clear();
-            MobileFramework.Engine.MenuItem X = this.BindingContext as MobileFramework.Engine.MenuItem;
-            if (X == null)
+            MobileFramework.Engine.MenuItem menuItem = this.BindingContext as MobileFramework.Engine.MenuItem;
+            if (menuItem == null)
                 return;
 
             // The icon is painted at 50 by 50 in the menu icon colour and goes before the title.
-            View pic = PictureSupport.Instance.Paint(X.Picture,50, 50, Config.StaticDesigner.LeftMenuIconColor);
+            View pic = PictureSupport.Instance.Paint(menuItem.Picture,50, 50, Config.StaticDesigner.LeftMenuIconColor);
 
             singleLine.Children.Add(pic);
 
-            Label t = new Label()
+            Label titleLabel = new Label()
             {
                 TextColor = Config.StaticDesigner.LeftMenuTextColor,
                 FontSize = Config.StaticDesigner.LeftMenuTextFontSize,
-                Text = X.Title,
+                Text = menuItem.Title,
                 VerticalOptions = LayoutOptions.Center,
 				HorizontalOptions = LayoutOptions.StartAndExpand,
 				HorizontalTextAlignment = TextAlignment.Start
 
             };
 
-            singleLine.Children.Add(t);
+            singleLine.Children.Add(titleLabel);
 
         }
     }

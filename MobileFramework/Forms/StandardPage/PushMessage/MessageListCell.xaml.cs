@@ -21,8 +21,8 @@ namespace MobileFramework.Forms.StandardPage.PushMessage
         {
 			var tapParameters = (Xamarin.Forms.TappedEventArgs)parameters;
 
-            var c = (MessageListItemViewController)tapParameters.Parameter;
-            c.ParentViewModel.DeleteMessage(c.Entity.Uuid);
+            var item = (MessageListItemViewController)tapParameters.Parameter;
+            item.ParentViewModel.DeleteMessage(item.Entity.Uuid);
         }
     }
 

@@ -59,10 +59,10 @@ namespace MobileFramework.Forms.StandardPage.PushMessage
             if(!(item.StatusRead))
             {
                 Task t = this.appEngine.PushMessageManager.RegisterAsRead(item.Entity);
-                t.ContinueWith((X) =>
+                t.ContinueWith((task) =>
                 {
-                    if (X.IsFaulted)
-                        Logger.Instance.Error("Error registering message as read", X.Exception.GetBaseException(), true);
+                    if (task.IsFaulted)
+                        Logger.Instance.Error("Error registering message as read", task.Exception.GetBaseException(), true);
                     AppEngine.BeginInvokeOnMainThread(() =>
                     {
                         item.OnPropertyChanged("StatusRead");
@@ -83,8 +83,8 @@ namespace MobileFramework.Forms.StandardPage.PushMessage
 
 			var tapParameters = (Xamarin.Forms.TappedEventArgs)parameters;
 
-			var c = (string)tapParameters.Parameter;
-            vm.DeleteMessage(c);
+			var uuid = (string)tapParameters.Parameter;
+            vm.DeleteMessage(uuid);
         }
 
 

@@ -32,15 +32,15 @@ namespace MobileFramework.Forms.StandardPage.PushMessage
 				_risultatoRicerca = value;
 				this.SearchList.Clear();
 				if (_risultatoRicerca == null) return;
-				foreach (var a in _risultatoRicerca)
+				foreach (var message in _risultatoRicerca)
 				{
-					if (a != null)
+					if (message != null)
 					{
-						if (a.Deleted == null)
+						if (message.Deleted == null)
 						{
 							this.SearchList.Add(new MessageListItemViewController()
 							{
-								Entity = a,
+								Entity = message,
                                 ParentViewModel = this
 							});
 						}
@@ -110,11 +110,11 @@ namespace MobileFramework.Forms.StandardPage.PushMessage
         /// </summary>
         public void DeleteMessage(String uuid)
         {
-            this.appEngine.PushMessageManager.LocalMessageMarkDeletedAsync(uuid).ContinueWith((X) =>
+            this.appEngine.PushMessageManager.LocalMessageMarkDeletedAsync(uuid).ContinueWith((task) =>
             {
-                if (X.IsFaulted)
+                if (task.IsFaulted)
                 {
-                    Logger.Instance.Error("Error deleting message", X.Exception.GetBaseException(), true);
+                    Logger.Instance.Error("Error deleting message", task.Exception.GetBaseException(), true);
                     return;
                 }
                 AppEngine.BeginInvokeOnMainThread(() =>
