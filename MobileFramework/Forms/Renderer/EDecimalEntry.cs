@@ -133,8 +133,7 @@ namespace MobileFramework.Forms.Renderer
             // kept digit is '0' the raw text is kept, so "1.50" stays as typed.
             if (Decimal > 0 && lastChar != '0')
             {
-                var newValue = FormatHelper.ConvertInvariant(resultString, MaxDecimal);
-                entry.Text = Convert.ToString(newValue);
+                entry.Text = Convert.ToString(FormatHelper.ConvertInvariant(resultString, MaxDecimal));
             }
             else
             {

@@ -65,13 +65,11 @@ namespace MobileFramework.Forms.StandardPage
 			// width of 360 gives 151.
 			int size =(int)(display.DrawableGridWidth*0.42);
 
-            ImageSource logoSharp = service.LogoVendorImageSource;
-            logoQuarera.Source = logoSharp;
+            logoQuarera.Source = service.LogoVendorImageSource;
             logoQuarera.WidthRequest = size;
             logoQuarera.HeightRequest = size;
 
-            logoSharp = service.LogoAppImageSource;
-            logoApp.Source = logoSharp;
+            logoApp.Source = service.LogoAppImageSource;
             logoApp.WidthRequest = size; 
             logoApp.HeightRequest = size;
         }

@@ -118,8 +118,7 @@ namespace MobileFramework.Forms.ViewModel
 
 					foreach (DTO data in _searchData)
 					{
-						TListItem item = BuildListItem(data, index++);
-						SearchList.Add(item);
+						SearchList.Add(BuildListItem(data, index++));
 					}
 
 					OnPropertyChanged(nameof(SearchList));

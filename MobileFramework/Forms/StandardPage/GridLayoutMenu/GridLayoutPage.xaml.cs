@@ -63,8 +63,7 @@ namespace MobileFramework.Forms.StandardPage.GridLayoutMenu
             // menu is flagged as changed.
             if (!authService.IsMenuChanged)
             {
-                List<MobileMenuNode> menu = authService.MenuLevel(0);
-                menuDesigner.BuildGridMenu(menu, gridLayoutOptions);
+                menuDesigner.BuildGridMenu(authService.MenuLevel(0), gridLayoutOptions);
             }
 
             base.OnAppearing();

@@ -39,7 +39,6 @@ namespace MobileFramework.Forms.StandardPage.MasterDetail
                 options.MasterPageType = typeof(MasterDetailLeftMenuPage);
             }
 
-            var appdefine = AppEngine.Instance.HamburgerMenu;
             var result = AppModuleSupport.Instance.OpenPageFromType(options.MasterPageType);
             // A master page needs a title and icon for the platform; blanks fall back to the
             // hamburger menu's own values.
@@ -62,8 +61,7 @@ namespace MobileFramework.Forms.StandardPage.MasterDetail
             // yields null here.
             if (options.FirstDetailService == null)
             {
-                var first = AppEngine.Instance.HamburgerMenu.First();
-                options.FirstDetailService = first?.AppModule;
+                options.FirstDetailService = AppEngine.Instance.HamburgerMenu.First()?.AppModule;
             }
 
             // DummyService keeps the detail from being null when neither options nor menu provide

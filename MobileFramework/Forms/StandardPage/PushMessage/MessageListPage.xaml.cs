@@ -58,8 +58,7 @@ namespace MobileFramework.Forms.StandardPage.PushMessage
             // updates once Entity.Read is set. A failure is reported.
             if(!(item.StatusRead))
             {
-                Task t = this.appEngine.PushMessageManager.RegisterAsRead(item.Entity);
-                t.ContinueWith((task) =>
+                this.appEngine.PushMessageManager.RegisterAsRead(item.Entity).ContinueWith((task) =>
                 {
                     if (task.IsFaulted)
                         Logger.Instance.Error("Error registering message as read", task.Exception.GetBaseException(), true);

@@ -80,15 +80,13 @@ namespace MobileFramework.Forms.Utility.Pickers
 			// insert empty element
 			if (Empty != null)
 			{
-				String _empty = GetPickerLabel(Empty);
-				Items.Add(_empty);
+				Items.Add(GetPickerLabel(Empty));
 			}
 
 			if (Source != null)
 				foreach (TSource _item in Source)
 				{
-					String _key = GetPickerLabel(_item);
-					Items.Add(_key);
+					Items.Add(GetPickerLabel(_item));
 				}
 
 			if (LinkePickerWithName != null)

@@ -57,10 +57,9 @@ namespace MobileFramework.Forms.Utility.Pickers.Standard
 						{
 							using (var reader = new Newtonsoft.Json.JsonTextReader(r))
 							{
-								var jObject = JObject.ReadFrom(reader);
 								// Expects a root object whose "Country" array maps to the Country
 								// field.
-								countries = jObject.ToObject<Container>();
+								countries = JObject.ReadFrom(reader).ToObject<Container>();
 							}
 						}
 					}
