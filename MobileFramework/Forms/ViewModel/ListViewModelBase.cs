@@ -237,7 +237,7 @@ namespace MobileFramework.Forms.ViewModel
 
 						// The reload is over, so the list shows the new rows.
 						BookingReload = false;
-						SetupSearchDataAndPaging = (ListOutputDTOBase<DTO>) result.ResponseData;
+						SetupSearchDataAndPaging = result.ResponseData;
 
 						LoadInProgress = false;
 					}

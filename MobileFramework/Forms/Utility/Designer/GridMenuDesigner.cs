@@ -103,7 +103,7 @@ namespace MobileFramework.Forms.Utility.Designer
             // cells keep full-row size: 1000 wide, 4 columns, 2 items gives 500.
             if (elements.Count < options.GridColumns)
             {
-                width = (int)((display.DrawableGridWidth / options.GridColumns) * elements.Count);
+                width = (display.DrawableGridWidth / options.GridColumns) * elements.Count;
             }
 
             Logger.Instance.Debug("Define menu grid: columns = " + col + ", rows = " + row);
@@ -297,7 +297,7 @@ namespace MobileFramework.Forms.Utility.Designer
 
             // ui-element = height or width of grid cell
             main_cell_width =
-                (((int)width.Value) - (menu_padding_left + menu_padding_right) - (main_col_spacing * (colNum - 1))) / colNum;
+                (width.Value - (menu_padding_left + menu_padding_right) - (main_col_spacing * (colNum - 1))) / colNum;
             main_cell_height = main_cell_width;
 
             cell_padding_top = padUi * options.CellPaddingTop;
