@@ -1,5 +1,6 @@
 using MobileFramework.Database.SQLite;
 using MobileFramework.Engine.PushMessage.DTO;
+using MobileFramework.Engine.PushMessage.TypeEnum;
 using MobileFramework.Utility;
 using SQLite;
 using System;
@@ -69,7 +70,7 @@ namespace MobileFramework.Database.Structure.v1
             LongText = message.Text;
 
             // Setup read/message status
-            if (message.IdStatus == 3)
+            if (message.IdStatus == (int)MessageStatusType.Read)
                 Read = DateTimeUTC.Now.Value;
 
             // Check validation datetime
@@ -99,7 +100,7 @@ namespace MobileFramework.Database.Structure.v1
             LongText = message.Text;
 
             // Setup read/message status
-            if (message.IdStatus == 3)
+            if (message.IdStatus == (int)MessageStatusType.Read)
                 Read = DateTimeUTC.Now.Value;
 
             // Check expiration datetime
