@@ -111,7 +111,7 @@ namespace MobileFramework.Utility
             if (decimalPlaces > 0)
             {
                 decimal shortened = (decimal)System.Math.Pow(10, decimalPlaces);
-                preciseValue = (decimal)decimal.Truncate(preciseValue * shortened) / shortened;
+                preciseValue = decimal.Truncate(preciseValue * shortened) / shortened;
             }
             return preciseValue;
         }
