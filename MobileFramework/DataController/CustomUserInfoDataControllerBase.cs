@@ -15,8 +15,7 @@ namespace MobileFramework.DataController {
         /// not when it is created.
         /// </summary>
         public Action<ActionChainController> LoaderAction => new Action<ActionChainController>(controller => {
-            var userInfo = AppEngine.Instance.AuthService.UserInfo;
-            LoaderActionSync.Invoke(controller, userInfo);
+            LoaderActionSync.Invoke(controller, AppEngine.Instance.AuthService.UserInfo);
         });
 
         /// <summary>

@@ -151,23 +151,20 @@ namespace MobileFramework.Http
 		/// </summary>
 		public Task<HttpEngineResponse<TResponse>> DoPostAsync(Action<HttpEngineResponse<TResponse>> continueWith)
 		{
-			string inputData = JsonConvert.SerializeObject(new EmptyInputDTO());
-			return this._doPostAsync(inputData, continueWith, Encoding.UTF8, "application/json");
+			return this._doPostAsync(JsonConvert.SerializeObject(new EmptyInputDTO()), continueWith, Encoding.UTF8, "application/json");
 		}
 
 
 		public Task<HttpEngineResponse<TResponse>> DoPostAsync(JObject json, Action<HttpEngineResponse<TResponse>> continueWith)
 		{
 
-			string inputData = json.ToString();
-			return _doPostAsync(inputData, continueWith, Encoding.UTF8, "application/json");
+			return _doPostAsync(json.ToString(), continueWith, Encoding.UTF8, "application/json");
 		}
 
 		public Task<HttpEngineResponse<TResponse>> DoPostAsync(object data, Action<HttpEngineResponse<TResponse>> continueWith)
 		{
 
-			string inputData = JsonConvert.SerializeObject(data);
-			return this._doPostAsync(inputData, continueWith, Encoding.UTF8, "application/json");
+			return this._doPostAsync(JsonConvert.SerializeObject(data), continueWith, Encoding.UTF8, "application/json");
 
 		}
 

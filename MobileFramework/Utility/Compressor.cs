@@ -29,8 +29,7 @@ namespace MobileFramework.Utility
                     msi.CopyTo(gs);
                 }
 
-                var base64 = System.Convert.ToBase64String(mso.ToArray());
-                return base64;
+                return System.Convert.ToBase64String(mso.ToArray());
             }
         }
 
