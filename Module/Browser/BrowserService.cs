@@ -19,15 +19,14 @@ namespace Module.Browser
         /// <param name="url">The URL.</param>
         public BrowserService(string name, string url) : base(typeof(MobileFramework.Forms.StandardPage.Dummy), name)
         {
-            // A starter with a null type opens no setup page of its own; the module only serves to
-            // launch the browser.
-            SetupModuleStarter = new AppModuleStarter((Type)null);
+            // A starter with a null localization type switches to no module resources; the module
+            // only serves to launch the browser.
+            SetupModuleStarter = new AppModuleStarter(null);
             OnBeforeOpenRootPage = new Action<AppModuleOptions>((options) =>
             {
                 // The launch helper is resolved on each selection, so the platform implementation
                 // registered with DependencyService at that time is used.
-                ILaunchHelper launchHelper = DependencyService.Get<ILaunchHelper>();
-                launchHelper.OpenDefaultBrowser(url);
+                DependencyService.Get<ILaunchHelper>().OpenDefaultBrowser(url);
             });
         }
 
