@@ -54,7 +54,7 @@ namespace Module.Common.Data.Anagrafiche
         /// Reports success only for exactly one match. onError gets -1 on a failed request,
         /// otherwise the number of matches, 0 or more than 1.
         /// </summary>
-        public void VerifyCustomerCode(string customerCode, Action<CustomerListItem> customerObject, Action<int> onError, bool flagAbilitaConsegna = false)
+        public void VerifyCustomerCode(string customerCode, Action<CustomerListItem> onFound, Action<int> onError, bool flagAbilitaConsegna = false)
         {
             var loadFilter = new RecuperaClientiAltJsonRequest();
             loadFilter.CodiceCliente = customerCode;
@@ -76,7 +76,7 @@ namespace Module.Common.Data.Anagrafiche
                 // would see.
                 if (ItemList.Count == 1)
                 {
-                    customerObject(ItemList[0]);
+                    onFound(ItemList[0]);
                     return;
                 }
 
