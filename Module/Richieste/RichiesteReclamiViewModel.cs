@@ -105,16 +105,16 @@ namespace Module.Richieste
 
             // The endpoint URL comes from the server config key "Docs.InviaReclamo"; the empty
             // output type means only success or failure matters.
-            HttpRestRequest<EmptyOutputDTO> task = appEngine.HttpRequest<EmptyOutputDTO>(StaticConfig.ConfigData.Server.BuildUrl("Docs.InviaReclamo"));
+            HttpRestRequest<EmptyOutputDTO> request = appEngine.HttpRequest<EmptyOutputDTO>(StaticConfig.ConfigData.Server.BuildUrl("Docs.InviaReclamo"));
             // The loading dialog wraps the post, and the result handler runs when it completes.
-            DialogHelper.Instance.StartTaskWithLoadingDialog(task.DoPostAsync(inData, _idsToUploadResultHandler));
+            DialogHelper.Instance.StartTaskWithLoadingDialog(request.DoPostAsync(inData, _inviaReclamoResultHandler));
         }
 
         /// <summary>
         /// On success the page closes only after the user dismisses the confirmation; on failure
         /// the server message is shown and the form stays filled for a retry.
         /// </summary>
-        private void _idsToUploadResultHandler(HttpEngineResponse<EmptyOutputDTO> result)
+        private void _inviaReclamoResultHandler(HttpEngineResponse<EmptyOutputDTO> result)
         {
             if (result.IsValid)
             {
