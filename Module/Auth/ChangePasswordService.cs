@@ -35,8 +35,8 @@ namespace Module.Auth
                     {
                         // The flag counts as false when missing, so users without it cannot change
                         // the password here.
-                        var chf = this.appEngine.AuthService.UserInfo.GetBool(CustomUserInfo.ALLOW_RESET_PASSWORD_MOBILE_FRAMEWORK_MODIFY.ToString(), false);
-                        ChangeNotPossible = !chf;
+                        var allowChange = this.appEngine.AuthService.UserInfo.GetBool(CustomUserInfo.ALLOW_RESET_PASSWORD_MOBILE_FRAMEWORK_MODIFY.ToString(), false);
+                        ChangeNotPossible = !allowChange;
                     }
                     else
                     {
