@@ -11,12 +11,12 @@ namespace Module.Preventivo
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ChiediPreventivoPage : ContentPageEngine, IServiceRootPage
     {
-        private PreOrdineViewModel vm;
+        private ChiediPreventivoViewModel vm;
         public ChiediPreventivoPage()
         {
             // BindingContext is set before InitializeComponent so the XAML bindings resolve
             // against this view model as soon as the controls are built.
-            BindingContext = vm = new PreOrdineViewModel(this);
+            BindingContext = vm = new ChiediPreventivoViewModel(this);
             InitializeComponent();
             StaticDesigner.Support.ButtonDesigner.ApplyDefault(buttonExecute);
             // -1 leaves the product picker with no selection, so its placeholder shows until the

@@ -21,7 +21,7 @@ namespace Module.Preventivo
     /// View model for requesting a quote: validates product and quantity, posts the request, then
     /// shows the returned quote number and navigates back.
     /// </summary>
-    public class PreOrdineViewModel : ContentPageViewModelBase<ChiediPreventivoPage>, UseCustomerSearchFilter
+    public class ChiediPreventivoViewModel : ContentPageViewModelBase<ChiediPreventivoPage>, UseCustomerSearchFilter
     {
 
         private string _customerCode;
@@ -38,7 +38,7 @@ namespace Module.Preventivo
         /// </summary>
         public PickerSupportProdotti ProdottiPickerSupport = new PickerSupportProdotti(false);
 
-        public PreOrdineViewModel(ChiediPreventivoPage page) : base(page)
+        public ChiediPreventivoViewModel(ChiediPreventivoPage page) : base(page)
         {
         }
 

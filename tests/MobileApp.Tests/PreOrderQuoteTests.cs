@@ -127,7 +127,7 @@ namespace MobileApp.Tests
         {
             Login("cliente1", "Cliente.2024");
             OpenPage<Module.Preventivo.ChiediPreventivoPage>("app-preventivo");
-            Assert.Equal(5, ((Module.Preventivo.PreOrdineViewModel)Model).ProductList.Count);
+            Assert.Equal(5, ((Module.Preventivo.ChiediPreventivoViewModel)Model).ProductList.Count);
             Set("ProdottoSelectedIndex", 4);
             Set("QuantitaRichiesta", "12");
             Run("RequestCommand");
