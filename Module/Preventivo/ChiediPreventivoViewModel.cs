@@ -186,18 +186,18 @@ namespace Module.Preventivo
                 return;
             }
 
-            var chiediPreordine = new CreaPreventivoJsonRequest();
+            var chiediPreventivo = new CreaPreventivoJsonRequest();
             // CustomerCode is sent as is; no check here rejects a null or empty customer.
-            chiediPreordine.CodiceCliente = CustomerCode;
-            chiediPreordine.CodiceProdotto = ProdottiPickerSupport.SourceElementAt(ProdottoSelectedIndex).Codice;
-            chiediPreordine.Quantita = quantita;
+            chiediPreventivo.CodiceCliente = CustomerCode;
+            chiediPreventivo.CodiceProdotto = ProdottiPickerSupport.SourceElementAt(ProdottoSelectedIndex).Codice;
+            chiediPreventivo.Quantita = quantita;
             // The date is formatted with the framework's own extension rather than culture
             // formatting, so the server gets one fixed format.
-            chiediPreordine.DataOrdine = DataConsegna.ToStringResDataFramework();
+            chiediPreventivo.DataOrdine = DataConsegna.ToStringResDataFramework();
 
             // The callback runs after the post completes; only a valid result carries a quote
             // number in ResponseData.
-            var request = appEngine.HttpRequest<CreaPreventivoJsonResponse>(StaticConfig.ConfigData.Server.BuildUrl("Order.CreaPreventivo", null)).DoPostAsync(chiediPreordine, result =>
+            var request = appEngine.HttpRequest<CreaPreventivoJsonResponse>(StaticConfig.ConfigData.Server.BuildUrl("Order.CreaPreventivo", null)).DoPostAsync(chiediPreventivo, result =>
             {
                 if (result.IsValid)
                 {
