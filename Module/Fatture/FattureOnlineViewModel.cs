@@ -342,26 +342,26 @@ namespace Module.Fatture
         internal void DownloadDocumento(int numero)
         {
             string errorMessage;
-            string documentYear = null;
+            string documentCode = null;
             switch (numero)
             {
                 case 1:
                     errorMessage = I18n.Translate("TEXT_ERRORE_DOCUMENTO") + ": " + I18n.Translate("FatturaOnline_TEXT_LINK1");
-                    documentYear = I18n.Translate("FatturaOnline_DOC1");
+                    documentCode = I18n.Translate("FatturaOnline_DOC1");
                     break;
                 case 2:
                     errorMessage = I18n.Translate("TEXT_ERRORE_DOCUMENTO") + ": " + I18n.Translate("FatturaOnline_TEXT_LINK2");
-                    documentYear = I18n.Translate("FatturaOnline_DOC2");
+                    documentCode = I18n.Translate("FatturaOnline_DOC2");
                     break;
                 default:
                     errorMessage = I18n.Translate("TEXT_ERRORE_DOCUMENTO");
-                    documentYear = "sconosciuto";
+                    documentCode = "sconosciuto";
                     break;
             }
 
             // The callback only shows errorMessage, so it is taken as the failure path of the
             // download.
-            DocumentGeneric.Instance.DownloadAndOpenAsync(documentYear, (MobileFramework.Http.HttpEngineResponse<GetDocumentoDataJsonResponse> result) =>
+            DocumentGeneric.Instance.DownloadAndOpenAsync(documentCode, (MobileFramework.Http.HttpEngineResponse<GetDocumentoDataJsonResponse> result) =>
             {
                 UserDialogs.Instance.Alert(new AlertConfig()
                                 .SetTitle(page.Title)
