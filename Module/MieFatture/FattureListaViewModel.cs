@@ -137,11 +137,11 @@ namespace Module.MieFatture
                 // e.g. "Stato: 5".
                 switch (Entity.Stato)
                 {
-                    case 0:
+                    case (int)StatoFattura.DaPagare:
                         return I18n.Translate("FATTURA_STATO_NONSALDATA");
-                    case 1:
+                    case (int)StatoFattura.Pagata:
                         return I18n.Translate("FATTURA_STATO_SALDATA");
-                    case 2:
+                    case (int)StatoFattura.Scaduta:
                         return I18n.Translate("FATTURA_STATO_SCADUTA");
                     default:
                         return string.Concat("Stato: ", Entity.Stato);
@@ -154,11 +154,11 @@ namespace Module.MieFatture
             {
                 switch (Entity.Stato)
                 {
-                    case 0:
+                    case (int)StatoFattura.DaPagare:
                         return Xamarin.Forms.Color.Black;
-                    case 1:
+                    case (int)StatoFattura.Pagata:
                         return Xamarin.Forms.Color.Green;
-                    case 2:
+                    case (int)StatoFattura.Scaduta:
                         return Xamarin.Forms.Color.Red;
                     // Unknown statuses share black with unpaid, so only the label tells them
                     // apart.
