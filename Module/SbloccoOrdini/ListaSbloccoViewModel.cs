@@ -40,9 +40,9 @@ namespace Module.SbloccoOrdini
             {
                 _risultatoRicerca = value;
                 SearchList.Clear();
-                foreach (OrdineBloccato tipoAttivita in _risultatoRicerca)
+                foreach (OrdineBloccato ordine in _risultatoRicerca)
                 {
-                    SearchList.Add(new LockedOrderListItem(tipoAttivita, this));
+                    SearchList.Add(new LockedOrderListItem(ordine, this));
                 }
             }
         }
