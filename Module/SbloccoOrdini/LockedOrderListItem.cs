@@ -59,9 +59,9 @@ namespace Module.SbloccoOrdini
 
             // Each block entry overwrites its slot. If a code appears twice, the last entry wins.
             // An unknown code is only logged.
-            foreach (var x in source.ListaBlocchi)
+            foreach (var blocco in source.ListaBlocchi)
             {
-                CambioStatoBlocco(x.TipoBlocco, x.IsBloccato, x.LivelloBlocco, x.AbilitazioneSblocco);
+                CambioStatoBlocco(blocco.TipoBlocco, blocco.IsBloccato, blocco.LivelloBlocco, blocco.AbilitazioneSblocco);
             }
         }
 
