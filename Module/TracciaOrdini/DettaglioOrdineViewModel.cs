@@ -28,10 +28,10 @@ namespace Module.TracciaOrdini
             Ordine = ordine;
 
             // Reads the ShowPdfFattura module setting, falling back to false when it is absent.
-            var config = AppEngine.Instance.Navigation.GetModuleConfig(TracciaOrdiniService.NAME).getValueBoolean("ShowPdfFattura", false, true);
+            var showPdfFattura = AppEngine.Instance.Navigation.GetModuleConfig(TracciaOrdiniService.NAME).getValueBoolean("ShowPdfFattura", false, true);
             // The invoice button shows only when the setting is on and the order is invoiced; this
             // is computed once here and not raised as a change.
-            IsVisibleDownLoadFatturaCommand = config && Ordine.IsFatturato;
+            IsVisibleDownLoadFatturaCommand = showPdfFattura && Ordine.IsFatturato;
 
             // Products are copied once at construction, so later changes to the order's product
             // list are not reflected.

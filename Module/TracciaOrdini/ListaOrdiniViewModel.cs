@@ -116,10 +116,10 @@ namespace Module.TracciaOrdini
             // The complaint subject is the translated prefix followed by the order number, e.g.
             // prefix plus " 12345".
             var description = $"{I18n.Translate("TracciaOrdini_TEXT_OBJECT_RECLAMI")} {ordine.NumeroOrdine}";
-            var module = new DinamicRunModuleOptions();
-            module.AddMapValue("object", description);
+            var options = new DinamicRunModuleOptions();
+            options.AddMapValue("object", description);
             // Opens the complaints module with the subject passed under the "object" key.
-            this.appEngine.Navigation.GoTo(RichiesteReclamiService.NAME, module);
+            this.appEngine.Navigation.GoTo(RichiesteReclamiService.NAME, options);
            
         }
     }
