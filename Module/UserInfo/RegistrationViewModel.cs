@@ -296,26 +296,26 @@ namespace Module.UserInfo
         }
 
         /// <summary>
-        /// Only document number 3 maps to a named file; any other number uses a fixed placeholder
-        /// name and the generic error text.
+        /// Only document number 3 maps to a document code; any other number uses a fixed placeholder
+        /// code and the generic error text.
         /// </summary>
         internal void DownloadDocumento(int numero)
         {
             string message = null;
-            string fileName = null;
+            string documentCode = null;
             if (numero == 3)
             {
                 message = I18n.Translate("TEXT_ERRORE_DOCUMENTO") + ": " + I18n.Translate("Registration_LINK_PRIVACY");
-                fileName = I18n.Translate("Registration_DOC3");
+                documentCode = I18n.Translate("Registration_DOC3");
             }
             else
             {
                 message = I18n.Translate("TEXT_ERRORE_DOCUMENTO");
-                fileName = "sconosciuto";
+                documentCode = "sconosciuto";
             }
 
             // downlad
-            DocumentGeneric.Instance.DownloadAndOpenAsync(fileName, (result) => {
+            DocumentGeneric.Instance.DownloadAndOpenAsync(documentCode, (result) => {
                 
                 // The callback shows this message whatever the result holds; the result itself is
                 // never read.
