@@ -142,7 +142,7 @@ namespace MobileFramework.Config.Module
 			 Struttura file di configurazione file locale
 			 "module": {
 				"Default": {}
-				"NameFunctionApof this app": {}
+				"<nome dell'app>": {}
 			 }
 			*/
 
